@@ -1,0 +1,373 @@
+using System;
+using UnityEngine;
+using com.lordazo.DRAROLOR.CES;
+using com.lordazo.DRAROLOR.Utils.Collections;
+using com.lordazo.DRAROLOR.CES.Components;
+using com.lordazo.DRAROLOR.CES.Systems;
+using com.lordazo.shaqfu.CES.Components.Mods;
+using com.lordazo.shaqfu.CES.Helpers;
+using com.lordazo.shaqfu.CES.Components.Helpers;
+using com.lordazo.shaqfu.CES.Components;
+using com.lordazo.shaqfu.Core;
+using com.lordazo.shaqfu.Managers;
+using com.lordazo.shaqfu.Utils;
+
+namespace com.lordazo.shaqfu.CES.Systems
+{
+	/// <summary>
+	/// Starts a zone when the player's trigger reaches it, and ends it when it is cleared or left,
+	/// then readies the zone after it.
+	/// </summary>
+	public class ZoneSystem : EntitySystem
+	{
+		EventedList<GameObjectComponent> goComponents;
+		EventedList<ZoneComponent> zoneComponents;
+		EventedList<WaveComponent> waveComponents;
+		EventedList<ActorComponent> actorComponents;
+		EventedList<ShaqCharacterControllerComponent> characterControllerComponents;
+		EventedList<TutorialComponent> tutorialComponents;
+		EventedList<EntityComponent> entityComponents;
+		
+		public ZoneSystem() : base(typeof(ZoneComponent)) {}
+		
+		public override void SetupEntity(int entityIndex)
+		{
+			base.SetupEntity(entityIndex);
+			goComponents = entityWorld.ComponentsManager.GetComponentsMapByType<GameObjectComponent>();
+			zoneComponents = entityWorld.ComponentsManager.GetComponentsMapByType<ZoneComponent>();
+			
+			var gc = goComponents[entityIndex];
+			// A proxy is added only when the object has none. Trigger counts are read from
+			// gc.proxyBehaivour, so that field must be set by then.
+			if(null == gc.gameObject.GetComponent<ProxyBehaviour>())
+			{
+			    gc.proxyBehaivour = gc.gameObject.AddComponent<ProxyBehaviour>();
+				gc.proxyBehaivour.Clear();
+			}
+			
+			var c = zoneComponents[entityIndex];
+			
+			var bc = gc.collider as BoxCollider;
+			var ss = new Vector3(c.colliderWidth, c.colliderHeight, c.colliderLength);
+			if(null != bc && Vector3.zero != ss)
+			{
+				for(int i = 0; i < 3; i++)
+				{
+					// Non-zero configured sizes replace the box collider's sizes, and a zero axis
+					// keeps the prefab's size. If all three are zero the collider is left alone.
+					if(Math.Abs(ss[i]) > 0.001f)
+					{
+						continue;
+					}
+					ss[i] = bc.size[i];
+				}
+				bc.size = ss;
+			}
+			
+			goComponents.SetElement(entityIndex, gc);
+		}
+		
+		protected override void Begin()
+		{
+			base.Begin();
+			goComponents = entityWorld.ComponentsManager.GetComponentsMapByType<GameObjectComponent>();
+			zoneComponents = entityWorld.ComponentsManager.GetComponentsMapByType<ZoneComponent>();
+			waveComponents = entityWorld.ComponentsManager.GetComponentsMapByType<WaveComponent>();
+			actorComponents = entityWorld.ComponentsManager.GetComponentsMapByType<ActorComponent>();
+			characterControllerComponents = entityWorld.ComponentsManager.GetComponentsMapByType<ShaqCharacterControllerComponent>();
+			tutorialComponents = entityWorld.ComponentsManager.GetComponentsMapByType<TutorialComponent>();
+			entityComponents = entityWorld.ComponentsManager.GetComponentsMapByType<EntityComponent>();
+		}
+		
+		public override void ProcessEntities(int entitiesCount)
+		{
+			// Zones are not checked during level loading, so triggers left over from loading
+			// cannot start a zone.
+			if(LevelManager.Instance.IsLoading)
+			{
+				return;
+			}
+			
+			for(var i = 0; i < cachedTotal; i++)
+			{
+				if(!entityWorld.IsEntityActive(cachedIndexes[i]))
+				{
+					continue;
+				}
+				ProcessEntity(cachedIndexes[i]);
+			}
+		}
+		
+		public override void ProcessEntity(int i) 
+		{
+			// Activation runs before deactivation, so a zone can start and end within the same
+			// frame.
+			ActivateZone(i);
+			DeactivateZone(i);
+		}
+		
+		private void DeactivateZone(int entityIndex)
+		{
+			if(!zoneComponents[entityIndex].IsActivated)
+			{
+				return;
+			}
+			
+			var ez = goComponents[entityIndex].proxyBehaivour.triggersStay.Total;
+			var playerIndex = entityWorld.PlayerIndex; 
+			if(zoneComponents[entityIndex].deactivateByExit)
+			{
+				// A deactivateByExit zone ends only when nothing is inside its trigger and the
+				// player is not behind its x position, so walking back out of the left side keeps
+				// it alive.
+				if(ez != 0 || goComponents[playerIndex].transform.position.x < goComponents[entityIndex].transform.position.x)
+				{
+					return;
+				}
+			}
+			
+			entityWorld.DeactivateEntity(entityIndex, true);
+			// The loop reaches PreactivateZone only when i equals entityIndex. The bound leaves
+			// out the last two cached indexes, so zones at those indexes ready no zone after them.
+			for(int i = 0; i < CachedEntities.Count - 2; i++)
+			{
+				if(i != entityIndex)
+				{
+					continue;
+				}
+				
+				// Preactivate next zone
+				PreactivateZone(i+1);
+			}
+		}
+
+		private void PreactivateZone(int entityIndex)
+		{
+			var preZoneName = zoneComponents[entityIndex].preWave;
+			if(string.IsNullOrEmpty(preZoneName))
+			{
+				return;
+			}
+			
+			var wentinstind = entityWorld.GetIndex(preZoneName);
+			if(wentinstind < 0)
+			{
+				return;
+			}
+			
+			waveComponents = entityWorld.ComponentsManager.GetComponentsMapByType<WaveComponent>();
+			var wc = waveComponents[wentinstind];
+			wc.ZoneIndex = entityIndex;
+			// Pre marks a wave that starts before its zone is entered. It still counts toward
+			// WavesCount.
+			wc.Pre = true; // preactivated
+			waveComponents.SetElement(wentinstind, wc);
+			
+			ZoneManager.Instance.WavesCount++;
+			
+			entityWorld.ActivateEntity(wentinstind);
+		}
+		
+		private void ActivateZone(int i)
+		{
+			if(zoneComponents[i].IsActivated)
+			{
+				return;
+			}
+				
+			var ei = goComponents[i].proxyBehaivour.triggersEnter.Total;
+			var ez = goComponents[i].proxyBehaivour.triggersStay.Total;
+			
+			if(ei <= 0 && ez <= 0)
+			{
+				return;
+			}
+			
+			if(ZoneManager.Instance.IsZoneActive() 
+			   && (!zoneComponents[i].ignoreActive || !ZoneManager.Instance.ForceShowArrow))
+			{
+				return;
+			}
+			
+			var cz = zoneComponents[i].completedZones;
+			if(cz != null && cz.Length > 0)
+			{
+				for(int j = 0; j < zoneComponents[i].completedZones.Length; j++)
+				{
+				    var cid = zoneComponents[i].completedZones[j];
+					// Every zone listed in completedZones must be done before this one can start.
+					// Zones with no list skip this check.
+					if(!ZoneManager.Instance.WasZoneCompleted(cid))
+					{
+						return;
+					}
+				}
+			}
+			
+            AudioManager.Instance.PlaySound("EnterZone", goComponents[i].transform.position);
+			
+			// The flag is true only for zones with no completedZones requirement.
+			ZoneManager.Instance.ClearActiveZone(null == zoneComponents[i].completedZones
+			                                     || zoneComponents[i].completedZones.Length <= 0);
+			
+			if(!zoneComponents[i].IsCutsceneActivated && null != zoneComponents[i].cutscene && zoneComponents[i].cutscene.Length > 0)
+			{
+					BattleHelper.StartCutscene(entityWorld, zoneComponents[i].cutscene, !zoneComponents[i].notPauseGame);
+					SoundHelper.StartVODialogue(entityWorld);
+			}
+			
+			var playerIndex = entityWorld.PlayerIndex;
+			if(zoneComponents[i].resetPlayer)
+			{
+				goComponents[playerIndex].animator.SetTrigger("Reset");
+				// Update(0) applies the Reset trigger in the same frame, before the velocity is
+				// cleared.
+				goComponents[playerIndex].animator.Update(0);
+				goComponents[playerIndex].rigidBody.velocity = Vector3.zero;
+			}
+			
+			
+			if(null != zoneComponents[i].waves)
+			{
+				foreach(var w in zoneComponents[i].waves)
+				{
+					var wentinstind = entityWorld.GetIndex(w);
+					if(wentinstind < 0)
+					{
+						continue;
+					}
+					
+					waveComponents = entityWorld.ComponentsManager.GetComponentsMapByType<WaveComponent>();
+					var wc = waveComponents[wentinstind];
+					wc.ZoneIndex = i;
+					waveComponents.SetElement(wentinstind, wc);
+					
+					ZoneManager.Instance.WavesCount++;
+					
+					entityWorld.ActivateEntity(wentinstind);
+				}
+			}
+			
+			var c = zoneComponents[i];
+			c.IsActivated = true;
+			zoneComponents.SetElement(i, c);
+			
+			// LastZoneId picks the zone whose patterns ZoneSpawnSystem drops. Checkpoint zones
+			// also become the restart point.
+			ZoneManager.Instance.LastZoneId = i;
+			if (c.checkpoint) {
+				ZoneManager.Instance.RestartZoneId = i;
+			}
+			ZoneManager.Instance.LastPlayerId = playerIndex;
+			ZoneManager.Instance.LastPlayerX = zoneComponents[i].cameraTargetX;
+			ZoneManager.Instance.IsFinisherDisable = zoneComponents[i].finisherDisable;
+			
+			var en = entityComponents[i].entityName;
+			var enemies = LevelManager.Instance.Groups["enemy"];
+			for(var j = 0; j < enemies.Count; j++)
+			{
+				var enemyIndex = enemies[j];
+				if(!entityWorld.IsEntityActive(enemyIndex))
+				{
+					continue;
+				}
+				var actor = actorComponents[enemyIndex];
+				// Active enemies already placed in this zone join the wave count, unless they
+				// already belong to a wave or are armed.
+				if(actor.IsWaveEnemy || actor.zoneName != en)
+				{
+					continue;
+				}
+				if(goComponents[enemyIndex].animator.GetInteger("Armed") != 0)
+				{
+					continue;
+				}
+				
+				actor.IsWaveEnemy = true;
+				actorComponents.SetElement(enemyIndex, actor);
+				ZoneManager.Instance.AddWaveEnemy(enemyIndex);
+				goComponents[enemyIndex].gameObject.layer = SFConstants.LAYER_ENEMIES;
+			}
+			
+			if(!string.IsNullOrEmpty(c.movie))
+			{
+				var h = ShaqFuGame.Instance.SessionHud;
+				h.ShowMovieHUD(c.movie);
+			}
+			
+			var cc = characterControllerComponents[playerIndex];
+            if(null != tutorialComponents)
+            {
+                if(!string.IsNullOrEmpty(tutorialComponents[i].unlockInput))
+				{
+					// Input names are separated by semicolons, and the unlocks run before the
+					// locks, so a name in both lists ends up locked.
+					foreach(var ui in tutorialComponents[i].unlockInput.Split(";".ToCharArray()))
+					{
+						cc.UnlockInput(ui);
+					}
+					characterControllerComponents.SetElement(playerIndex, cc);
+				}
+            }
+			
+			if(null != tutorialComponents)
+            {
+				if(!string.IsNullOrEmpty(tutorialComponents[i].lockInput))
+				{
+					foreach(var ui in tutorialComponents[i].lockInput.Split(";".ToCharArray()))
+					{
+						cc.LockInput(ui);
+					}
+					characterControllerComponents.SetElement(playerIndex, cc);
+				}
+			}
+			
+			if(null != tutorialComponents)
+            {
+				if(!string.IsNullOrEmpty(tutorialComponents[i].expectedInput))
+				{
+				    cc.ExpectedInput = tutorialComponents[i].expectedInput;
+				}
+			}
+			
+		    characterControllerComponents.SetElement(playerIndex, cc);
+			
+			ModHelper.ApplyModGroup(entityWorld, playerIndex, "playerMods", i);
+			
+			if(c.killCount > 0)
+			{
+				ZoneManager.Instance.KillCount = c.killCount;
+				var h = ShaqFuGame.Instance.SessionHud;
+				h.UpdateKillEvent(0, ZoneManager.Instance.KillCount, false, true);
+			}
+			
+			if(!string.IsNullOrEmpty(c.unlockNames))
+			{
+				foreach(var cid in c.unlockNames.Split(";".ToCharArray()))
+				{
+                    ShaqFuGame.Instance.Profile.UnlockCharacter(cid);
+				}
+			}
+			
+			var exs = entityWorld.ComponentsManager.GetComponentsMapByType<ExclamationComponent>();
+			var exinstind = entityWorld.GetIndex("exclamationIndex");
+			var ex = exs[exinstind];
+			// A zone without an exclamation passes null, which resets the shared exclamation
+			// display.
+			ex.Setup(!string.IsNullOrEmpty(c.exclamation) ? ShaqFuGame.Instance.ExclamationDatas[c.exclamation] : null);
+			exs.SetElement(exinstind, ex);
+		}
+		
+		public override void DeactivateEntity(int entityIndex)
+		{
+			base.DeactivateEntity(entityIndex);
+				
+			var c = zoneComponents[entityIndex];
+			// Clearing both flags lets the zone start again, with its cutscene, after it is
+			// reactivated.
+			c.IsActivated = false;
+			c.IsCutsceneActivated = false;
+			zoneComponents.SetElement(entityIndex, c);
+		}
+	}
+}
