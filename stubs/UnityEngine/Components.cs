@@ -1,0 +1,95 @@
+// Stand-in for UnityEngine.Collider, BoxCollider, Rigidbody, Animator, Camera and Gizmos: they keep their values; nothing moves or draws by itself.
+using System;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Collider : Component
+    {
+        [SerializeField] private bool enabledState = true;
+        public bool enabled { get { return enabledState; } set { enabledState = value; } }
+        public bool isTrigger;
+        public virtual Bounds bounds => new Bounds(transform.position, Vector3.zero);
+    }
+
+    public class BoxCollider : Collider
+    {
+        [SerializeField] private Vector3 m_Center;
+        [SerializeField] private Vector3 m_Size = Vector3.one;
+        public Vector3 center { get { return m_Center; } set { m_Center = value; } }
+        public Vector3 size { get { return m_Size; } set { m_Size = value; } }
+        public override Bounds bounds
+        {
+            get
+            {
+                Vector3 e = m_Size * 0.5f;
+                var b = new Bounds(transform.TransformPoint(m_Center), Vector3.zero);
+                for (int i = 0; i < 8; i++)
+                    b.Encapsulate(transform.TransformPoint(m_Center + new Vector3((i & 1) == 0 ? e.x : -e.x, (i & 2) == 0 ? e.y : -e.y, (i & 4) == 0 ? e.z : -e.z)));
+                return b;
+            }
+        }
+    }
+
+    public class Rigidbody : Component
+    {
+        public Vector3 velocity;
+        public Vector3 angularVelocity;
+        public bool isKinematic;
+        public bool useGravity = true;
+        public float mass = 1f;
+        public Vector3 position { get { return transform.position; } set { transform.position = value; } }
+        public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
+        public void MovePosition(Vector3 p) { transform.position = p; }
+        public void MoveRotation(Quaternion r) { transform.rotation = r; }
+    }
+
+    public class Animator : Behaviour
+    {
+        [NonSerialized] private readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
+        public float speed = 1f;
+        public RuntimeAnimatorController runtimeAnimatorController;
+
+        public void SetTrigger(string name) { parameters[name] = true; }
+        public void ResetTrigger(string name) { parameters[name] = false; }
+        public void SetBool(string name, bool value) { parameters[name] = value; }
+        public bool GetBool(string name) => parameters.TryGetValue(name, out object v) && v is bool b && b;
+        public void SetFloat(string name, float value) { parameters[name] = value; }
+        public float GetFloat(string name) => parameters.TryGetValue(name, out object v) && v is float f ? f : 0f;
+        public void SetInteger(string name, int value) { parameters[name] = value; }
+        public int GetInteger(string name) => parameters.TryGetValue(name, out object v) && v is int i ? i : 0;
+        public void Update(float deltaTime) { }
+    }
+
+    public class Camera : Behaviour
+    {
+        public float fieldOfView = 60f;
+        public float aspect = 16f / 9f;
+        public bool orthographic;
+        public float orthographicSize = 5f;
+
+        public static Camera main
+        {
+            get
+            {
+                foreach (Object o in Host.FindObjects(typeof(Camera), false))
+                    if (o is Camera c && c.enabled && c.CompareTag("MainCamera")) return c;
+                return null;
+            }
+        }
+
+        public Vector3 WorldToViewportPoint(Vector3 p)
+        {
+            Vector3 l = Quaternion.Inverse(transform.rotation) * (p - transform.position);
+            float hy = orthographic ? orthographicSize : l.z * (float)Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+            if (hy == 0) hy = 1e-6f;
+            return new Vector3(0.5f + l.x / (hy * aspect) * 0.5f, 0.5f + l.y / hy * 0.5f, l.z);
+        }
+    }
+
+    public static class Gizmos
+    {
+        public static Color color { get; set; } = Color.white;
+        public static void DrawLine(Vector3 from, Vector3 to) { }
+    }
+}

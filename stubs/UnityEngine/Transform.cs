@@ -1,0 +1,111 @@
+// Stand-in for UnityEngine.Transform: the parent/child tree with real local and world position, rotation and scale.
+using System.Collections;
+using System.Collections.Generic;
+
+namespace UnityEngine
+{
+    public class Transform : Component, IEnumerable
+    {
+        internal Vector3 lp;
+        internal Quaternion lr = Quaternion.identity;
+        internal Vector3 ls = Vector3.one;
+        internal Transform par;
+        internal readonly List<Transform> children = new List<Transform>();
+
+        public Transform parent { get { return par; } set { SetParent(value, true); } }
+        public Transform root { get { Transform t = this; while (t.par != null) t = t.par; return t; } }
+        public int childCount => children.Count;
+        public Transform GetChild(int index) => children[index];
+
+        public void SetParent(Transform p) => SetParent(p, true);
+        public void SetParent(Transform p, bool worldPositionStays)
+        {
+            if (ReferenceEquals(p, par)) return;
+            for (Transform t = p; t != null; t = t.par)
+                if (ReferenceEquals(t, this)) { Debug.LogError("SetParent: a transform cannot be its own ancestor"); return; }
+            Vector3 wp = position, wsc = lossyScale;
+            Quaternion wr = rotation;
+            Host.ChangeActivation(go, () =>
+            {
+                par?.children.Remove(this);
+                par = p;
+                p?.children.Add(this);
+                if (worldPositionStays)
+                {
+                    position = wp;
+                    rotation = wr;
+                    Vector3 ps = p == null ? Vector3.one : p.lossyScale;
+                    ls = new Vector3(Div(wsc.x, ps.x), Div(wsc.y, ps.y), Div(wsc.z, ps.z));
+                }
+            });
+        }
+
+        private static float Div(float a, float b) => b == 0 ? 0 : a / b;
+
+        public Vector3 localPosition { get { return lp; } set { lp = value; } }
+        public Quaternion localRotation { get { return lr; } set { lr = value; } }
+        public Vector3 localScale { get { return ls; } set { ls = value; } }
+        public Vector3 localEulerAngles { get { return lr.eulerAngles; } set { lr = Quaternion.Euler(value); } }
+
+        public Vector3 position
+        {
+            get { return par == null ? lp : par.TransformPoint(lp); }
+            set { lp = par == null ? value : par.InverseTransformPoint(value); }
+        }
+        public Quaternion rotation
+        {
+            get { return par == null ? lr : par.rotation * lr; }
+            set { lr = par == null ? value : Quaternion.Inverse(par.rotation) * value; }
+        }
+        public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
+        public Vector3 lossyScale => par == null ? ls : Vector3.Scale(par.lossyScale, ls);
+
+        public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
+        public Vector3 right { get { return rotation * Vector3.right; } set { rotation = Quaternion.FromToRotation(Vector3.right, value); } }
+        public Vector3 up { get { return rotation * Vector3.up; } set { rotation = Quaternion.FromToRotation(Vector3.up, value); } }
+
+        public Vector3 TransformPoint(Vector3 p)
+        {
+            Vector3 v = lp + lr * Vector3.Scale(ls, p);
+            return par == null ? v : par.TransformPoint(v);
+        }
+        public Vector3 TransformPoint(float x, float y, float z) => TransformPoint(new Vector3(x, y, z));
+        public Vector3 InverseTransformPoint(Vector3 p)
+        {
+            Vector3 l = par == null ? p : par.InverseTransformPoint(p);
+            Vector3 v = Quaternion.Inverse(lr) * (l - lp);
+            return new Vector3(Div(v.x, ls.x), Div(v.y, ls.y), Div(v.z, ls.z));
+        }
+        public Vector3 TransformDirection(Vector3 d) => rotation * d;
+        public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
+
+        public Transform Find(string path)
+        {
+            Transform t = this;
+            foreach (string part in path.Split('/'))
+            {
+                if (part.Length == 0) continue;
+                Transform next = null;
+                foreach (Transform c in t.children) if (c.go.name == part) { next = c; break; }
+                if (next == null) return null;
+                t = next;
+            }
+            return t;
+        }
+        public Transform FindChild(string path) => Find(path);
+        public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.par) if (ReferenceEquals(t, p)) return true; return false; }
+
+        public int GetSiblingIndex() => par == null ? Host.RootIndex(this) : par.children.IndexOf(this);
+        public void SetSiblingIndex(int index)
+        {
+            if (par == null) return;
+            par.children.Remove(this);
+            par.children.Insert(Mathf.Clamp(index, 0, par.children.Count), this);
+        }
+        public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
+        public void SetAsFirstSibling() => SetSiblingIndex(0);
+        public void DetachChildren() { foreach (Transform c in children.ToArray()) c.SetParent(null, true); }
+
+        public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
+    }
+}
