@@ -29,6 +29,8 @@ namespace UnityEngine
             }
         }
         public static RuntimePlatform platform => RuntimePlatform.LinuxPlayer;
+        /// <summary>Unity's default bundle version.</summary>
+        public static string version => "1.0";
         public static bool isEditor => false;
         public static bool isConsolePlatform => false;
         public static bool isMobilePlatform => false;

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine's art and bundle assets (Texture, Texture2D, Sprite, Font, AudioClip, Material, Shader, RuntimeAnimatorController, AssetBundle) and WWW: blank placeholders.
+// Stand-in for UnityEngine's art and bundle assets (Texture, Texture2D, MovieTexture, Sprite, Font, AudioClip, Material, Shader, RuntimeAnimatorController, AssetBundle) and WWW: blank placeholders.
 using System;
 using System.IO;
 using System.Text;
@@ -15,6 +15,15 @@ namespace UnityEngine
     {
         public Texture2D() { }
         public Texture2D(int width, int height) { this.width = width; this.height = height; }
+    }
+
+    /// <summary>A blank movie of no length (duration 0): it ends as soon as it plays.</summary>
+    public class MovieTexture : Texture
+    {
+        public float duration { get; internal set; }
+        public bool isPlaying { get; private set; }
+        public void Play() { isPlaying = true; }
+        public void Stop() { isPlaying = false; }
     }
 
     public class Sprite : Object { }

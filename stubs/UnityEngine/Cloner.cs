@@ -41,6 +41,7 @@ namespace UnityEngine
         private static GameObject Build(GameObject src, Dictionary<Object, Object> map, GameObject parent)
         {
             var n = new GameObject(src.name, false) { active = src.active, tag = src.tag, layer = src.layer };
+            if (src.tr is RectTransform rect) n.MakeRect().CopyRect(rect);
             map[src] = n;
             map[src.tr] = n.tr;
             n.tr.lp = src.tr.lp;
@@ -71,6 +72,8 @@ namespace UnityEngine
             {
                 case null: return null;
                 case Object o: return map.TryGetValue(o, out Object n) ? n : o;
+                case Events.UnityEventBase e: return Activator.CreateInstance(e.GetType());
+                case AnimationCurve c: return new AnimationCurve(c.keys);
                 case Array a:
                     var arr = (Array)a.Clone();
                     for (int i = 0; i < arr.Length; i++) arr.SetValue(Remap(arr.GetValue(i), map), i);

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Collider, BoxCollider, Rigidbody, Animator, Camera and Gizmos: they keep their values; nothing moves or draws by itself.
+// Stand-in for UnityEngine.Collider, BoxCollider, Rigidbody, Animator, Camera and Gizmos: they keep their values; nothing moves, animates or draws by itself.
 using System;
 using System.Collections.Generic;
 
@@ -59,6 +59,13 @@ namespace UnityEngine
         public void SetInteger(string name, int value) { parameters[name] = value; }
         public int GetInteger(string name) => parameters.TryGetValue(name, out object v) && v is int i ? i : 0;
         public void Update(float deltaTime) { }
+        /// <summary>Nothing animates here: every state counts as finished.</summary>
+        public AnimatorStateInfo GetCurrentAnimatorStateInfo(int layerIndex) => new AnimatorStateInfo { normalizedTime = 1f };
+    }
+
+    public struct AnimatorStateInfo
+    {
+        public float normalizedTime { get; internal set; }
     }
 
     public class Camera : Behaviour
@@ -76,6 +83,18 @@ namespace UnityEngine
                     if (o is Camera c && c.enabled && c.CompareTag("MainCamera")) return c;
                 return null;
             }
+        }
+
+        public Vector3 ViewportToWorldPoint(Vector3 v)
+        {
+            float hy = orthographic ? orthographicSize : v.z * (float)Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+            return transform.position + transform.rotation * new Vector3((v.x - 0.5f) * 2f * hy * aspect, (v.y - 0.5f) * 2f * hy, v.z);
+        }
+
+        public Ray ViewportPointToRay(Vector3 v)
+        {
+            if (orthographic) return new Ray(ViewportToWorldPoint(new Vector3(v.x, v.y, 0f)), transform.forward);
+            return new Ray(transform.position, ViewportToWorldPoint(new Vector3(v.x, v.y, 1f)) - transform.position);
         }
 
         public Vector3 WorldToViewportPoint(Vector3 p)

@@ -1,4 +1,4 @@
-// Stand-in for the Unity player loop: UnityEngine.Host runs frames (Awake/OnEnable/Start/Update/LateUpdate/OnDisable/OnDestroy, coroutines, Invoke, Destroy) for the Player and the tests.
+// Stand-in for the Unity player loop: UnityEngine.Host runs frames (input, trigger contacts, Awake/OnEnable/Start/Update/LateUpdate/OnDisable/OnDestroy, coroutines, Invoke, Destroy) for the Player and the tests.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -25,6 +25,13 @@ namespace UnityEngine
         public static bool ThrowExceptions;
         /// <summary>Run at the start of each frame before Update, and at its very end.</summary>
         public static event Action FrameStarting, FrameEnded;
+
+        static Host()
+        {
+            FrameStarting += Input.BeginFrame;
+            FrameStarting += Physics.Step;
+            FrameEnded += Input.EndFrame;
+        }
 
         public static void RunFrames(int n) { for (int i = 0; i < n; i++) RunFrame(); }
 
@@ -80,6 +87,12 @@ namespace UnityEngine
             Resources.ClearCache();
             Time.Reset();
             Application.QuitRequested = false;
+            Input.Reset();
+            Physics.Reset();
+            SceneManagement.SceneManager.Reset();
+            Screen.Reset();
+            QualitySettings.Reset();
+            EventSystems.EventSystem.Clear();
             Exceptions.Clear();
             InFrame = false;
         }
@@ -203,6 +216,19 @@ namespace UnityEngine
             try { result = m.Invoke(mb, null); }
             catch (TargetInvocationException e) { Report(e.InnerException ?? e); return; }
             if (result is IEnumerator routine && !mb.isDestroyed) mb.StartCoroutine(routine);
+        }
+
+        /// <summary>Sends a message with one argument (OnTriggerEnter(Collider) and the like) to a behaviour that declares it.</summary>
+        internal static void Call(MonoBehaviour mb, string name, object arg)
+        {
+            MethodInfo m = null;
+            for (Type t = mb.GetType(); t != null && t != typeof(MonoBehaviour) && m == null; t = t.BaseType)
+                m = t.GetMethod(name, BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly, null, new[] { arg.GetType() }, null);
+            if (m == null) return;
+            object result;
+            try { result = m.Invoke(mb, new[] { arg }); }
+            catch (TargetInvocationException e) { Report(e.InnerException ?? e); return; }
+            if (result is IEnumerator routine && !mb.isDestroyed && mb.go.activeInHierarchy) mb.StartCoroutine(routine);
         }
 
         internal static void Report(Exception e)

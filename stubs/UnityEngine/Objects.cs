@@ -99,6 +99,7 @@ namespace UnityEngine
         public Component AddComponent(Type type)
         {
             if (type == typeof(Transform)) return tr;
+            if (type == typeof(RectTransform)) return tr as RectTransform ?? MakeRect();
             foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
                 foreach (Type req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
                     if (req != null && GetComponent(req) == null) AddComponent(req);
@@ -106,6 +107,19 @@ namespace UnityEngine
             if (c is MonoBehaviour mb && !isAsset) Host.AddBehaviour(mb);
             return c;
         }
+        /// <summary>As in Unity, a UI object's transform is replaced by a RectTransform, keeping its place in the tree.</summary>
+        internal RectTransform MakeRect()
+        {
+            var rt = new RectTransform { go = this, lp = tr.lp, lr = tr.lr, ls = tr.ls, par = tr.par };
+            rt.children.AddRange(tr.children);
+            foreach (Transform c in rt.children) c.par = rt;
+            if (tr.par != null) tr.par.children[tr.par.children.IndexOf(tr)] = rt;
+            components[components.IndexOf(tr)] = rt;
+            tr.isDestroyed = true;
+            tr = rt;
+            return rt;
+        }
+
         internal Component AddRaw(Type type)
         {
             if (!typeof(Component).IsAssignableFrom(type) || type.IsAbstract)

@@ -119,6 +119,7 @@ namespace UnityEngine
                 case ".shader": return typeof(Shader);
                 case ".ttf": case ".otf": case ".fontsettings": return typeof(Font);
                 case ".controller": case ".overridecontroller": return typeof(RuntimeAnimatorController);
+                case ".ogv": case ".mp4": case ".mov": case ".webm": return typeof(MovieTexture);
                 default: return null;
             }
         }

@@ -76,6 +76,14 @@ namespace UnityEngine
             Vector3 v = Quaternion.Inverse(lr) * (l - lp);
             return new Vector3(Div(v.x, ls.x), Div(v.y, ls.y), Div(v.z, ls.z));
         }
+        public Matrix4x4 worldToLocalMatrix
+        {
+            get
+            {
+                Matrix4x4 local = Matrix4x4.Scale(new Vector3(Div(1, ls.x), Div(1, ls.y), Div(1, ls.z))) * Matrix4x4.Rotate(Quaternion.Inverse(lr)) * Matrix4x4.Translate(-lp);
+                return par == null ? local : local * par.worldToLocalMatrix;
+            }
+        }
         public Vector3 TransformDirection(Vector3 d) => rotation * d;
         public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
 

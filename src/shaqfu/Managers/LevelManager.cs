@@ -220,6 +220,10 @@ namespace com.lordazo.shaqfu.Managers {
             // must not leak into the next one.
             Groups = new Dictionary<string, List<int>>();
             AudioManager.Instance.Clear();
+            // The session's managers let go of the level's entities while the world still holds them.
+            ZoneManager.Instance.FullClear();
+            ActivatorManager.Instance.Clear();
+            SlotManager.Instance.Clear();
         }
 
         private void FinishLevelUnloading(GameMode sessionGm)

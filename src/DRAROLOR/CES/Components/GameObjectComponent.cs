@@ -15,6 +15,16 @@ namespace com.lordazo.DRAROLOR.CES.Components
         public Rigidbody rigidBody;
         public Collider collider;
         public ProxyBehaviour proxyBehaivour;
+        private bool noAutoActivate;
+
+        /// <summary>
+        /// Whether activating the entity turns its game object on; on unless turned off.
+        /// </summary>
+        public bool AutoActivate
+        {
+            get { return !noAutoActivate; }
+            set { noAutoActivate = !value; }
+        }
 
         public GameObjectComponent(GameObject go) : this()
         {

@@ -31,7 +31,6 @@ namespace com.lordazo.DRAROLOR.CES.Core
             ComponentsManager = new ComponentsManager(MAX_ENTITIES_COUNT);
             SystemManager = new SystemManager(this);
             entitiesBitMask = new MaskList(this);
-            Container = new GameObject("EntityWorld%" + entityWorldType);
             entityWorldFactory = factory;
             factory.SetEntityWorld(this);
             EntityPool = new EntityPool(this);
@@ -42,7 +41,20 @@ namespace com.lordazo.DRAROLOR.CES.Core
         public SystemManager SystemManager { get; private set; }
         public EntityPool EntityPool { get; private set; }
         public EWFactory entityWorldFactory;
-        public GameObject Container { get; private set; }
+        private GameObject container;
+
+        /// <summary>
+        /// The parent of the entities' game objects; made again after DestroyContainer.
+        /// </summary>
+        public GameObject Container
+        {
+            get
+            {
+                if (container == null)
+                    container = new GameObject("EntityWorld%" + CurrentEntityWorldType);
+                return container;
+            }
+        }
         public bool IsComplete { get; set; }
 
         /// <summary>
@@ -60,8 +72,9 @@ namespace com.lordazo.DRAROLOR.CES.Core
         public bool Recache;
 
         /// <summary>
-        /// Indexes whose deactivation waits for the end of the frame.
+        /// Indexes whose activation or deactivation waits for the end of the frame.
         /// </summary>
+        public ReuseList<int> EntitiesToActivate = new ReuseList<int>(256, 256);
         public ReuseList<int> EntitiesToDeactivate = new ReuseList<int>(256, 256);
 
         private readonly SortedSet<int> activeEntities = new SortedSet<int>();
@@ -130,19 +143,26 @@ namespace com.lordazo.DRAROLOR.CES.Core
         }
 
         /// <summary>
-        /// Marks the entity active, turns on its game object and tells its systems. With
-        /// toContainer, an object left in the pool's container goes back to the world's.
+        /// Now, or with immediate false at the end of the frame: marks the entity active, puts its
+        /// game object back in the world's container and, unless its AutoActivate is off, turns it
+        /// on, and tells its systems.
         /// </summary>
-        public void ActivateEntity(int entityIndex, bool toContainer = true)
+        public void ActivateEntity(int entityIndex, bool immediate = true)
         {
-            activeEntities.Add(entityIndex);
             EntitiesToDeactivate.Remove(entityIndex);
+            if (!immediate)
+            {
+                if (!EntitiesToActivate.Contains(entityIndex))
+                    EntitiesToActivate.Add(entityIndex);
+                return;
+            }
+            activeEntities.Add(entityIndex);
             var go = ComponentsManager.GetComponentsMapByType<GameObjectComponent>()[entityIndex];
             if (go.gameObject != null)
             {
-                if (toContainer)
-                    go.transform.parent = Container.transform;
-                go.gameObject.SetActive(true);
+                go.transform.parent = Container.transform;
+                if (go.AutoActivate)
+                    go.gameObject.SetActive(true);
             }
             if (SystemManager.Systems != null)
                 foreach (var system in SystemManager.Systems)
@@ -156,6 +176,7 @@ namespace com.lordazo.DRAROLOR.CES.Core
         /// </summary>
         public void DeactivateEntity(int entityIndex, bool immediate = false)
         {
+            EntitiesToActivate.Remove(entityIndex);
             if (!immediate)
             {
                 if (!EntitiesToDeactivate.Contains(entityIndex))
@@ -180,6 +201,7 @@ namespace com.lordazo.DRAROLOR.CES.Core
             var go = ComponentsManager.GetComponentsMapByType<GameObjectComponent>()[entityIndex].gameObject;
             entityWorldFactory.OnRemoveEntity(entityIndex);
             activeEntities.Remove(entityIndex);
+            EntitiesToActivate.Remove(entityIndex);
             EntitiesToDeactivate.Remove(entityIndex);
             if (go != null)
                 UnityEngine.Object.Destroy(go);
@@ -238,7 +260,7 @@ namespace com.lordazo.DRAROLOR.CES.Core
 
         /// <summary>
         /// Recaches the systems when masks changed, then runs the systems of that loop. The end of
-        /// LateUpdate carries out the deactivations that waited.
+        /// LateUpdate carries out the activations and deactivations that waited.
         /// </summary>
         public void Update()
         {
@@ -248,6 +270,12 @@ namespace com.lordazo.DRAROLOR.CES.Core
         public void LateUpdate()
         {
             Process(GameLoopType.LateUpdate);
+            while (EntitiesToActivate.Total > 0)
+            {
+                int entityIndex = EntitiesToActivate.InnerList[0];
+                EntitiesToActivate.RemoveIndexAt(0);
+                ActivateEntity(entityIndex, true);
+            }
             while (EntitiesToDeactivate.Total > 0)
             {
                 int entityIndex = EntitiesToDeactivate.InnerList[0];
@@ -289,6 +317,7 @@ namespace com.lordazo.DRAROLOR.CES.Core
             EmptyEntitiesIndexes.Clear();
             RecacheIndexes.Clear();
             Recache = false;
+            EntitiesToActivate.ClearIndexes();
             EntitiesToDeactivate.ClearIndexes();
             activeEntities.Clear();
             lookup.Clear();
@@ -301,7 +330,7 @@ namespace com.lordazo.DRAROLOR.CES.Core
 
         public void DestroyContainer()
         {
-            UnityEngine.Object.Destroy(Container);
+            UnityEngine.Object.Destroy(container);
         }
 
         /// <summary>

@@ -24,8 +24,8 @@ namespace com.lordazo.DRAROLOR.CES.Model
         }
 
         /// <summary>
-        /// Keeps the values held here and adds the entries of defaults that are missing; type and
-        /// default value always come from defaults.
+        /// Keeps the values held here and adds the entries of defaults that are missing; the type
+        /// and the default value (the default file's value) always come from defaults.
         /// </summary>
         public void MergeOver(ConfigSL defaults)
         {
@@ -38,7 +38,7 @@ namespace com.lordazo.DRAROLOR.CES.Model
                     name = param.name,
                     value = own != null ? own.value : param.value,
                     type = param.type,
-                    defaultValue = param.defaultValue
+                    defaultValue = param.defaultValue ?? param.value
                 });
             }
             foreach (var param in data ?? new ParameterValueSL[0])

@@ -79,6 +79,14 @@ namespace com.lordazo.DRAROLOR.CES.Model
             return new ComponentSL();
         }
 
+        /// <summary>
+        /// The parameter of the component of that type; an empty one when either is missing.
+        /// </summary>
+        public ParameterValueSL GetParameterValue(Type componentType, string paramName)
+        {
+            return GetComponentByType(componentType).GetParamWithName(paramName);
+        }
+
         private int IndexOfComponent(Type componentType)
         {
             if (components != null)

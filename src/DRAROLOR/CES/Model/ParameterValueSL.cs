@@ -9,7 +9,8 @@ namespace com.lordazo.DRAROLOR.CES.Model
 {
     /// <summary>
     /// One named parameter of a description or of the settings. The value is kept as text and read
-    /// through the Get* converters (invariant culture; arrays are split on ';').
+    /// through the Get* converters (invariant culture; arrays are split on ';'); a parameter with
+    /// no value reads as false or 0.
     /// </summary>
     [Serializable]
     public class ParameterValueSL : DataItem
@@ -26,6 +27,13 @@ namespace com.lordazo.DRAROLOR.CES.Model
         [XmlAttribute]
         public string defaultValue;
 
+        /// <summary>
+        /// A list value given as one element per item instead of ';'-separated text.
+        /// </summary>
+        [XmlArray("values")]
+        [XmlArrayItem("value")]
+        public string[] values;
+
         public override string Name
         {
             get { return name; }
@@ -38,22 +46,22 @@ namespace com.lordazo.DRAROLOR.CES.Model
 
         public string[] GetStringArray
         {
-            get { return string.IsNullOrEmpty(value) ? new string[0] : value.Split(';'); }
+            get { return values ?? (string.IsNullOrEmpty(value) ? new string[0] : value.Split(';')); }
         }
 
         public bool GetBool
         {
-            get { return value != null && bool.Parse(value); }
+            get { return value == "1" || string.Equals(value, "true", StringComparison.OrdinalIgnoreCase); }
         }
 
         public float GetFloat
         {
-            get { return float.Parse(value, CultureInfo.InvariantCulture); }
+            get { return string.IsNullOrEmpty(value) ? 0f : float.Parse(value, CultureInfo.InvariantCulture); }
         }
 
         public int GetInt
         {
-            get { return int.Parse(value, CultureInfo.InvariantCulture); }
+            get { return string.IsNullOrEmpty(value) ? 0 : int.Parse(value, CultureInfo.InvariantCulture); }
         }
 
         /// <summary>
@@ -66,7 +74,8 @@ namespace com.lordazo.DRAROLOR.CES.Model
                 name = name ?? other.name,
                 value = value ?? other.value,
                 type = type,
-                defaultValue = defaultValue ?? other.defaultValue
+                defaultValue = defaultValue ?? other.defaultValue,
+                values = values ?? other.values
             };
         }
 

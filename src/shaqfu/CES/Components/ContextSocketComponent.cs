@@ -21,7 +21,7 @@ namespace com.lordazo.shaqfu.CES.Components
             // With no offset text, Offset keeps its zero default.
             if (!string.IsNullOrEmpty(offset))
             {
-                Offset = offset.ParseStrToVec3(';');
+                Offset = VectorUtils.ParseStrToVec3(offset, ';');
             }
         }
     }

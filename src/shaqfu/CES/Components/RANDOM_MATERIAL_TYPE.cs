@@ -8,6 +8,7 @@ namespace com.lordazo.shaqfu.CES.Components
     public enum RANDOM_MATERIAL_TYPE
     {
         OFFSET,
-        COLOR
+        COLOR,
+        UNIQUE
     }
 }

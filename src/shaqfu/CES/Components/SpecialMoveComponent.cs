@@ -202,21 +202,4 @@ namespace com.lordazo.shaqfu.CES.Components {
             FailTimer = 0;
         }
     }
-    public struct SpecialMoveObject {
-        public string Key;
-        public string Moves;
-        public float TimeToFailDelay;
-        public bool ShowFailAnim;
-        public string SuccessMoveSelfModsGroup;
-        public string SuccessMoveTargetModsGroup;
-        public string FailMoveSelfModsGroup;
-        public string FailMoveTargetModsGroup;
-        public Dictionary<string, string> SuccessLookupModGroup;
-        public Dictionary<string, string> MoveModGroup;
-        public string TimeMoveSelfModsGroup;
-        public string TimeMoveTargetModsGroup;
-        public string SuccessSelfModsGroup;
-        public string SuccessTargetModsGroup;
-        public bool LookupDisableAttack;
-    }
 }

@@ -35,7 +35,30 @@ namespace com.lordazo.shaqfu.CES.Core {
 		}
 		#endregion
 
+		/// <summary>
+		/// Finds, among the entities that exist, those the session reaches by name: the player (the
+		/// entity with an InputComponent) and the single music, dialogue, cutscene and exclamation
+		/// entities. A name already given keeps its entity.
+		/// </summary>
 		public void UpdateIndexes() {
+			for (int i = 0; i < EntityWorld.EntitiesBitMask.Count; i++) {
+				if (EntityWorld.EmptyEntitiesIndexes.Contains(i)) {
+					continue;
+				}
+				if (EntityWorld.PlayerIndex < 0 && EntityWorld.EntityHasComponent(i, typeof(InputComponent))) {
+					EntityWorld.PlayerIndex = i;
+				}
+				UpdateIndex(i, typeof(MusicProcessorComponent), "musicIndex");
+				UpdateIndex(i, typeof(DialogueComponent), "dialogueIndex");
+				UpdateIndex(i, typeof(CutsceneComponent), "cutsceneIndex");
+				UpdateIndex(i, typeof(ExclamationComponent), "exclamationIndex");
+			}
+		}
+
+		private void UpdateIndex(int entityIndex, System.Type componentType, string indexName) {
+			if (EntityWorld.GetIndex(indexName) < 0 && EntityWorld.EntityHasComponent(entityIndex, componentType)) {
+				EntityWorld.SetIndex(indexName, entityIndex);
+			}
 		}
 	}
 }

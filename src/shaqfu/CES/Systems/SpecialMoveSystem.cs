@@ -26,6 +26,7 @@ namespace com.lordazo.shaqfu.CES.Systems {
         protected EventedList<AttackCollisionComponent> attackCollisionComponents;
         protected EventedList<AttackComponent> attackComponents;
         protected EventedList<AttackTimeComponent> attackTimeComponents;
+        protected EventedList<HealthComponent> attackHitDataComponents;
         /// <summary>
         /// Input counts as a press above 0.25 and as released below 0.1; the gap stops noise near
         /// one threshold from flickering between states.
@@ -46,6 +47,7 @@ namespace com.lordazo.shaqfu.CES.Systems {
             attackCollisionComponents = entityWorld.ComponentsManager.GetComponentsMapByType<AttackCollisionComponent>();
             attackComponents = entityWorld.ComponentsManager.GetComponentsMapByType<AttackComponent>();
             attackTimeComponents = entityWorld.ComponentsManager.GetComponentsMapByType<AttackTimeComponent>();
+            attackHitDataComponents = entityWorld.ComponentsManager.GetComponentsMapByType<HealthComponent>();
         }
 
         public override void ProcessEntity(int entityIndex) {

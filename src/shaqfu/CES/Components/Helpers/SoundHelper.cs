@@ -77,7 +77,7 @@ namespace com.lordazo.shaqfu.CES.Components.Helpers
 		/// <param name="world">World.</param>
 		/// <param name="dialogueName">Dialogue name.</param>
 		/// <param name="delay">Delay.</param>
-		public static void StartVODialogue( EntityWorld world, string dialogueName, float delay = 0 )
+		public static void StartVODialogue( EntityWorld world, string dialogueName = null, float delay = 0 )
 		{
 			var components = world.ComponentsManager.GetComponentsMapByType<DialogueComponent>();
 			var dialogueIndex = world.GetIndex( "dialogueIndex" );

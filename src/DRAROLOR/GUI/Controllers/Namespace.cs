@@ -1,0 +1,3 @@
+namespace com.lordazo.DRAROLOR.GUI.Controllers
+{
+}
