@@ -11,7 +11,7 @@ namespace com.lordazo.shaqfu.Core
 {
     /// <summary>
     /// The game object of the main scene. On Awake it builds what the game reads from it: the
-    /// settings, the play state, the profile, the game config (game.config), the data lists
+    /// settings, the play state over the save read anew, the profile, the game config (game.config), the data lists
     /// (levels, bestiary, dialogues and exclamations, each a .paramobj) and the menu and session
     /// modes; on Start it starts the input and the menu.
     /// </summary>
@@ -42,7 +42,7 @@ namespace com.lordazo.shaqfu.Core
             CurrentGameSettings = new GameSettings();
             CurrentGameSettings.Init();
             CurrentGameState = new SFGameState();
-            CurrentGameState.LoadState(SaveManager.Instance.CurrentSave);
+            CurrentGameState.LoadState(new SaveData());
             CurrentGameState.OnPlayStateChanged += OnPlayStateChanged;
             Profile = Profile.Load();
             config = LoadData("game.config") as ConfigSL;

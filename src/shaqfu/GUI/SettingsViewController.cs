@@ -304,7 +304,7 @@ namespace com.lordazo.shaqfu.GUI {
 				ShaqFuGame.Instance.StartCoroutine(WaitForScreenChange(width, height, state));
 			}
 
-			Game.Instance.CurrentGameSettings.ApplyChanges();
+			Game.Instance.CurrentGameSettings.ApplyChanges(true);
 
 			StartCoroutine(_Hide(() => {
 				// резервируем значения и закрываем окно

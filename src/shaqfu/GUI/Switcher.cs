@@ -1,3 +1,4 @@
+using com.lordazo.shaqfu.Core;
 using System;
 using UnityEngine;
 using UnityEngine.Events;
@@ -98,7 +99,7 @@ namespace com.lordazo.shaqfu.GUI
         {
             if (Label != null && _values != null && _value >= 0 && _value < _values.Length)
             {
-                Label.text = _values[_value];
+                Label.text = Localization.Substitute(_values[_value]);
             }
         }
     }

@@ -1,0 +1,132 @@
+// The Player's part of the Unity player: the game's main scene, built in code, with blank placeholders for the references an inspector would hold.
+using System;
+using System.Collections;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using com.lordazo.shaqfu.Core;
+using UnityEngine;
+
+namespace Player
+{
+    public static class Scene
+    {
+        public static readonly Assembly Game = typeof(ShaqFuGame).Assembly;
+        public static readonly Type ScreenType = Game.GetType("com.lordazo.shaqfu.GUI.BaseViewController");
+        private static readonly Assembly Engine = typeof(GameObject).Assembly;
+        private static readonly List<Component> screens = new List<Component>();
+
+        /// <summary>The camera, the GUI system with one inactive child per screen, the managers, and last the game.</summary>
+        public static void Build()
+        {
+            GameObject camera = new GameObject(ShaqFuGame.CAMERA_NAME);
+            camera.tag = "MainCamera";
+            camera.AddComponent<Camera>();
+            Add(camera, Engine.GetType("UnityEngine.AudioListener"));
+
+            GameObject gui = new GameObject("GUISystem");
+            gui.tag = "GUISystem";
+            GameObject eventSystem = Child(gui, "EventSystem", true);
+            Add(eventSystem, Engine.GetType("UnityEngine.EventSystems.EventSystem"));
+            // The game's input module, which the settings screen asks for its pointer.
+            Add(eventSystem, Game.GetTypes().FirstOrDefault(t => t.Name == "StandaloneInputModulePlus"));
+            screens.Clear();
+            foreach (Type type in Concrete(ScreenType))
+                screens.Add(Child(gui, type.Name, false).AddComponent(type));
+            foreach (Component screen in screens)
+                Fill(screen.gameObject, new List<Component>());
+
+            IEnumerable<Type> singletons = new[] { "TitleScreen", "PS4Canvas", "ShaqSteamManager" }
+                .Select(name => Game.GetTypes().FirstOrDefault(t => t.Name == name))
+                .Where(t => t != null && typeof(MonoBehaviour).IsAssignableFrom(t) && !t.IsAbstract);
+            foreach (Type type in Concrete(Game.GetType("com.lordazo.DRAROLOR.Utils.Core.BaseManager")).Concat(singletons))
+                new GameObject(type.Name).AddComponent(type);
+
+            new GameObject("Game").AddComponent<ShaqFuGame>();
+        }
+
+        private static IEnumerable<Type> Concrete(Type baseType)
+        {
+            if (baseType == null) return new Type[0];
+            return Game.GetTypes().Where(t => t.IsClass && !t.IsAbstract && !t.ContainsGenericParameters && t.IsSubclassOf(baseType)).OrderBy(t => t.Name);
+        }
+
+        private static void Add(GameObject go, Type type)
+        {
+            if (type != null) go.AddComponent(type);
+        }
+
+        /// <summary>A child made inactive (if asked) and parented before it gets components, so nothing wakes before its screen shows.</summary>
+        private static GameObject Child(GameObject parent, string name, bool active)
+        {
+            GameObject go = new GameObject(name);
+            go.SetActive(active);
+            go.transform.SetParent(parent.transform, false);
+            return go;
+        }
+
+        private static void Fill(GameObject go, List<Component> path)
+        {
+            foreach (Component c in go.GetComponents<Component>())
+                if (c.GetType().Assembly == Game && !path.Contains(c))
+                    Fill(c, path);
+        }
+
+        /// <summary>Every empty field that Unity would serialize and that holds objects gets blank placeholders.</summary>
+        private static void Fill(Component c, List<Component> path)
+        {
+            path.Add(c);
+            for (Type t = c.GetType(); t != null && t.Assembly == Game; t = t.BaseType)
+                foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
+                {
+                    if (!(f.IsPublic || f.IsDefined(typeof(SerializeField), true)) || f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly) continue;
+                    // A prefab is an asset that the scene may leave empty (the code tests it as a switch), not an object of the scene.
+                    if (f.Name.EndsWith("Prefab")) continue;
+                    Type element = f.FieldType.IsArray ? f.FieldType.GetElementType()
+                        : f.FieldType.IsGenericType && f.FieldType.GetGenericTypeDefinition() == typeof(List<>) ? f.FieldType.GetGenericArguments()[0] : null;
+                    object value = f.GetValue(c);
+                    if (element == null && (value == null || (value is UnityEngine.Object o && !o)))
+                    {
+                        object made = Make(f.FieldType, f.Name, c.gameObject, path);
+                        if (made != null) f.SetValue(c, made);
+                    }
+                    else if (element != null && (value == null || ((ICollection)value).Count == 0) && Placeable(element))
+                    {
+                        IList list = f.FieldType.IsArray ? Array.CreateInstance(element, 8) : (IList)Activator.CreateInstance(f.FieldType);
+                        for (int i = 0; i < 8; i++)
+                        {
+                            object made = Make(element, f.Name + "[" + i + "]", c.gameObject, path);
+                            if (f.FieldType.IsArray) list[i] = made; else list.Add(made);
+                        }
+                        f.SetValue(c, list);
+                    }
+                }
+            path.RemoveAt(path.Count - 1);
+        }
+
+        private static bool Placeable(Type type)
+        {
+            return type == typeof(GameObject) || (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
+                || (typeof(UnityEngine.Object).IsAssignableFrom(type) && type.Assembly == Engine && !type.IsAbstract && type.GetConstructor(Type.EmptyTypes) != null);
+        }
+
+        /// <summary>A child object named after the field for objects and components (a screen or an enclosing component is referenced, not made again); a blank asset for assets.</summary>
+        private static object Make(Type type, string name, GameObject owner, List<Component> path)
+        {
+            if (!Placeable(type)) return null;
+            if (type == typeof(GameObject)) return Child(owner, name, true);
+            if (typeof(Component).IsAssignableFrom(type))
+            {
+                Component existing = path.LastOrDefault(type.IsInstanceOfType) ?? (ScreenType != null && ScreenType.IsAssignableFrom(type) ? screens.FirstOrDefault(type.IsInstanceOfType) : null);
+                if (existing != null) return existing;
+                GameObject go = Child(owner, name, true);
+                Component made = go.GetComponent(type) ?? go.AddComponent(type);
+                Fill(go, path);
+                return made;
+            }
+            var asset = (UnityEngine.Object)Activator.CreateInstance(type);
+            asset.name = name;
+            return asset;
+        }
+    }
+}
