@@ -148,6 +148,7 @@ namespace Player
             if (c is Slider s) return "slider " + name + ": " + F(s.value);
             if (c is Toggle g) return "toggle " + name + ": " + (g.isOn ? "on" : "off");
             if (c is Button u) return u.interactable ? null : "button " + name + ": disabled";
+            if (c.GetType().Assembly == Scene.Game && Member(c, "opened") is bool opened) return "item " + name + ": " + (opened ? "open" : "locked");
             PropertyInfo value = c.GetType().GetProperty("value", BindingFlags.Instance | BindingFlags.Public);
             if (c.GetType().Assembly != Scene.Game || value == null || value.PropertyType != typeof(int)) return null;
             int v = (int)value.GetValue(c);

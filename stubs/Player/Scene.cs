@@ -68,15 +68,30 @@ namespace Player
         private static void Fill(GameObject go, List<Component> path)
         {
             foreach (Component c in go.GetComponents<Component>())
-                if (c.GetType().Assembly == Game && !path.Contains(c))
+                if (Inspected(c.GetType()) && !path.Contains(c))
                     Fill(c, path);
+        }
+
+        /// <summary>The game's components, and the UI widgets whose references (a scroll view's viewport and content) the scene sets.</summary>
+        private static bool Inspected(Type type)
+        {
+            return type.Assembly == Game || type.Namespace == "UnityEngine.UI";
+        }
+
+        /// <summary>
+        /// A placeholder sits in a frame and a panel of its own, as a widget of a real scene does, so code that reaches its
+        /// parent's parent (to show or hide the widget's panel) stays within the placeholder.
+        /// </summary>
+        private static GameObject Placeholder(GameObject owner, string name)
+        {
+            return Child(Child(Child(owner, name + "#frame", true), name + "#panel", true), name, true);
         }
 
         /// <summary>Every empty field that Unity would serialize and that holds objects gets blank placeholders.</summary>
         private static void Fill(Component c, List<Component> path)
         {
             path.Add(c);
-            for (Type t = c.GetType(); t != null && t.Assembly == Game; t = t.BaseType)
+            for (Type t = c.GetType(); t != null && Inspected(t); t = t.BaseType)
                 foreach (FieldInfo f in t.GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.DeclaredOnly))
                 {
                     if (!(f.IsPublic || f.IsDefined(typeof(SerializeField), true)) || f.IsDefined(typeof(NonSerializedAttribute), false) || f.IsInitOnly) continue;
@@ -92,8 +107,10 @@ namespace Player
                     }
                     else if (element != null && (value == null || ((ICollection)value).Count == 0) && Placeable(element))
                     {
-                        IList list = f.FieldType.IsArray ? Array.CreateInstance(element, 8) : (IList)Activator.CreateInstance(f.FieldType);
-                        for (int i = 0; i < 8; i++)
+                        // A list holds its template, which the code clones as it needs more; an array is sized in the inspector.
+                        int count = f.FieldType.IsArray ? 8 : 1;
+                        IList list = f.FieldType.IsArray ? Array.CreateInstance(element, count) : (IList)Activator.CreateInstance(f.FieldType);
+                        for (int i = 0; i < count; i++)
                         {
                             object made = Make(element, f.Name + "[" + i + "]", c.gameObject, path);
                             if (f.FieldType.IsArray) list[i] = made; else list.Add(made);
@@ -107,26 +124,27 @@ namespace Player
         private static bool Placeable(Type type)
         {
             return type == typeof(GameObject) || (typeof(Component).IsAssignableFrom(type) && !type.IsAbstract)
-                || (typeof(UnityEngine.Object).IsAssignableFrom(type) && type.Assembly == Engine && !type.IsAbstract && type.GetConstructor(Type.EmptyTypes) != null);
+                || (type.Assembly == Engine && type.IsClass && !type.IsAbstract && type.GetConstructor(Type.EmptyTypes) != null);
         }
 
-        /// <summary>A child object named after the field for objects and components (a screen or an enclosing component is referenced, not made again); a blank asset for assets.</summary>
+        /// <summary>An object named after the field for objects and components (a screen or an enclosing component is referenced, not made again); a blank asset for assets and a new value for the engine's serialized classes.</summary>
         private static object Make(Type type, string name, GameObject owner, List<Component> path)
         {
             if (!Placeable(type)) return null;
-            if (type == typeof(GameObject)) return Child(owner, name, true);
+            if (type == typeof(GameObject)) return Placeholder(owner, name);
             if (typeof(Component).IsAssignableFrom(type))
             {
                 Component existing = path.LastOrDefault(type.IsInstanceOfType) ?? (ScreenType != null && ScreenType.IsAssignableFrom(type) ? screens.FirstOrDefault(type.IsInstanceOfType) : null);
                 if (existing != null) return existing;
-                GameObject go = Child(owner, name, true);
+                GameObject go = Placeholder(owner, name);
                 Component made = go.GetComponent(type) ?? go.AddComponent(type);
                 Fill(go, path);
                 return made;
             }
-            var asset = (UnityEngine.Object)Activator.CreateInstance(type);
-            asset.name = name;
-            return asset;
+            // An asset, or a value the inspector always holds (an AnimationCurve).
+            object value = Activator.CreateInstance(type);
+            if (value is UnityEngine.Object asset) asset.name = name;
+            return value;
         }
     }
 }

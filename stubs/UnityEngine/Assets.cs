@@ -20,7 +20,8 @@ namespace UnityEngine
     /// <summary>A blank movie of no length (duration 0): it ends as soon as it plays.</summary>
     public class MovieTexture : Texture
     {
-        public float duration { get; internal set; }
+        /// <summary>A blank placeholder movie lasts one second.</summary>
+        public float duration { get; internal set; } = 1f;
         public bool isPlaying { get; private set; }
         public void Play() { isPlaying = true; }
         public void Stop() { isPlaying = false; }

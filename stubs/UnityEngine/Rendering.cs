@@ -34,6 +34,7 @@ namespace UnityEngine
     {
         [SerializeField] private Keyframe[] m_Keys;
 
+        public AnimationCurve() : this(new Keyframe[0]) { }
         public AnimationCurve(params Keyframe[] keys) { this.keys = keys; }
         public Keyframe[] keys
         {

@@ -5,7 +5,7 @@ using com.lordazo.shaqfu.Managers;
 namespace com.lordazo.shaqfu.Core
 {
     /// <summary>
-    /// The main menu. Coming back from a level it unloads that level; when a level is asked for
+    /// The main menu, with the menu theme. Coming back from a level it unloads that level; when a level is asked for
     /// (DirtyLevelInfo) it has LevelManager load it once no load or unload is running, and goes
     /// back to the menu screen if the level is refused.
     /// </summary>
@@ -22,6 +22,8 @@ namespace com.lordazo.shaqfu.Core
         public override void Activate()
         {
             base.Activate();
+            AudioManager.Instance.SetMainTheme(ShaqFuGame.Instance.GetConfigString("menuTheme"));
+            AudioManager.Instance.TransitionToSnapshots("Menu", 0f);
             if (LevelManager.Instance != null && !string.IsNullOrEmpty(LevelManager.Instance.CurrentLevelLoaded))
                 LevelManager.Instance.StartCoroutine(LevelManager.Instance.UnloadLevel());
         }

@@ -431,6 +431,12 @@ namespace com.lordazo.shaqfu.Core
             // both happen here.
             this.movieViewController.gameObject.SetActive(false);
             PopViewController(this.movieViewController, false);
+            // A movie chapter was started from the chapter screen, which is still open: back to it.
+            if (this.chapterViewControllers[this._chapterViewControllerIndex].gameObject.activeSelf)
+            {
+                this.chapterViewControllers[this._chapterViewControllerIndex].Show(this.levelIndex);
+                return;
+            }
             this.bestiaryViewController.ShowWithoutAnim();
         }
 

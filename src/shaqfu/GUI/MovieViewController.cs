@@ -2,6 +2,7 @@ using System;
 using System.Collections;
 using com.lordazo.DRAROLOR.RIS;
 using com.lordazo.DRAROLOR.RMS;
+using com.lordazo.shaqfu.Core;
 using com.lordazo.shaqfu.GUI.Events;
 using UnityEngine;
 using UnityEngine.UI;
@@ -28,12 +29,13 @@ namespace com.lordazo.shaqfu.GUI
         private bool _skip;
 
         /// <summary>
-        /// backgroundAction runs as soon as the movie starts, so its work goes on behind the
-        /// movie. fadeOut lets the screen's animator fade out before the end is reported.
+        /// The movie counts as played for the profile. backgroundAction runs as soon as the movie
+        /// starts, so its work goes on behind the movie. fadeOut lets the screen's animator fade out before the end is reported.
         /// </summary>
         public IEnumerator LoadAndPlay(string movie, bool fadeOut, Action backgroundAction)
         {
             _skip = false;
+            ShaqFuGame.Instance.Profile.CanPlayMovie(movie);
             _movie = ResourceManager.LoadUnityResource("Movies/" + movie, typeof(MovieTexture)) as MovieTexture;
             MovieImage.texture = _movie;
             _movie.Play();
