@@ -39,7 +39,6 @@ namespace Steamworks
     public static class SteamAPI
     {
         public static bool Init() => false;
-        public static bool IsSteamRunning() => false;
         public static void RunCallbacks() { }
         public static void Shutdown() { }
     }

@@ -33,10 +33,6 @@ namespace UnityEngine
         public static string version => "1.0";
         public static bool isEditor => false;
         public static bool isConsolePlatform => false;
-        public static bool isMobilePlatform => false;
-        public static bool isPlaying => true;
-        public static int targetFrameRate { get; set; } = -1;
-        public static bool runInBackground { get; set; }
         public static void Quit() { QuitRequested = true; }
     }
 }

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.AudioSource and AudioRolloffMode: a source keeps its clip, volume, pitch, loop, mute and play state; nothing sounds.
+// Stand-in for UnityEngine.AudioSource and AudioRolloffMode: a source keeps its clip, volume, loop and play state; nothing sounds.
 namespace UnityEngine
 {
     public enum AudioRolloffMode { Logarithmic = 0, Linear = 1, Custom = 2 }
@@ -10,9 +10,7 @@ namespace UnityEngine
 
         public AudioClip clip { get; set; }
         public float volume { get; set; } = 1f;
-        public float pitch { get; set; } = 1f;
         public bool loop { get; set; }
-        public bool mute { get; set; }
         public AudioRolloffMode rolloffMode { get; set; } = AudioRolloffMode.Logarithmic;
 
         /// <summary>A clip without loop ends after its length (real time, as audio ignores timeScale); a clip of unknown (0) length plays until stopped.</summary>

@@ -8,7 +8,7 @@ namespace UnityEngine
 {
     internal static class Cloner
     {
-        internal static Object Clone(Object original, Transform parent, Vector3? position, Quaternion? rotation, bool worldPositionStays = false)
+        internal static Object Clone(Object original, Vector3? position, Quaternion? rotation)
         {
             if (Object.IsNull(original)) throw new ArgumentException("The Object you want to instantiate is null.");
             GameObject src = original as GameObject ?? (original as Component)?.gameObject;
@@ -25,9 +25,8 @@ namespace UnityEngine
             if (src.isAsset) root.active = true;
             foreach (var kv in map)
                 if (kv.Key is Component sc && !(sc is Transform)) CopyFields(sc, kv.Value, map);
-            if (!Object.IsNull(parent)) { root.tr.par = parent; parent.children.Add(root.tr); }
             if (position.HasValue) { root.tr.position = position.Value; root.tr.rotation = rotation ?? Quaternion.identity; }
-            else if ((!Object.IsNull(parent) && worldPositionStays) || (Object.IsNull(parent) && src.tr.par != null)) { root.tr.position = src.tr.position; root.tr.rotation = src.tr.rotation; }
+            else if (src.tr.par != null) { root.tr.position = src.tr.position; root.tr.rotation = src.tr.rotation; }
             foreach (GameObject n in Host.SubTree(root))
             {
                 Host.Register(n);

@@ -34,28 +34,18 @@ namespace UnityEngine
     public class Rigidbody : Component
     {
         public Vector3 velocity;
-        public Vector3 angularVelocity;
-        public bool isKinematic;
-        public bool useGravity = true;
-        public float mass = 1f;
-        public Vector3 position { get { return transform.position; } set { transform.position = value; } }
-        public Quaternion rotation { get { return transform.rotation; } set { transform.rotation = value; } }
-        public void MovePosition(Vector3 p) { transform.position = p; }
-        public void MoveRotation(Quaternion r) { transform.rotation = r; }
     }
 
     public class Animator : Behaviour
     {
         [NonSerialized] private readonly Dictionary<string, object> parameters = new Dictionary<string, object>();
         public float speed = 1f;
-        public RuntimeAnimatorController runtimeAnimatorController;
 
         public void SetTrigger(string name) { parameters[name] = true; }
         public void ResetTrigger(string name) { parameters[name] = false; }
         public void SetBool(string name, bool value) { parameters[name] = value; }
         public bool GetBool(string name) => parameters.TryGetValue(name, out object v) && v is bool b && b;
         public void SetFloat(string name, float value) { parameters[name] = value; }
-        public float GetFloat(string name) => parameters.TryGetValue(name, out object v) && v is float f ? f : 0f;
         public void SetInteger(string name, int value) { parameters[name] = value; }
         public int GetInteger(string name) => parameters.TryGetValue(name, out object v) && v is int i ? i : 0;
         public void Update(float deltaTime) { }

@@ -1,5 +1,4 @@
-// Stand-in for UnityEngine.YieldInstruction, Coroutine, WaitForSeconds, WaitForSecondsRealtime, WaitForEndOfFrame and AsyncOperation; Host runs them.
-using System;
+// Stand-in for UnityEngine.YieldInstruction, Coroutine, WaitForSeconds, WaitForEndOfFrame and AsyncOperation; Host runs them.
 using System.Collections;
 using System.Collections.Generic;
 
@@ -13,7 +12,7 @@ namespace UnityEngine
         internal readonly IEnumerator routine;
         internal readonly Stack<IEnumerator> stack = new Stack<IEnumerator>();
         internal readonly List<Coroutine> waiters = new List<Coroutine>();
-        internal bool done, stopped;
+        internal bool done;
         internal Wait kind;
         internal int readyFrame;
         internal double resumeAt;
@@ -34,12 +33,6 @@ namespace UnityEngine
         public WaitForSeconds(float seconds) { this.seconds = seconds; }
     }
 
-    public class WaitForSecondsRealtime : YieldInstruction
-    {
-        public float waitTime { get; set; }
-        public WaitForSecondsRealtime(float time) { waitTime = time; }
-    }
-
     public sealed class WaitForEndOfFrame : YieldInstruction { }
 
     /// <summary>Every operation here is done at once.</summary>
@@ -47,12 +40,5 @@ namespace UnityEngine
     {
         public bool isDone => true;
         public float progress => 1f;
-        public bool allowSceneActivation { get; set; } = true;
-        public int priority { get; set; }
-        public event Action<AsyncOperation> completed
-        {
-            add { value?.Invoke(this); }
-            remove { }
-        }
     }
 }

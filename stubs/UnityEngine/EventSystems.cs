@@ -10,7 +10,6 @@ namespace UnityEngine.EventSystems
     public interface IEventSystemHandler { }
     public interface IPointerEnterHandler : IEventSystemHandler { void OnPointerEnter(PointerEventData eventData); }
     public interface IPointerExitHandler : IEventSystemHandler { void OnPointerExit(PointerEventData eventData); }
-    public interface IPointerDownHandler : IEventSystemHandler { void OnPointerDown(PointerEventData eventData); }
     public interface IPointerClickHandler : IEventSystemHandler { void OnPointerClick(PointerEventData eventData); }
     public interface IScrollHandler : IEventSystemHandler { void OnScroll(PointerEventData eventData); }
     public interface ISelectHandler : IEventSystemHandler { void OnSelect(BaseEventData eventData); }
@@ -21,7 +20,6 @@ namespace UnityEngine.EventSystems
     public abstract class AbstractEventData
     {
         public bool used { get; private set; }
-        public void Use() { used = true; }
     }
 
     public class BaseEventData : AbstractEventData
@@ -53,7 +51,6 @@ namespace UnityEngine.EventSystems
     {
         public delegate void EventFunction<T1>(T1 handler, BaseEventData eventData);
 
-        public static EventFunction<IPointerClickHandler> pointerClickHandler => (h, e) => h.OnPointerClick((PointerEventData)e);
         public static EventFunction<ISelectHandler> selectHandler => (h, e) => h.OnSelect(e);
         public static EventFunction<IDeselectHandler> deselectHandler => (h, e) => h.OnDeselect(e);
         public static EventFunction<IMoveHandler> moveHandler => (h, e) => h.OnMove((AxisEventData)e);

@@ -13,7 +13,6 @@ namespace UnityEngine.Events
         [NonSerialized] private readonly List<Delegate> listeners = new List<Delegate>();
 
         protected void Add(Delegate call) { if (call != null) listeners.Add(call); }
-        protected void Remove(Delegate call) { listeners.Remove(call); }
         protected Delegate[] Calls() => listeners.ToArray();
         public void RemoveAllListeners() { listeners.Clear(); }
     }
@@ -22,7 +21,6 @@ namespace UnityEngine.Events
     public class UnityEvent : UnityEventBase
     {
         public void AddListener(UnityAction call) => Add(call);
-        public void RemoveListener(UnityAction call) => Remove(call);
         public void Invoke() { foreach (Delegate d in Calls()) ((UnityAction)d)(); }
     }
 
@@ -30,7 +28,6 @@ namespace UnityEngine.Events
     public class UnityEvent<T0> : UnityEventBase
     {
         public void AddListener(UnityAction<T0> call) => Add(call);
-        public void RemoveListener(UnityAction<T0> call) => Remove(call);
         public void Invoke(T0 arg0) { foreach (Delegate d in Calls()) ((UnityAction<T0>)d)(arg0); }
     }
 }

@@ -21,8 +21,6 @@ namespace UnityEngine
         public static bool InFrame { get; private set; }
         /// <summary>Exceptions thrown by game messages, coroutines and invokes (logged and swallowed, as Unity does).</summary>
         public static readonly List<Exception> Exceptions = new List<Exception>();
-        /// <summary>When set, an exception from a game message is rethrown after logging.</summary>
-        public static bool ThrowExceptions;
         /// <summary>Run at the start of each frame before Update, and at its very end.</summary>
         public static event Action FrameStarting, FrameEnded;
 
@@ -235,7 +233,6 @@ namespace UnityEngine
         {
             Exceptions.Add(e);
             Debug.LogException(e);
-            if (ThrowExceptions) System.Runtime.ExceptionServices.ExceptionDispatchInfo.Capture(e).Throw();
         }
 
         // ---- destroy ----
@@ -283,7 +280,7 @@ namespace UnityEngine
         private static void EndBehaviour(MonoBehaviour mb)
         {
             StopAllCoroutines(mb);
-            CancelInvoke(mb, null);
+            CancelInvoke(mb);
             if (mb.awoken) Call(mb, "OnDestroy");
             behaviours.Remove(mb);
         }
@@ -306,7 +303,6 @@ namespace UnityEngine
         internal static void StopCoroutine(Coroutine co)
         {
             if (co == null || co.done) return;
-            co.stopped = true;
             Finish(co);
         }
         internal static void StopCoroutine(MonoBehaviour owner, IEnumerator routine)
@@ -360,10 +356,6 @@ namespace UnityEngine
                         co.kind = Wait.Seconds;
                         co.resumeAt = Time.timeD + w.seconds;
                         return;
-                    case WaitForSecondsRealtime r:
-                        co.kind = Wait.Realtime;
-                        co.resumeAt = Time.unscaledTimeD + r.waitTime;
-                        return;
                     case WaitForEndOfFrame _:
                         co.kind = Wait.EndOfFrame;
                         co.readyFrame = InFrame ? Time.frameCount : Time.frameCount + 1;
@@ -391,7 +383,6 @@ namespace UnityEngine
                     case Wait.EndOfFrame: ready = endOfFrame; break;
                     case Wait.Child: ready = false; break;
                     case Wait.Seconds: ready = !endOfFrame && Time.timeD >= co.resumeAt - 1e-6; break;
-                    case Wait.Realtime: ready = !endOfFrame && Time.unscaledTimeD >= co.resumeAt - 1e-6; break;
                     case Wait.Async: ready = !endOfFrame && co.operation.isDone; break;
                     default: ready = !endOfFrame; break;
                 }
@@ -405,17 +396,13 @@ namespace UnityEngine
             public MonoBehaviour owner;
             public string method;
             public double due;
-            public float repeat;
         }
 
-        internal static void AddInvoke(MonoBehaviour owner, string method, float delay, float repeat)
+        internal static void AddInvoke(MonoBehaviour owner, string method, float delay)
         {
-            invokes.Add(new InvokeEntry { owner = owner, method = method, due = Time.timeD + delay, repeat = repeat });
+            invokes.Add(new InvokeEntry { owner = owner, method = method, due = Time.timeD + delay });
         }
-        internal static void CancelInvoke(MonoBehaviour owner, string method) =>
-            invokes.RemoveAll(e => ReferenceEquals(e.owner, owner) && (method == null || e.method == method));
-        internal static bool IsInvoking(MonoBehaviour owner, string method) =>
-            invokes.Any(e => ReferenceEquals(e.owner, owner) && (method == null || e.method == method));
+        internal static void CancelInvoke(MonoBehaviour owner) => invokes.RemoveAll(e => ReferenceEquals(e.owner, owner));
 
         private static void RunInvokes()
         {
@@ -424,7 +411,7 @@ namespace UnityEngine
                 if (!invokes.Contains(e)) continue;
                 if (e.owner.isDestroyed) { invokes.Remove(e); continue; }
                 if (Time.timeD < e.due - 1e-6) continue;
-                if (e.repeat > 0f) e.due += e.repeat; else invokes.Remove(e);
+                invokes.Remove(e);
                 MethodInfo m = FindMethod(e.owner.GetType(), e.method);
                 if (m == null) { Debug.LogError("Trying to Invoke method: " + e.owner.GetType().Name + "." + e.method + " couldn't be called."); continue; }
                 Call(e.owner, e.method);
@@ -432,5 +419,5 @@ namespace UnityEngine
         }
     }
 
-    internal enum Wait { Frame, Seconds, Realtime, EndOfFrame, Child, Async }
+    internal enum Wait { Frame, Seconds, EndOfFrame, Child, Async }
 }

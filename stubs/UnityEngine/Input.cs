@@ -64,17 +64,11 @@ namespace UnityEngine
         private static readonly HashSet<KeyCode> nextKeys = new HashSet<KeyCode>(), keys = new HashSet<KeyCode>(), lastKeys = new HashSet<KeyCode>();
         private static readonly HashSet<string> nextButtons = new HashSet<string>(), buttons = new HashSet<string>(), lastButtons = new HashSet<string>();
         private static readonly Dictionary<string, float> nextAxes = new Dictionary<string, float>(), axes = new Dictionary<string, float>();
-        private static Vector3 nextMouse, mouse;
-        private static Vector2 nextScroll, scroll;
 
         // ---- host side: the states take effect at the start of the next frame ----
         public static void SetKey(KeyCode key, bool down) { if (down) nextKeys.Add(key); else nextKeys.Remove(key); }
         public static void SetButton(string name, bool down) { if (down) nextButtons.Add(name); else nextButtons.Remove(name); }
         public static void SetAxis(string name, float value) { nextAxes[name] = value; }
-        public static void SetMouseButton(int button, bool down) => SetKey(KeyCode.Mouse0 + button, down);
-        public static void SetMousePosition(Vector3 position) { nextMouse = position; }
-        /// <summary>The scroll counts for the next frame only.</summary>
-        public static void SetMouseScrollDelta(Vector2 delta) { nextScroll = delta; }
 
         internal static void BeginFrame()
         {
@@ -82,9 +76,6 @@ namespace UnityEngine
             Copy(nextButtons, buttons);
             axes.Clear();
             foreach (var kv in nextAxes) axes[kv.Key] = kv.Value;
-            mouse = nextMouse;
-            scroll = nextScroll;
-            nextScroll = Vector2.zero;
         }
 
         internal static void EndFrame()
@@ -99,8 +90,6 @@ namespace UnityEngine
             foreach (var set in new[] { nextButtons, buttons, lastButtons }) set.Clear();
             nextAxes.Clear();
             axes.Clear();
-            nextMouse = mouse = Vector3.zero;
-            nextScroll = scroll = Vector2.zero;
         }
 
         private static void Copy<T>(HashSet<T> from, HashSet<T> to) { to.Clear(); to.UnionWith(from); }
@@ -115,13 +104,11 @@ namespace UnityEngine
         /// <summary>The value as the host set it: no smoothing, so GetAxis and GetAxisRaw agree.</summary>
         public static float GetAxis(string axisName) => axes.TryGetValue(axisName, out float v) ? v : 0f;
         public static float GetAxisRaw(string axisName) => GetAxis(axisName);
-        public static bool GetMouseButton(int button) => GetKey(KeyCode.Mouse0 + button);
         public static bool GetMouseButtonDown(int button) => GetKeyDown(KeyCode.Mouse0 + button);
-        public static bool GetMouseButtonUp(int button) => GetKeyUp(KeyCode.Mouse0 + button);
-        public static bool anyKey => keys.Count > 0 || buttons.Count > 0;
         public static bool anyKeyDown => keys.Any(k => !lastKeys.Contains(k)) || buttons.Any(b => !lastButtons.Contains(b));
-        public static Vector3 mousePosition => mouse;
-        public static Vector2 mouseScrollDelta => scroll;
+        /// <summary>The host sets no mouse: it stays at the origin and never scrolls.</summary>
+        public static Vector3 mousePosition => Vector3.zero;
+        public static Vector2 mouseScrollDelta => Vector2.zero;
     }
 
     public enum EventType { MouseDown = 0, MouseUp = 1, MouseMove = 2, MouseDrag = 3, KeyDown = 4, KeyUp = 5, ScrollWheel = 6, Repaint = 7, Layout = 8, Ignore = 11, Used = 12 }

@@ -16,7 +16,6 @@ namespace UnityEngine
         internal virtual string GetName() => objectName;
         internal virtual void SetName(string value) { objectName = value; }
 
-        public int GetInstanceID() => RuntimeHelpers.GetHashCode(this);
         public override int GetHashCode() => RuntimeHelpers.GetHashCode(this);
         public override bool Equals(object other) => other is Object o ? this == o : other == null && IsNull(this);
         public override string ToString() => (isDestroyed ? "null" : name) + " (" + GetType().FullName + ")";
@@ -31,20 +30,12 @@ namespace UnityEngine
         }
         public static bool operator !=(Object a, Object b) => !(a == b);
 
-        public static Object Instantiate(Object original) => Cloner.Clone(original, null, null, null);
-        public static Object Instantiate(Object original, Transform parent) => Cloner.Clone(original, parent, null, null);
-        public static Object Instantiate(Object original, Transform parent, bool worldPositionStays) => Cloner.Clone(original, parent, null, null, worldPositionStays);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation) => Cloner.Clone(original, null, position, rotation);
-        public static Object Instantiate(Object original, Vector3 position, Quaternion rotation, Transform parent) => Cloner.Clone(original, parent, position, rotation);
-        public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null, null, null);
-        public static T Instantiate<T>(T original, Transform parent) where T : Object => (T)Cloner.Clone(original, parent, null, null);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Cloner.Clone(original, null, position, rotation);
-        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object => (T)Cloner.Clone(original, parent, position, rotation);
+        public static T Instantiate<T>(T original) where T : Object => (T)Cloner.Clone(original, null, null);
+        public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation) where T : Object => (T)Cloner.Clone(original, position, rotation);
 
         public static void Destroy(Object obj) => Destroy(obj, 0f);
         public static void Destroy(Object obj, float t) { if (!IsNull(obj)) Host.Destroy(obj, t); }
         public static void DestroyImmediate(Object obj) { if (!IsNull(obj)) Host.DestroyNow(obj); }
-        public static void DestroyImmediate(Object obj, bool allowDestroyingAssets) => DestroyImmediate(obj);
         public static void DontDestroyOnLoad(Object target)
         {
             GameObject go = target as GameObject ?? (target as Component)?.gameObject;
@@ -68,10 +59,6 @@ namespace UnityEngine
 
         public GameObject() : this("New Game Object") { }
         public GameObject(string name) : this(name, false) { Host.Register(this); }
-        public GameObject(string name, params Type[] components) : this(name)
-        {
-            foreach (Type t in components) AddComponent(t);
-        }
         internal GameObject(string name, bool asset)
         {
             this.name = name;
@@ -82,7 +69,6 @@ namespace UnityEngine
         }
 
         public Transform transform => tr;
-        public GameObject gameObject => this;
         public bool activeSelf => active;
         public bool activeInHierarchy => active && !isAsset && !isDestroyed && (tr.par == null || tr.par.go.activeInHierarchy);
         public string tag { get { return tagName; } set { tagName = value ?? "Untagged"; } }
@@ -101,7 +87,7 @@ namespace UnityEngine
             if (type == typeof(Transform)) return tr;
             if (type == typeof(RectTransform)) return tr as RectTransform ?? MakeRect();
             foreach (RequireComponent rc in type.GetCustomAttributes(typeof(RequireComponent), true))
-                foreach (Type req in new[] { rc.m_Type0, rc.m_Type1, rc.m_Type2 })
+                foreach (Type req in new[] { rc.m_Type0, rc.m_Type1 })
                     if (req != null && GetComponent(req) == null) AddComponent(req);
             Component c = AddRaw(type);
             if (c is MonoBehaviour mb && !isAsset) Host.AddBehaviour(mb);
@@ -138,10 +124,8 @@ namespace UnityEngine
             return null;
         }
         public T[] GetComponents<T>() => components.Where(c => !c.isDestroyed && c is T).Cast<T>().ToArray();
-        public Component[] GetComponents(Type type) => components.Where(c => !c.isDestroyed && type.IsInstanceOfType(c)).ToArray();
         public T GetComponentInChildren<T>() => GetComponentInChildren<T>(false);
         public T GetComponentInChildren<T>(bool includeInactive) => GetComponentsInChildren<T>(includeInactive).FirstOrDefault();
-        public Component GetComponentInChildren(Type type) => (Component)Walk(false).SelectMany(g => g.GetComponents(type)).FirstOrDefault();
         public T[] GetComponentsInChildren<T>() => GetComponentsInChildren<T>(false);
         public T[] GetComponentsInChildren<T>(bool includeInactive) => Walk(includeInactive).SelectMany(g => g.GetComponents<T>()).ToArray();
         public T GetComponentInParent<T>()
@@ -161,8 +145,6 @@ namespace UnityEngine
 
         public static GameObject Find(string name) => Host.FindByName(name);
         public static GameObject FindGameObjectWithTag(string tag) => Host.LiveObjects().FirstOrDefault(g => g.activeInHierarchy && g.tagName == tag);
-        public static GameObject FindWithTag(string tag) => FindGameObjectWithTag(tag);
-        public static GameObject[] FindGameObjectsWithTag(string tag) => Host.LiveObjects().Where(g => g.activeInHierarchy && g.tagName == tag).ToArray();
     }
 
     public class Component : Object
@@ -173,14 +155,11 @@ namespace UnityEngine
         public Transform transform => go?.tr;
         internal override string GetName() => go?.name;
         internal override void SetName(string value) { if (go != null) go.name = value; }
-        public string tag { get { return go.tag; } set { go.tag = value; } }
         public bool CompareTag(string t) => go.CompareTag(t);
 
         public T GetComponent<T>() => go.GetComponent<T>();
-        public Component GetComponent(Type type) => go.GetComponent(type);
         public T[] GetComponents<T>() => go.GetComponents<T>();
         public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
-        public T GetComponentInChildren<T>(bool includeInactive) => go.GetComponentInChildren<T>(includeInactive);
         public T[] GetComponentsInChildren<T>() => go.GetComponentsInChildren<T>();
         public T[] GetComponentsInChildren<T>(bool includeInactive) => go.GetComponentsInChildren<T>(includeInactive);
         public T GetComponentInParent<T>() => go.GetComponentInParent<T>();
@@ -215,13 +194,6 @@ namespace UnityEngine
         public void StopCoroutine(IEnumerator routine) => Host.StopCoroutine(this, routine);
         public void StopAllCoroutines() => Host.StopAllCoroutines(this);
 
-        public void Invoke(string methodName, float time) => Host.AddInvoke(this, methodName, time, -1f);
-        public void InvokeRepeating(string methodName, float time, float repeatRate) => Host.AddInvoke(this, methodName, time, repeatRate);
-        public void CancelInvoke() => Host.CancelInvoke(this, null);
-        public void CancelInvoke(string methodName) => Host.CancelInvoke(this, methodName);
-        public bool IsInvoking() => Host.IsInvoking(this, null);
-        public bool IsInvoking(string methodName) => Host.IsInvoking(this, methodName);
-
-        public static void print(object message) => Debug.Log(message);
+        public void Invoke(string methodName, float time) => Host.AddInvoke(this, methodName, time);
     }
 }

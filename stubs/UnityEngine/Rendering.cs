@@ -15,17 +15,14 @@ namespace UnityEngine
 
     public class ParticleSystem : Component
     {
-        public bool isPlaying { get; private set; }
-        public bool isPaused { get; private set; }
-        public void Play() { isPlaying = true; isPaused = false; }
-        public void Pause() { if (isPlaying) { isPlaying = false; isPaused = true; } }
+        public void Play() { }
+        public void Pause() { }
     }
 
     [Serializable]
     public struct Keyframe
     {
         public float time, value, inTangent, outTangent;
-        public Keyframe(float time, float value, float inTangent, float outTangent) { this.time = time; this.value = value; this.inTangent = inTangent; this.outTangent = outTangent; }
     }
 
     /// <summary>Hermite interpolation between the keys, clamped to the first and last key.</summary>

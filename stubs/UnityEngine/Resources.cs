@@ -4,23 +4,19 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Reflection;
-using System.Text;
 
 namespace UnityEngine
 {
     public class TextAsset : Object
     {
-        private readonly byte[] data;
         public TextAsset() : this("") { }
-        public TextAsset(string text) { data = Encoding.UTF8.GetBytes(text ?? ""); this.text = text ?? ""; }
+        public TextAsset(string text) { this.text = text ?? ""; }
         internal TextAsset(string file, string assetName)
         {
-            data = File.ReadAllBytes(file);
             text = File.ReadAllText(file);
             name = assetName;
         }
         public string text { get; }
-        public byte[] bytes => (byte[])data.Clone();
         public override string ToString() => text;
     }
 
@@ -29,7 +25,6 @@ namespace UnityEngine
         private static readonly Dictionary<(string, Type), Object> cache = new Dictionary<(string, Type), Object>();
         private static readonly Dictionary<string, Type> types = new Dictionary<string, Type>();
 
-        public static Object Load(string path) => Load(path, typeof(Object));
         public static T Load<T>(string path) where T : Object => Load(path, typeof(T)) as T;
         public static Object Load(string path, Type type)
         {
@@ -83,9 +78,6 @@ namespace UnityEngine
             }
             return all.ToArray();
         }
-
-        public static AsyncOperation UnloadUnusedAssets() => new AsyncOperation();
-        public static void UnloadAsset(Object assetToUnload) { }
 
         internal static void ClearCache()
         {

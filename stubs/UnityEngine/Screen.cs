@@ -30,12 +30,9 @@ namespace UnityEngine
 
     public static class QualitySettings
     {
-        public static string[] names => new[] { "Fastest", "Fast", "Simple", "Good", "Beautiful", "Fantastic" };
-        private static int level = 3;
-        public static int GetQualityLevel() => level;
-        public static void SetQualityLevel(int index) { level = Mathf.Clamp(index, 0, names.Length - 1); }
+        public static void SetQualityLevel(int index) { }
         public static int masterTextureLimit { get; set; }
         public static int vSyncCount { get; set; } = 1;
-        internal static void Reset() { level = 3; masterTextureLimit = 0; vSyncCount = 1; }
+        internal static void Reset() { masterTextureLimit = 0; vSyncCount = 1; }
     }
 }

@@ -8,14 +8,8 @@ namespace UnityEngine
 
         public static float timeScale { get; set; } = 1f;
         public static float deltaTime => Step * timeScale;
-        public static float unscaledDeltaTime => Step;
-        public static float smoothDeltaTime => deltaTime;
-        public static float fixedDeltaTime { get; set; } = 0.02f;
-        public static float fixedTime => (float)timeD;
         public static float time => (float)timeD;
-        public static float timeSinceLevelLoad => (float)timeD;
         public static float unscaledTime => (float)unscaledTimeD;
-        public static float realtimeSinceStartup => (float)unscaledTimeD;
         public static int frameCount { get; private set; }
 
         internal static void BeginFrame()
@@ -30,7 +24,6 @@ namespace UnityEngine
             timeD = unscaledTimeD = 0;
             frameCount = 0;
             timeScale = 1f;
-            fixedDeltaTime = 0.02f;
         }
     }
 }

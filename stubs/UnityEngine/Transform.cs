@@ -45,7 +45,6 @@ namespace UnityEngine
         public Vector3 localPosition { get { return lp; } set { lp = value; } }
         public Quaternion localRotation { get { return lr; } set { lr = value; } }
         public Vector3 localScale { get { return ls; } set { ls = value; } }
-        public Vector3 localEulerAngles { get { return lr.eulerAngles; } set { lr = Quaternion.Euler(value); } }
 
         public Vector3 position
         {
@@ -61,15 +60,12 @@ namespace UnityEngine
         public Vector3 lossyScale => par == null ? ls : Vector3.Scale(par.lossyScale, ls);
 
         public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
-        public Vector3 right { get { return rotation * Vector3.right; } set { rotation = Quaternion.FromToRotation(Vector3.right, value); } }
-        public Vector3 up { get { return rotation * Vector3.up; } set { rotation = Quaternion.FromToRotation(Vector3.up, value); } }
 
         public Vector3 TransformPoint(Vector3 p)
         {
             Vector3 v = lp + lr * Vector3.Scale(ls, p);
             return par == null ? v : par.TransformPoint(v);
         }
-        public Vector3 TransformPoint(float x, float y, float z) => TransformPoint(new Vector3(x, y, z));
         public Vector3 InverseTransformPoint(Vector3 p)
         {
             Vector3 l = par == null ? p : par.InverseTransformPoint(p);
@@ -84,8 +80,6 @@ namespace UnityEngine
                 return par == null ? local : local * par.worldToLocalMatrix;
             }
         }
-        public Vector3 TransformDirection(Vector3 d) => rotation * d;
-        public Vector3 InverseTransformDirection(Vector3 d) => Quaternion.Inverse(rotation) * d;
 
         public Transform Find(string path)
         {
@@ -101,7 +95,6 @@ namespace UnityEngine
             return t;
         }
         public Transform FindChild(string path) => Find(path);
-        public bool IsChildOf(Transform p) { for (Transform t = this; t != null; t = t.par) if (ReferenceEquals(t, p)) return true; return false; }
 
         public int GetSiblingIndex() => par == null ? Host.RootIndex(this) : par.children.IndexOf(this);
         public void SetSiblingIndex(int index)
@@ -111,8 +104,6 @@ namespace UnityEngine
             par.children.Insert(Mathf.Clamp(index, 0, par.children.Count), this);
         }
         public void SetAsLastSibling() => SetSiblingIndex(int.MaxValue);
-        public void SetAsFirstSibling() => SetSiblingIndex(0);
-        public void DetachChildren() { foreach (Transform c in children.ToArray()) c.SetParent(null, true); }
 
         public IEnumerator GetEnumerator() => children.ToArray().GetEnumerator();
     }

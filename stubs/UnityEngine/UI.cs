@@ -102,7 +102,6 @@ namespace UnityEngine.UI
     public class Image : MaskableGraphic
     {
         [SerializeField] private float m_FillAmount = 1f;
-        public Sprite sprite { get; set; }
         public float fillAmount { get { return m_FillAmount; } set { m_FillAmount = Mathf.Clamp01(value); } }
     }
 
@@ -133,7 +132,7 @@ namespace UnityEngine.UI
     /// selectable whose position lies in the direction of the move (world positions; objects at one place find none).
     /// </summary>
     [RequireComponent(typeof(RectTransform))]
-    public class Selectable : UIBehaviour, IMoveHandler, IPointerDownHandler, IPointerEnterHandler, IPointerExitHandler, ISelectHandler, IDeselectHandler
+    public class Selectable : UIBehaviour, IMoveHandler, IPointerEnterHandler, IPointerExitHandler, ISelectHandler, IDeselectHandler
     {
         [SerializeField] private bool m_Interactable = true;
         [SerializeField] private Navigation m_Navigation = Navigation.defaultNavigation;
@@ -199,20 +198,14 @@ namespace UnityEngine.UI
             if (next != null && next.IsActive()) eventData.selectedObject = next.gameObject;
         }
 
-        /// <summary>A press selects the object (unless its navigation is None).</summary>
-        public virtual void OnPointerDown(PointerEventData eventData)
-        {
-            if (IsInteractable() && m_Navigation.mode != Navigation.Mode.None && EventSystem.current != null)
-                EventSystem.current.SetSelectedGameObject(gameObject, eventData);
-        }
         public virtual void OnPointerEnter(PointerEventData eventData) { isPointerInside = true; }
         public virtual void OnPointerExit(PointerEventData eventData) { isPointerInside = false; }
         public virtual void OnSelect(BaseEventData eventData) { hasSelection = true; }
         public virtual void OnDeselect(BaseEventData eventData) { hasSelection = false; }
     }
 
-    /// <summary>A click or a submit on an active, interactable button runs onClick.</summary>
-    public class Button : Selectable, IPointerClickHandler, ISubmitHandler
+    /// <summary>A submit on an active, interactable button runs onClick.</summary>
+    public class Button : Selectable, ISubmitHandler
     {
         [Serializable] public class ButtonClickedEvent : UnityEvent { }
 
@@ -223,12 +216,11 @@ namespace UnityEngine.UI
         {
             if (IsActive() && IsInteractable()) m_OnClick.Invoke();
         }
-        public virtual void OnPointerClick(PointerEventData eventData) => Press();
         public virtual void OnSubmit(BaseEventData eventData) => Press();
     }
 
-    /// <summary>Setting isOn to a new value runs onValueChanged; a click or a submit flips it.</summary>
-    public class Toggle : Selectable, IPointerClickHandler, ISubmitHandler
+    /// <summary>Setting isOn to a new value runs onValueChanged; a submit flips it.</summary>
+    public class Toggle : Selectable, ISubmitHandler
     {
         [Serializable] public class ToggleEvent : UnityEvent<bool> { }
 
@@ -250,7 +242,6 @@ namespace UnityEngine.UI
         {
             if (IsActive() && IsInteractable()) isOn = !isOn;
         }
-        public virtual void OnPointerClick(PointerEventData eventData) => Flip();
         public virtual void OnSubmit(BaseEventData eventData) => Flip();
     }
 
@@ -265,9 +256,6 @@ namespace UnityEngine.UI
         [SerializeField] private float m_MinValue, m_MaxValue = 1f, m_Value;
         [SerializeField] private SliderEvent m_OnValueChanged = new SliderEvent();
 
-        public SliderEvent onValueChanged { get { return m_OnValueChanged; } set { m_OnValueChanged = value; } }
-        public float minValue { get { return m_MinValue; } set { m_MinValue = value; Set(m_Value); } }
-        public float maxValue { get { return m_MaxValue; } set { m_MaxValue = value; Set(m_Value); } }
         public float value { get { return m_Value; } set { Set(value); } }
 
         private void Set(float input)
