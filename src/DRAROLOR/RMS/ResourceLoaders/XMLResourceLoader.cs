@@ -18,7 +18,6 @@ namespace com.lordazo.DRAROLOR.RMS.ResourceLoaders
         public event EventHandler ResourceLoaded;
         public event EventHandler ResourceSaved;
 
-        public XMLResourceLoader() { }
         public XMLResourceLoader(ref ResourceObject resourceObject)
         {
             CurrentResourceObject = resourceObject;
