@@ -70,7 +70,8 @@ namespace Player
                 case "move":
                     float[] p = args.Skip(1).Select(a => float.TryParse(a, NumberStyles.Float, Inv, out f) ? f : float.NaN).ToArray();
                     if (args.Length != 4 || p.Any(float.IsNaN)) return "usage: move NAME x y z";
-                    GameObject go = GameObject.Find(args[0]);
+                    // An entity's object is named "name%index"; its name alone finds it.
+                    GameObject go = GameObject.Find(args[0]) ?? UnityEngine.Object.FindObjectsOfType<Transform>().Select(t => t.gameObject).FirstOrDefault(g => g.name.StartsWith(args[0] + "%"));
                     if (go == null) return "no active object " + args[0];
                     go.transform.position = new Vector3(p[0], p[1], p[2]);
                     return null;
@@ -119,11 +120,12 @@ namespace Player
             return f != null ? f.GetValue(o) : null;
         }
 
-        /// <summary>The mode, the active screens with their visible texts and values, the playing audio and the audio snapshot.</summary>
+        /// <summary>The mode and the play state, the active screens with their visible texts, values and shown parts, where the camera stands, the playing audio and the audio snapshot.</summary>
         private static void Show()
         {
             GameMode mode = Game.Instance != null ? Game.Instance.CurrentGameMode : null;
             Console.WriteLine("mode: " + (mode != null ? mode.Name : "none"));
+            if (Game.Instance != null && Game.Instance.CurrentGameState != null) Console.WriteLine("play state: " + Game.Instance.CurrentGameState.CurrentPlayState);
             if (Scene.ScreenType != null)
                 foreach (Component screen in UnityEngine.Object.FindObjectsOfType(Scene.ScreenType))
                 {
@@ -134,7 +136,15 @@ namespace Player
                         string line = Describe(c);
                         if (line != null) Console.WriteLine("  " + line);
                     }
+                    // The screen's parts that the game turns on and off (an arrow, a row of buttons).
+                    foreach (FieldInfo f in screen.GetType().GetFields(BindingFlags.Instance | BindingFlags.Public | BindingFlags.DeclaredOnly))
+                        if (f.GetValue(screen) is GameObject part && part.activeInHierarchy) Console.WriteLine("  shown " + f.Name);
                 }
+            if (Camera.main != null)
+            {
+                Vector3 c = Camera.main.transform.position;
+                Console.WriteLine("camera at " + F(c.x) + " " + F(c.y) + " " + F(c.z));
+            }
             foreach (AudioSource a in UnityEngine.Object.FindObjectsOfType<AudioSource>())
                 if (a.isPlaying) Console.WriteLine("audio " + (a.clip != null ? a.clip.name : "none") + (a.loop ? " loop" : "") + " volume " + F(a.volume));
             string snapshot = AudioManager.Instance.CurrentSnapshot;
@@ -146,6 +156,7 @@ namespace Player
             string name = c.gameObject.name;
             if (c is Text t) return string.IsNullOrEmpty(t.text) ? null : "text " + name + ": \"" + t.text.Replace("\r", "").Replace("\n", "\\n") + "\"";
             if (c is Slider s) return "slider " + name + ": " + F(s.value);
+            if (c is Image i) return i.fillAmount >= 1f ? null : "bar " + name + ": " + F(i.fillAmount);
             if (c is Toggle g) return "toggle " + name + ": " + (g.isOn ? "on" : "off");
             if (c is Button u) return u.interactable ? null : "button " + name + ": disabled";
             if (c.GetType().Assembly == Scene.Game && Member(c, "opened") is bool opened) return "item " + name + ": " + (opened ? "open" : "locked");

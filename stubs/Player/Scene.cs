@@ -16,6 +16,33 @@ namespace Player
         private static readonly Assembly Engine = typeof(GameObject).Assembly;
         private static readonly List<Component> screens = new List<Component>();
 
+        /// <summary>
+        /// What the game's scene holds on a placeholder beyond the type of its field, by the field's name (an
+        /// element of an array or list goes by its field's name), or on a screen by its type's name: "#panel" is the
+        /// placeholder's parent, "#frame" its parent's parent, "/NAME" a child of that name. A field of an abstract type gets the first of its held
+        /// types that fits.
+        /// </summary>
+        private static readonly Dictionary<string, string[]> Held = new Dictionary<string, string[]>
+        {
+            { "HudAnimator", new[] { "RectTransform" } },
+            { "specialMoveGameObject", new[] { "RectTransform", "Animator", "ContextActionContainer" } },
+            { "contextActionFastAttack", new[] { "RectTransform", "Animator", "ContextActionContainer" } },
+            { "contextActionContainers", new[] { "Animator" } },
+            { "contextPowerContainers", new[] { "Animator" } },
+            { "Arrow", new[] { "RectTransform", "Animator" } },
+            { "_buttonPool", new[] { "RectTransform", "Animator", "ContextActionContainer" } },
+            { "_buttonPool/Icon", new[] { "RectTransform" } },
+            { "_back", new[] { "RectTransform" } },
+            { "KillEventText#panel", new[] { "Animator" } },
+            { "HitAlert#panel", new[] { "Animator" } },
+            { "GamePoints#frame", new[] { "Animator" } },
+            { "hintTexts#panel", new[] { "RectTransform", "ContextActionContainer" } },
+            { "stripes", new[] { "Animator" } },
+            { "_targetGraphics", new[] { "Image", "Animator" } },
+            { "WinViewController/Points", new string[0] },
+            { "Sides", new[] { "RectTransform" } },
+        };
+
         /// <summary>The camera, the GUI system with one inactive child per screen, the managers, and last the game.</summary>
         public static void Build()
         {
@@ -34,7 +61,7 @@ namespace Player
             foreach (Type type in Concrete(ScreenType))
                 screens.Add(Child(gui, type.Name, false).AddComponent(type));
             foreach (Component screen in screens)
-                Fill(screen.gameObject, new List<Component>());
+                Hold(screen.gameObject, screen.GetType().Name, new List<Component>());
 
             IEnumerable<Type> singletons = new[] { "TitleScreen", "PS4Canvas", "ShaqSteamManager" }
                 .Select(name => Game.GetTypes().FirstOrDefault(t => t.Name == name))
@@ -82,9 +109,27 @@ namespace Player
         /// A placeholder sits in a frame and a panel of its own, as a widget of a real scene does, so code that reaches its
         /// parent's parent (to show or hide the widget's panel) stays within the placeholder.
         /// </summary>
-        private static GameObject Placeholder(GameObject owner, string name)
+        private static GameObject Placeholder(GameObject owner, string name, List<Component> path)
         {
-            return Child(Child(Child(owner, name + "#frame", true), name + "#panel", true), name, true);
+            GameObject go = Child(Child(Child(owner, name + "#frame", true), name + "#panel", true), name, true);
+            string field = name.Split('[')[0];
+            Hold(go, field, path);
+            Hold(go.transform.parent.gameObject, field + "#panel", path);
+            Hold(go.transform.parent.parent.gameObject, field + "#frame", path);
+            return go;
+        }
+
+        private static void Hold(GameObject go, string key, List<Component> path)
+        {
+            foreach (string child in Held.Keys.Where(k => k.StartsWith(key + "/")).ToList())
+                Hold(Child(go, child.Substring(key.Length + 1), true), child, path);
+            string[] held;
+            foreach (string name in Held.TryGetValue(key, out held) ? held : new string[0])
+            {
+                Type type = Engine.GetTypes().Concat(Game.GetTypes()).First(t => t.Name == name && typeof(Component).IsAssignableFrom(t));
+                if (go.GetComponent(type) == null) go.AddComponent(type);
+            }
+            Fill(go, path);
         }
 
         /// <summary>Every empty field that Unity would serialize and that holds objects gets blank placeholders.</summary>
@@ -105,7 +150,7 @@ namespace Player
                         object made = Make(f.FieldType, f.Name, c.gameObject, path);
                         if (made != null) f.SetValue(c, made);
                     }
-                    else if (element != null && (value == null || ((ICollection)value).Count == 0) && Placeable(element))
+                    else if (element != null && (value == null || ((ICollection)value).Count == 0) && (Placeable(element) || Held.ContainsKey(f.Name)))
                     {
                         // A list holds its template, which the code clones as it needs more; an array is sized in the inspector.
                         int count = f.FieldType.IsArray ? 8 : 1;
@@ -130,13 +175,16 @@ namespace Player
         /// <summary>An object named after the field for objects and components (a screen or an enclosing component is referenced, not made again); a blank asset for assets and a new value for the engine's serialized classes.</summary>
         private static object Make(Type type, string name, GameObject owner, List<Component> path)
         {
+            string[] held;
+            if (type.IsAbstract && Held.TryGetValue(name.Split('[')[0], out held))
+                type = Engine.GetTypes().Concat(Game.GetTypes()).First(t => held.Contains(t.Name) && type.IsAssignableFrom(t));
             if (!Placeable(type)) return null;
-            if (type == typeof(GameObject)) return Placeholder(owner, name);
+            if (type == typeof(GameObject)) return Placeholder(owner, name, path);
             if (typeof(Component).IsAssignableFrom(type))
             {
                 Component existing = path.LastOrDefault(type.IsInstanceOfType) ?? (ScreenType != null && ScreenType.IsAssignableFrom(type) ? screens.FirstOrDefault(type.IsInstanceOfType) : null);
                 if (existing != null) return existing;
-                GameObject go = Placeholder(owner, name);
+                GameObject go = Placeholder(owner, name, path);
                 Component made = go.GetComponent(type) ?? go.AddComponent(type);
                 Fill(go, path);
                 return made;

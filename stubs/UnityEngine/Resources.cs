@@ -117,6 +117,22 @@ namespace UnityEngine
         }
 
         /// <summary>Lines: a component type name (short or full), or "child NAME[/SUB][: Type1, Type2]". Blank lines and # comments are skipped.</summary>
+        private static void Set(Component c, string name, string text)
+        {
+            const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public;
+            PropertyInfo p = c.GetType().GetProperty(name, flags);
+            FieldInfo f = p == null ? c.GetType().GetField(name, flags) : null;
+            Type type = p != null ? p.PropertyType : f.FieldType;
+            object value;
+            if (type == typeof(Vector3))
+            {
+                float[] v = text.Split(';').Select(x => float.Parse(x, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
+                value = new Vector3(v[0], v[1], v[2]);
+            }
+            else value = Convert.ChangeType(text, type, System.Globalization.CultureInfo.InvariantCulture);
+            if (p != null) p.SetValue(c, value); else f.SetValue(c, value);
+        }
+
         private static GameObject BuildPrefab(string file)
         {
             var root = new GameObject(Path.GetFileNameWithoutExtension(file), true) { active = false };
@@ -145,11 +161,15 @@ namespace UnityEngine
                         target = found.go;
                     }
                 }
-                foreach (string typeName in comps.Split(',').Select(s => s.Trim()).Where(s => s.Length > 0))
+                foreach (string entry in comps.Split(',').Select(s => s.Trim()).Where(s => s.Length > 0))
                 {
-                    Type t = ResolveType(typeName);
-                    if (t == null) Debug.LogError("Prefab " + file + ": unknown component type " + typeName);
-                    else target.AddComponent(t);
+                    // "Type name=value ...": a component and the values its inspector holds (a vector as x;y;z).
+                    string[] words = entry.Split(new[] { ' ', '\t' }, StringSplitOptions.RemoveEmptyEntries);
+                    Type t = ResolveType(words[0]);
+                    if (t == null) { Debug.LogError("Prefab " + file + ": unknown component type " + words[0]); continue; }
+                    Component c = target.GetComponent(t) ?? target.AddComponent(t);
+                    foreach (string setting in words.Skip(1))
+                        Set(c, setting.Substring(0, setting.IndexOf('=')), setting.Substring(setting.IndexOf('=') + 1));
                 }
             }
             return root;

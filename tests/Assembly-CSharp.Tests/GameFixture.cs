@@ -20,6 +20,7 @@ namespace Assembly_CSharp.Tests
 
         public void Start()
         {
+            UnloadLevel();
             Host.Reset();
             Player.Scene.Build();
             Host.RunFrame();
@@ -41,8 +42,19 @@ namespace Assembly_CSharp.Tests
             return output.ToString();
         }
 
+        /// <summary>
+        /// The session's managers live as long as the program: a level still loaded is unloaded,
+        /// as leaving it does, so the next game starts them clean.
+        /// </summary>
+        private static void UnloadLevel()
+        {
+            if (com.lordazo.shaqfu.Managers.LevelManager.Instance != null)
+                com.lordazo.shaqfu.Managers.LevelManager.Instance.UnloadSyncroXbox();
+        }
+
         public void Dispose()
         {
+            UnloadLevel();
             Host.Reset();
             Environment.SetEnvironmentVariable("PERSISTENT_DATA_PATH", null);
             if (Directory.Exists(SaveFolder))

@@ -43,6 +43,7 @@ namespace com.lordazo.shaqfu.Core
             systems.AddSystem(new SpecialMoveSystem());
             systems.AddSystem(new SoundSystem());
             systems.AddSystem(new KillCheatSystem());
+            systems.AddSystem(new WinLoseSystem());
         }
 
         private bool IsLevelRunning

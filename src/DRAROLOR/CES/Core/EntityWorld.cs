@@ -193,8 +193,8 @@ namespace com.lordazo.DRAROLOR.CES.Core
         }
 
         /// <summary>
-        /// The entity's systems are told, its game object destroyed, its mask emptied and its
-        /// index freed for reuse.
+        /// The entity's systems are told, its game object destroyed, its components reset, its
+        /// mask emptied and its index freed for reuse.
         /// </summary>
         public void RemoveEntity(int entityIndex)
         {
@@ -205,6 +205,7 @@ namespace com.lordazo.DRAROLOR.CES.Core
             EntitiesToDeactivate.Remove(entityIndex);
             if (go != null)
                 UnityEngine.Object.Destroy(go);
+            ComponentsManager.ResetComponents(entityIndex);
             entitiesBitMask[entityIndex] = new BitArrayMask(ComponentsBitManager.TotalBytesCount);
             EmptyEntitiesIndexes.AddLast(entityIndex);
         }

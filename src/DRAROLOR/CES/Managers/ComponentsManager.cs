@@ -73,6 +73,16 @@ namespace com.lordazo.DRAROLOR.CES.Managers
         }
 
         /// <summary>
+        /// Sets every component of the entity back to its type's default value.
+        /// </summary>
+        public void ResetComponents(int entityIndex)
+        {
+            foreach (var pair in maps)
+                if (entityIndex < pair.Value.Count)
+                    pair.Value[entityIndex] = pair.Key.IsValueType ? Activator.CreateInstance(pair.Key) : null;
+        }
+
+        /// <summary>
         /// The map of T, or null when T is not registered.
         /// </summary>
         public EventedList<T> GetComponentsMapByType<T>()
