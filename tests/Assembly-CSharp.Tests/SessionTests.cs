@@ -167,6 +167,37 @@ namespace Assembly_CSharp.Tests
         }
 
         [Fact]
+        public void TheWinDelayWaitsWhileThePauseScreenIsUp()
+        {
+            StartNewGame();
+            game.Run("move player 39 0 0", "frames 3", "key Escape", "frames 400");
+            Assert.Contains("screen PauseViewController (top)", game.Show());
+
+            game.Run("call PauseViewController.OnResumeClick", "frames 400");
+            Assert.Contains("screen WinViewController (top)", game.Show());
+        }
+
+        [Fact]
+        public void AWinWithAMoviePlaysItInsteadOfTheWinScreenThenReturnsToTheMenu()
+        {
+            StartNewGame();
+            var conditions = World.ComponentsManager.GetComponentsMapByType<WinLoseConditionComponent>();
+            int win = World.GetIndex("win");
+            WinLoseConditionComponent condition = conditions[win];
+            condition.movie = "Movie1";
+            conditions.SetElement(win, condition);
+
+            game.Run("move player 39 0 0", "frames 70");
+            Assert.Contains("screen MovieViewController (top)", game.Show());
+            Assert.True(ShaqFuGame.Instance.Profile.IsChapterUnlocked(1, 0));
+
+            game.Run("frames 90");
+            string screen = game.Show();
+            Assert.Contains("mode: MenuGameMode", screen);
+            Assert.Contains("screen MenuViewController (top)", screen);
+        }
+
+        [Fact]
         public void FallingInThePitLosesAndRetryReloadsFromTheLastChapterReached()
         {
             StartNewGame();

@@ -985,6 +985,7 @@ namespace com.lordazo.shaqfu.Core
 			this.AddViewController(this.loadingViewController);
 			this.AddViewController(this.winViewController);
 			this.AddViewController(this.loseViewController);
+			this.AddViewController(this.movieViewController);
 			this.AddViewController(this.dialogueViewController);
 			this.AddViewController(this.cutsceneViewController);
 			this.AddViewController(this.settingsViewController);
