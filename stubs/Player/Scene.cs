@@ -18,13 +18,12 @@ namespace Player
 
         /// <summary>
         /// What the game's scene holds on a placeholder beyond the type of its field, by the field's name (an
-        /// element of an array or list goes by its field's name), or on a screen by its type's name: "#panel" is the
-        /// placeholder's parent, "#frame" its parent's parent, "/NAME" a child of that name. A field of an abstract type gets the first of its held
-        /// types that fits.
+        /// element of an array or list goes by its field's name), or on a screen by its type's name: "#panel" is
+        /// the placeholder's parent, "#frame" its parent's parent, "/NAME" a child of that name. A field of an
+        /// abstract type gets the first of its held types that fits.
         /// </summary>
         private static readonly Dictionary<string, string[]> Held = new Dictionary<string, string[]>
         {
-            { "HudAnimator", new[] { "RectTransform" } },
             { "specialMoveGameObject", new[] { "RectTransform", "Animator", "ContextActionContainer" } },
             { "contextActionFastAttack", new[] { "RectTransform", "Animator", "ContextActionContainer" } },
             { "contextActionContainers", new[] { "Animator" } },
