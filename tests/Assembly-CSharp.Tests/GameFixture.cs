@@ -43,13 +43,16 @@ namespace Assembly_CSharp.Tests
         }
 
         /// <summary>
-        /// The session's managers live as long as the program: a level still loaded is unloaded,
-        /// as leaving it does, so the next game starts them clean.
+        /// The session's managers and the input manager live as long as the program: a level still
+        /// loaded is unloaded, as leaving it does, and the running mode lets go of them, so the
+        /// next game starts them clean.
         /// </summary>
         private static void UnloadLevel()
         {
             if (com.lordazo.shaqfu.Managers.LevelManager.Instance != null)
                 com.lordazo.shaqfu.Managers.LevelManager.Instance.UnloadSyncroXbox();
+            if (com.lordazo.DRAROLOR.Core.Game.Instance != null && com.lordazo.DRAROLOR.Core.Game.Instance.CurrentGameMode != null)
+                com.lordazo.DRAROLOR.Core.Game.Instance.CurrentGameMode.Deactivate();
         }
 
         public void Dispose()

@@ -13,8 +13,9 @@ namespace Assembly_CSharp.Tests
     /// <summary>
     /// The play session of the first level, started with a new game as a player does: the level's
     /// data puts the player at CheckPoint01 (x 0), a zone without waves at x 6, the zone with a
-    /// wave of two enemies at x 15, CheckPoint02 at x 25, a pit that loses at x 32 (below the
-    /// ground) and the zone that wins at x 40.
+    /// wave of two enemies at x 15, CheckPoint02 at x 25 (shown once that zone is completed), a
+    /// pit that loses at x 32 (below the ground) and the zone that wins at x 40. F3 is the cheat
+    /// that kills the wave's enemies.
     /// </summary>
     public class SessionTests : System.IDisposable
     {
@@ -201,7 +202,7 @@ namespace Assembly_CSharp.Tests
         public void FallingInThePitLosesAndRetryReloadsFromTheLastChapterReached()
         {
             StartNewGame();
-            game.Run("move player 26 0 0", "frames 3");
+            game.Run("move player 14 0 0", "frames 90", "key F3", "frames 3", "move player 26 0 0", "frames 3");
             Assert.True(ShaqFuGame.Instance.Profile.IsChapterUnlocked(0, 2));
 
             game.Run("move player 32 -10 0", "frames 3");

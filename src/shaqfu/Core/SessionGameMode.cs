@@ -21,14 +21,16 @@ namespace com.lordazo.shaqfu.Core
         }
 
         /// <summary>
-        /// The systems run in this order: the zone system before the zone spawns, the context
-        /// systems before their UI, which reads them in the same frame.
+        /// The systems run in this order: the zone system before its waves and the zone spawns, the
+        /// context systems before their UI, which reads them in the same frame, the deaths before
+        /// the level's end; the animators take what the frame set, and the mods' time runs last.
         /// </summary>
         public override void InitMode()
         {
             base.InitMode();
             var systems = EntityWorld.SystemManager;
             systems.AddSystem(new ZoneSystem());
+            systems.AddSystem(new WaveSystem());
             systems.AddSystem(new ZoneSpawnSystem());
             systems.AddSystem(new CheckPointSystem());
             systems.AddSystem(new InteractiveZoneSystem());
@@ -43,7 +45,10 @@ namespace com.lordazo.shaqfu.Core
             systems.AddSystem(new SpecialMoveSystem());
             systems.AddSystem(new SoundSystem());
             systems.AddSystem(new KillCheatSystem());
+            systems.AddSystem(new DeathSystem());
             systems.AddSystem(new WinLoseSystem());
+            systems.AddSystem(new MecanimSystem());
+            systems.AddSystem(new ModSystem());
         }
 
         private bool IsLevelRunning

@@ -1,5 +1,6 @@
 namespace com.lordazo.shaqfu.Managers
 {
+    using com.lordazo.DRAROLOR.CES.Components;
     using com.lordazo.DRAROLOR.CES.Core;
     using com.lordazo.DRAROLOR.CES.Model;
     using com.lordazo.DRAROLOR.Core;
@@ -195,13 +196,14 @@ namespace com.lordazo.shaqfu.Managers
             {
                 this.EnemiesDeadCount++;
             }
-            // Checked after the counters change, so the removal that empties the zone shows that
-            // zone's dialogue. The zone component is looked up by LastZoneId.
+            // Checked after the counters change, so the removal that empties the zone completes
+            // that zone and shows its dialogue. The zone component is looked up by LastZoneId.
             if (!this.IsZoneActive())
             {
                 GameMode state = Game.Instance.Modes.GetState("SessionGameMode") as GameMode;
                 EventedList<ZoneComponent> componentsMapByType = state.EntityWorld.ComponentsManager.GetComponentsMapByType<ZoneComponent>();
                 ZoneComponent component = componentsMapByType[this.LastZoneId];
+                this.AddZoneCompleted(state.EntityWorld.ComponentsManager.GetComponentsMapByType<EntityComponent>()[this.LastZoneId].entityName);
                 if (!string.IsNullOrEmpty(component.dialogue))
                 {
                     SessionHUDManager sessionHud = ShaqFuGame.Instance.SessionHud;
