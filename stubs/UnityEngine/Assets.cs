@@ -12,7 +12,6 @@ namespace UnityEngine
 
     public class Texture2D : Texture { }
 
-    /// <summary>A blank movie of no length (duration 0): it ends as soon as it plays.</summary>
     public class MovieTexture : Texture
     {
         /// <summary>A blank placeholder movie lasts one second.</summary>
@@ -23,7 +22,8 @@ namespace UnityEngine
 
     public class Sprite : Object { }
     public class Font : Object { }
-    public class AudioClip : Object { public float length { get; set; } }
+    /// <summary>A blank placeholder clip lasts one second.</summary>
+    public class AudioClip : Object { public float length { get; set; } = 1f; }
     public class RuntimeAnimatorController : Object { }
 
     public class Shader : Object { }

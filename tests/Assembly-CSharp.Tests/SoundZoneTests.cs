@@ -55,12 +55,17 @@ namespace Assembly_CSharp.Tests
             Flame.Stop();
             game.Run("frames 110");
             Assert.False(Flame.isPlaying);
-            game.Run("frames 140");
-            Assert.True(Flame.isPlaying);
+            bool playedAgain = false;
+            for (int frame = 0; frame < 140 && !playedAgain; frame++)
+            {
+                game.Run("frames 1");
+                playedAgain = Flame.isPlaying;
+            }
+            Assert.True(playedAgain);
         }
 
         [Fact]
-        public void EnteringTheVoiceZoneStartsItsDialogueOnceAndEndsTheZone()
+        public void EnteringTheVoiceZoneSpeaksItsDialogueLineByLineAndEndsTheZone()
         {
             int voiceZone = World.GetIndex("voiceZone");
             game.Run("move player 15 0 30", "frames 3");
@@ -68,6 +73,9 @@ namespace Assembly_CSharp.Tests
             var dialogue = World.ComponentsManager.GetComponentsMapByType<DialogueComponent>()[World.GetIndex("dialogueIndex")];
             Assert.Same(ShaqFuGame.Instance.DialogueDatas["intro"], dialogue.Dialogue);
             Assert.False(World.IsEntityActive(voiceZone));
+            Assert.Contains("audio VO_Intro_1", game.Show());
+            game.Run("frames 62");
+            Assert.Contains("audio VO_Intro_2", game.Show());
         }
 
         [Fact]

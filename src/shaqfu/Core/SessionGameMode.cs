@@ -44,6 +44,7 @@ namespace com.lordazo.shaqfu.Core
             systems.AddSystem(new ShaqtusSystem());
             systems.AddSystem(new SpecialMoveSystem());
             systems.AddSystem(new SoundSystem());
+            systems.AddSystem(new DialogueSystem());
             systems.AddSystem(new KillCheatSystem());
             systems.AddSystem(new DeathSystem());
             systems.AddSystem(new WinLoseSystem());
