@@ -3,6 +3,7 @@ using com.lordazo.DRAROLOR.CES.Components;
 using com.lordazo.DRAROLOR.CES.Core;
 using com.lordazo.shaqfu.CES.Components;
 using com.lordazo.shaqfu.Core;
+using com.lordazo.shaqfu.Managers;
 using UnityEngine;
 using Xunit;
 
@@ -11,7 +12,7 @@ namespace Assembly_CSharp.Tests
     /// <summary>
     /// The first level's lane z 90: the barrel at x 10 (health 100, a "lootHealth" drop each 25
     /// lost, "break" as a named group), the activator at x 35 that spawns the pooled "lootCrate"
-    /// (activatorMin 20, activatorMax 30).
+    /// (activatorMin 20, activatorMax 30) and three enemies for the attack slots at x 17, 18, 23.
     /// </summary>
     public class LootSlotActivatorTests : System.IDisposable
     {
@@ -111,6 +112,47 @@ namespace Assembly_CSharp.Tests
             Assert.Empty(Active("lootCrate"));
             game.Run("move player 20 0 90", "frames 2", "move player 10 0 90", "frames 2");
             Assert.Single(Active("lootCrate"));
+        }
+
+        [Fact]
+        public void EnemiesAroundThePlayerTakeDistinctSlotsAndOneHoldsTheBackstabSlot()
+        {
+            game.Run("move player 20 0 90", "frames 2");
+            SlotManager slots = SlotManager.Instance;
+            int a = World.GetIndex("slotEnemy0"), b = World.GetIndex("slotEnemy1"), c = World.GetIndex("slotEnemy2");
+            long? slotA = slots.TakeSlot(a), slotB = slots.TakeSlot(b), slotC = slots.TakeSlot(c);
+            Assert.Equal(3, new[] { slotA, slotB, slotC }.Distinct().Count());
+            AssertNear(new Vector3(18f, 0f, 90f), slots.GetSlotPosition(slotA));
+            AssertNear(new Vector3(22f, 0f, 90f), slots.GetSlotPosition(slotB));
+            AssertNear(new Vector3(18f, 0f, 89f), slots.GetSlotPosition(slotC));
+            Assert.Equal(slotA, slots.TakeSlot(a));
+
+            Assert.True(slots.CanTakeBackstabSlot());
+            slots.TakeBackstabSlot(c, TransformOf(c).position);
+            Assert.False(slots.CanTakeBackstabSlot());
+            Assert.Equal(new Vector3(20f, 0f, 88.5f), slots.GetBackstabSlotPosition(-1.5f));
+            slots.ReleaseBackstabSlot();
+            Assert.True(slots.CanTakeBackstabSlot());
+        }
+
+        [Fact]
+        public void AReleasedSlotGoesToTheNextEnemyAndACheckpointReloadDropsEverySlot()
+        {
+            game.Run("move player 20 0 90", "frames 2");
+            SlotManager slots = SlotManager.Instance;
+            long? slotA = slots.TakeSlot(World.GetIndex("slotEnemy0"));
+            slots.ReleaseSlot(slotA);
+            Assert.Equal(slotA, slots.TakeSlot(World.GetIndex("slotEnemy2")));
+
+            slots.TakeBackstabSlot(World.GetIndex("slotEnemy1"), Vector3.zero);
+            game.Run("call LevelManager.LoadCheckpoint CheckPoint01", "frames 2");
+            Assert.Equal(Vector3.zero, slots.GetSlotPosition(slotA));
+            Assert.True(slots.CanTakeBackstabSlot());
+        }
+
+        private static void AssertNear(Vector3 expected, Vector3 actual)
+        {
+            Assert.True((expected - actual).magnitude < 0.01f, expected + " != " + actual);
         }
     }
 }
