@@ -1,0 +1,100 @@
+using System.Collections.Generic;
+using com.lordazo.DRAROLOR.CES.Components;
+using com.lordazo.DRAROLOR.CES.Core;
+using com.lordazo.DRAROLOR.Core;
+using com.lordazo.shaqfu.Core;
+using com.lordazo.shaqfu.Managers;
+using UnityEngine;
+using Xunit;
+
+namespace Assembly_CSharp.Tests
+{
+    /// <summary>
+    /// The zones of the first level's lane z 60: at x 5 the zone that drops hazards while the
+    /// player stays in it (pattern "cross": cells (0,0) and (3,1) of a 4 by 2 grid over x 2..10
+    /// and the zone's z 56..64, half a second apart, one second between patterns).
+    /// </summary>
+    public class HazardOverlayTests : System.IDisposable
+    {
+        private readonly GameFixture game = new GameFixture();
+
+        public void Dispose()
+        {
+            game.Dispose();
+        }
+
+        private static EntityWorld World
+        {
+            get { return ShaqFuGame.Instance.GetGameModeByName("SessionGameMode").EntityWorld; }
+        }
+
+        private static PlayStateTypes PlayState
+        {
+            get { return Game.Instance.CurrentGameState.CurrentPlayState; }
+        }
+
+        private static List<int> Active(string name)
+        {
+            var entities = World.ComponentsManager.GetComponentsMapByType<EntityComponent>();
+            var found = new List<int>();
+            for (int i = 0; i < World.EntitiesBitMask.Count; i++)
+                if (World.IsEntityActive(i) && entities[i].entityName == name)
+                    found.Add(i);
+            return found;
+        }
+
+        private static List<Vector3> Positions(string name)
+        {
+            var objects = World.ComponentsManager.GetComponentsMapByType<GameObjectComponent>();
+            return Active(name).ConvertAll(i => objects[i].transform.position);
+        }
+
+        private void StartNewGame()
+        {
+            game.Run("call MenuViewController.NewGame", "frames 2", "call DifficultyViewController.OnConfirm", "frames 30");
+        }
+
+        [Fact]
+        public void TheHazardZoneDropsItsPatternAtItsCellsThenSignalsTheNextPatternAtTheZone()
+        {
+            StartNewGame();
+            game.Run("move player 4 0 60", "frames 55");
+            Assert.Empty(Positions("hazard"));
+
+            game.Run("frames 10");
+            Assert.Equal(new[] { new Vector3(3f, 0f, 58f) }, Positions("hazard"));
+            Assert.Empty(Positions("hazardSignal"));
+
+            game.Run("frames 30");
+            Assert.Equal(2, Active("hazard").Count);
+            Assert.Contains(new Vector3(9f, 0f, 62f), Positions("hazard"));
+            Assert.Equal(new[] { new Vector3(5f, 0f, 60f) }, Positions("hazardSignal"));
+            Assert.Equal(1f, World.ComponentsManager.GetComponentsMapByType<AutoDestroyComponent>()[Active("hazardSignal")[0]].delay);
+        }
+
+        [Fact]
+        public void ThePatternsLoopAfterThePauseBetweenThem()
+        {
+            StartNewGame();
+            game.Run("move player 4 0 60", "frames 150");
+            Assert.Equal(2, Active("hazard").Count);
+
+            game.Run("frames 15");
+            Assert.Equal(3, Active("hazard").Count);
+            Assert.Equal(2, Positions("hazard").FindAll(p => p == new Vector3(3f, 0f, 58f)).Count);
+        }
+
+        [Fact]
+        public void LeavingTheHazardZoneStopsTheDropsAndLeavesASignal()
+        {
+            StartNewGame();
+            game.Run("move player 4 0 60", "frames 65", "move player 9 0 60", "frames 3");
+            Assert.False(ZoneManager.Instance.IsZoneActive());
+            Assert.Equal(new[] { new Vector3(5f, 0f, 60f) }, Positions("hazardSignal"));
+
+            game.Run("frames 120");
+            Assert.Single(Positions("hazard"));
+        }
+
+    }
+}
