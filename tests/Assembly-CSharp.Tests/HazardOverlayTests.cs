@@ -12,7 +12,8 @@ namespace Assembly_CSharp.Tests
     /// <summary>
     /// The zones of the first level's lane z 60: at x 5 the zone that drops hazards while the
     /// player stays in it (pattern "cross": cells (0,0) and (3,1) of a 4 by 2 grid over x 2..10
-    /// and the zone's z 56..64, half a second apart, one second between patterns).
+    /// and the zone's z 56..64, half a second apart, one second between patterns), at x 15 the
+    /// zone whose cutscene shows a hint for a second.
     /// </summary>
     public class HazardOverlayTests : System.IDisposable
     {
@@ -94,6 +95,26 @@ namespace Assembly_CSharp.Tests
 
             game.Run("frames 120");
             Assert.Single(Positions("hazard"));
+        }
+
+        [Fact]
+        public void TheCutsceneZoneShowsTheCutsceneHudWithItsHintThenGivesBackTheGameHud()
+        {
+            StartNewGame();
+            game.Run("move player 15 0 60", "frames 1");
+            string screen = game.Show();
+            Assert.Contains("screen CutsceneViewController (top)", screen);
+            Assert.Contains("text hintText: \"Watch the road\"", screen);
+            Assert.Contains("shown stripes", screen);
+            Assert.Contains("snapshot Cutscene", screen);
+            Assert.Equal(PlayStateTypes.PLAY, PlayState);
+
+            game.Run("frames 62");
+            screen = game.Show();
+            Assert.Contains("screen SessionViewController (top)", screen);
+            Assert.DoesNotContain("CutsceneViewController", screen);
+            Assert.False(World.IsEntityActive(World.GetIndex("cutsceneIndex")));
+            Assert.False(ZoneManager.Instance.IsCutsceneActive.Value);
         }
 
     }

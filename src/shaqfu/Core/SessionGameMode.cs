@@ -30,6 +30,7 @@ namespace com.lordazo.shaqfu.Core
             var systems = EntityWorld.SystemManager;
             systems.AddSystem(new ZoneSystem());
             systems.AddSystem(new ZoneSpawnSystem());
+            systems.AddSystem(new CutsceneSystem());
             systems.AddSystem(new CheckPointSystem());
             systems.AddSystem(new InteractiveZoneSystem());
             systems.AddSystem(new ContextActionSystem());
