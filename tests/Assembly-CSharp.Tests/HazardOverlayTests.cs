@@ -13,7 +13,7 @@ namespace Assembly_CSharp.Tests
     /// The zones of the first level's lane z 60: at x 5 the zone that drops hazards while the
     /// player stays in it (pattern "cross": cells (0,0) and (3,1) of a 4 by 2 grid over x 2..10
     /// and the zone's z 56..64, half a second apart, one second between patterns), at x 15 the
-    /// zone whose cutscene shows a hint for a second.
+    /// zone whose cutscene shows a hint for a second, at x 25 the zone that plays Movie2.
     /// </summary>
     public class HazardOverlayTests : System.IDisposable
     {
@@ -115,6 +115,34 @@ namespace Assembly_CSharp.Tests
             Assert.DoesNotContain("CutsceneViewController", screen);
             Assert.False(World.IsEntityActive(World.GetIndex("cutsceneIndex")));
             Assert.False(ZoneManager.Instance.IsCutsceneActive.Value);
+        }
+
+        [Fact]
+        public void TheMovieZonePlaysItsMovieThenPlayResumes()
+        {
+            StartNewGame();
+            game.Run("move player 25 0 60", "frames 3");
+            string screen = game.Show();
+            Assert.Contains("screen MovieViewController (top)", screen);
+            Assert.Contains("snapshot Movie", screen);
+            Assert.Equal(PlayStateTypes.PAUSE, PlayState);
+
+            game.Run("frames 60");
+            screen = game.Show();
+            Assert.Contains("screen SessionViewController (top)", screen);
+            Assert.DoesNotContain("MovieViewController", screen);
+            Assert.Equal(PlayStateTypes.PLAY, PlayState);
+        }
+
+        [Fact]
+        public void EscapeSkipsTheZoneMovieWithoutOpeningThePauseMenu()
+        {
+            StartNewGame();
+            game.Run("move player 25 0 60", "frames 3", "key Escape", "frames 1");
+            string screen = game.Show();
+            Assert.Contains("screen SessionViewController (top)", screen);
+            Assert.DoesNotContain("PauseViewController", screen);
+            Assert.Equal(PlayStateTypes.PLAY, PlayState);
         }
 
     }
