@@ -40,6 +40,7 @@ namespace Player
             { "_targetGraphics", new[] { "Image", "Animator" } },
             { "WinViewController/Points", new string[0] },
             { "Sides", new[] { "RectTransform" } },
+            { "Icon", new[] { "RectTransform" } },
         };
 
         /// <summary>The camera, the GUI system with one inactive child per screen, the managers, and last the game.</summary>

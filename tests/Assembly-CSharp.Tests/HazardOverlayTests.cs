@@ -13,7 +13,8 @@ namespace Assembly_CSharp.Tests
     /// The zones of the first level's lane z 60: at x 5 the zone that drops hazards while the
     /// player stays in it (pattern "cross": cells (0,0) and (3,1) of a 4 by 2 grid over x 2..10
     /// and the zone's z 56..64, half a second apart, one second between patterns), at x 15 the
-    /// zone whose cutscene shows a hint for a second, at x 25 the zone that plays Movie2.
+    /// zone whose cutscene shows a hint for a second, at x 25 the zone that plays Movie2 and at
+    /// x 35 the zone whose dialogue "intro" opens once it is emptied.
     /// </summary>
     public class HazardOverlayTests : System.IDisposable
     {
@@ -118,6 +119,23 @@ namespace Assembly_CSharp.Tests
         }
 
         [Fact]
+        public void ACutsceneWaitsBehindADialogueThatReturnsToIt()
+        {
+            StartNewGame();
+            game.Run("move player 15 0 60", "frames 10");
+            ShaqFuGame.Instance.SessionHud.ShowDialogueHUD("intro");
+            game.Run("frames 120", "key Escape", "frames 1");
+            string screen = game.Show();
+            Assert.Equal(PlayStateTypes.PLAY, PlayState);
+            Assert.Contains("screen CutsceneViewController (top)", screen);
+            Assert.Contains("text hintText: \"Watch the road\"", screen);
+            Assert.Contains("shown stripes", screen);
+
+            game.Run("frames 60");
+            Assert.Contains("screen SessionViewController (top)", game.Show());
+        }
+
+        [Fact]
         public void TheMovieZonePlaysItsMovieThenPlayResumes()
         {
             StartNewGame();
@@ -145,5 +163,67 @@ namespace Assembly_CSharp.Tests
             Assert.Equal(PlayStateTypes.PLAY, PlayState);
         }
 
+        /// <summary>
+        /// The enemy that a wave would bring into the zone: counted, then gone.
+        /// </summary>
+        private static void AddAndRemoveAnEnemy(int count)
+        {
+            var enemies = new List<int>();
+            for (int i = 0; i < count; i++)
+            {
+                enemies.Add(World.EntityPool.GetFreeEntity("enemy"));
+                ZoneManager.Instance.AddWaveEnemy(enemies[i]);
+            }
+            ZoneManager.Instance.RemoveWaveEnemy(enemies[0]);
+        }
+
+        [Fact]
+        public void TheEmptiedDialogueZoneShowsItsLinesOneBySpaceThenPlayResumes()
+        {
+            StartNewGame();
+            game.Run("move player 35 0 60", "frames 3");
+            AddAndRemoveAnEnemy(1);
+            game.Run("key Space");
+            string screen = game.Show();
+            Assert.Contains("screen DialogueViewController (top)", screen);
+            Assert.Contains("text Name[0]: \"Hero\"", screen);
+            Assert.Contains("text Text[0]: \"Who runs this street?\"", screen);
+            Assert.Contains("snapshot Dialogue", screen);
+            Assert.Equal(PlayStateTypes.PAUSE, PlayState);
+
+            game.Run("frames 60", "key Space");
+            screen = game.Show();
+            Assert.Contains("text Name[0]: \"Thug\"", screen);
+            Assert.Contains("text Text[0]: \"Not you.\"", screen);
+
+            game.Run("frames 30", "key Space");
+            screen = game.Show();
+            Assert.Contains("screen SessionViewController (top)", screen);
+            Assert.DoesNotContain("DialogueViewController", screen);
+            Assert.Equal(PlayStateTypes.PLAY, PlayState);
+            Assert.False(ZoneManager.Instance.IsDialogueActive);
+        }
+
+        [Fact]
+        public void TheGamepadsBClosesTheDialogueAtOnce()
+        {
+            StartNewGame();
+            game.Run("move player 35 0 60", "frames 3");
+            AddAndRemoveAnEnemy(1);
+            game.Run("button \"B Button\"");
+            Assert.Contains("screen SessionViewController (top)", game.Show());
+            Assert.Equal(PlayStateTypes.PLAY, PlayState);
+        }
+
+        [Fact]
+        public void TheDialogueWaitsForTheZonesLastEnemy()
+        {
+            StartNewGame();
+            game.Run("move player 35 0 60", "frames 3");
+            AddAndRemoveAnEnemy(2);
+            game.Run("frames 1");
+            Assert.Contains("screen SessionViewController (top)", game.Show());
+            Assert.Equal(PlayStateTypes.PLAY, PlayState);
+        }
     }
 }
