@@ -32,6 +32,7 @@ namespace com.lordazo.shaqfu.Core
             systems.AddSystem(new ZoneSystem());
             systems.AddSystem(new WaveSystem());
             systems.AddSystem(new ZoneSpawnSystem());
+            systems.AddSystem(new CutsceneSystem());
             systems.AddSystem(new CheckPointSystem());
             systems.AddSystem(new InteractiveZoneSystem());
             systems.AddSystem(new ContextActionSystem());
