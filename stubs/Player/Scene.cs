@@ -70,6 +70,9 @@ namespace Player
                 new GameObject(type.Name).AddComponent(type);
 
             new GameObject("Game").AddComponent<ShaqFuGame>();
+            // The project's script execution order: the game, which reads the frame's input and runs the mode, before
+            // the screens, which read that input too.
+            Host.ExecutionOrder = mb => mb is ShaqFuGame ? -1 : 0;
         }
 
         private static IEnumerable<Type> Concrete(Type baseType)

@@ -21,6 +21,11 @@ namespace UnityEngine
         public static bool InFrame { get; private set; }
         /// <summary>Exceptions thrown by game messages, coroutines and invokes (logged and swallowed, as Unity does).</summary>
         public static readonly List<Exception> Exceptions = new List<Exception>();
+        /// <summary>
+        /// The project's script execution order: behaviours of a lower value update first, those of the same value in the
+        /// order they were added. Every Start that is due runs before the frame's first Update.
+        /// </summary>
+        public static Func<MonoBehaviour, int> ExecutionOrder = mb => 0;
         /// <summary>Run at the start of each frame before Update, and at its very end.</summary>
         public static event Action FrameStarting, FrameEnded;
 
@@ -41,19 +46,16 @@ namespace UnityEngine
             {
                 FrameStarting?.Invoke();
                 foreach (MonoBehaviour mb in behaviours.ToArray())
-                {
-                    if (!Runnable(mb)) continue;
-                    if (!mb.started)
+                    if (!mb.started && Runnable(mb))
                     {
                         mb.started = true;
                         Call(mb, "Start");
-                        if (!Runnable(mb)) continue;
                     }
-                    Call(mb, "Update");
-                }
+                foreach (MonoBehaviour mb in behaviours.OrderBy(ExecutionOrder).ToArray())
+                    if (mb.started && Runnable(mb)) Call(mb, "Update");
                 RunInvokes();
                 StepCoroutines(false);
-                foreach (MonoBehaviour mb in behaviours.ToArray())
+                foreach (MonoBehaviour mb in behaviours.OrderBy(ExecutionOrder).ToArray())
                     if (mb.started && Runnable(mb)) Call(mb, "LateUpdate");
                 StepCoroutines(true);
                 foreach (var td in timedDestroys.ToArray())

@@ -45,7 +45,7 @@ namespace Assembly_CSharp.Tests
         }
 
         [Fact]
-        public void EnteringTheZoneBringsItsWaveAndKillingItCompletesTheZone()
+        public void EnteringTheZoneBringsItsWaveAndKillingItCompletesTheZoneAndOpensItsDialogue()
         {
             game.Run("move player 14 0 0", "frames 3");
             Assert.Single(Enemies);
@@ -66,10 +66,21 @@ namespace Assembly_CSharp.Tests
             Assert.False(ZoneManager.Instance.WasZoneCompleted("zone1"));
 
             game.Run("key F3", "frames 2");
-            Assert.Contains("text KillEventText[1]: \"(2/2)\"", game.Show());
             Assert.True(ZoneManager.Instance.WasZoneCompleted("zone1"));
             Assert.False(ZoneManager.Instance.IsZoneActive());
             Assert.Equal(2, World.ComponentsManager.GetComponentsMapByType<BattleStatsComponent>()[World.PlayerIndex].TotalKillActors);
+            screen = game.Show();
+            Assert.Contains("play state: PAUSE", screen);
+            Assert.Contains("screen DialogueViewController (top)", screen);
+            Assert.Contains("text Text[0]: \"Who runs this street?\"", screen);
+
+            game.Run("frames 60", "key Space", "frames 2");
+            Assert.Contains("text Text[0]: \"Not you.\"", game.Show());
+            game.Run("key Escape", "frames 2");
+            screen = game.Show();
+            Assert.Contains("play state: PLAY", screen);
+            Assert.Contains("screen SessionViewController (top)", screen);
+            Assert.Contains("text KillEventText[1]: \"(2/2)\"", screen);
         }
 
         [Fact]

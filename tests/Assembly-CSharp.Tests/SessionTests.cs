@@ -15,7 +15,7 @@ namespace Assembly_CSharp.Tests
     /// data puts the player at CheckPoint01 (x 0), a zone without waves at x 6, the zone with a
     /// wave of two enemies at x 15, CheckPoint02 at x 25 (shown once that zone is completed), a
     /// pit that loses at x 32 (below the ground) and the zone that wins at x 40. F3 is the cheat
-    /// that kills the wave's enemies.
+    /// that kills the wave's enemies; the emptied zone then opens its dialogue, which Escape closes.
     /// </summary>
     public class SessionTests : System.IDisposable
     {
@@ -105,7 +105,7 @@ namespace Assembly_CSharp.Tests
             game.Run("call SettingsViewController.Back", "frames 2");
             Assert.Contains("screen PauseViewController (top)", game.Show());
 
-            game.Run("call PauseViewController.OnResumeClick", "frames 2");
+            game.Run("key Escape", "frames 2");
             Assert.Equal(PlayStateTypes.PLAY, PlayState);
             Assert.Contains("screen SessionViewController (top)", game.Show());
 
@@ -202,7 +202,7 @@ namespace Assembly_CSharp.Tests
         public void FallingInThePitLosesAndRetryReloadsFromTheLastChapterReached()
         {
             StartNewGame();
-            game.Run("move player 14 0 0", "frames 90", "key F3", "frames 3", "move player 26 0 0", "frames 3");
+            game.Run("move player 14 0 0", "frames 90", "key F3", "frames 3", "key Escape", "frames 2", "move player 26 0 0", "frames 3");
             Assert.True(ShaqFuGame.Instance.Profile.IsChapterUnlocked(0, 2));
 
             game.Run("move player 32 -10 0", "frames 3");
