@@ -87,15 +87,17 @@ namespace Assembly_CSharp.Tests
         }
 
         [Fact]
-        public void LeavingTheHazardZoneStopsTheDropsAndLeavesASignal()
+        public void LeavingTheHazardZoneStopsTheDropsAndWhatFellIsTakenAwayInTime()
         {
             StartNewGame();
             game.Run("move player 4 0 60", "frames 65", "move player 9 0 60", "frames 3");
             Assert.False(ZoneManager.Instance.IsZoneActive());
             Assert.Equal(new[] { new Vector3(5f, 0f, 60f) }, Positions("hazardSignal"));
 
-            game.Run("frames 120");
-            Assert.Single(Positions("hazard"));
+            // No more drops: the last hazard and the signal go back to their pools when their time is out.
+            game.Run("frames 130");
+            Assert.Empty(Positions("hazard"));
+            Assert.Empty(Positions("hazardSignal"));
         }
 
         [Fact]

@@ -1,6 +1,7 @@
 using com.lordazo.DRAROLOR.CES;
 using com.lordazo.DRAROLOR.CES.Core;
 using com.lordazo.DRAROLOR.CES.Managers;
+using com.lordazo.DRAROLOR.CES.Systems;
 using com.lordazo.DRAROLOR.Core;
 using com.lordazo.shaqfu.CES.Core;
 using com.lordazo.shaqfu.CES.Systems;
@@ -49,6 +50,7 @@ namespace com.lordazo.shaqfu.Core
             systems.AddSystem(new KillCheatSystem());
             systems.AddSystem(new DeathSystem());
             systems.AddSystem(new WinLoseSystem());
+            systems.AddSystem(new AutoDestroySystem());
             systems.AddSystem(new MecanimSystem());
             systems.AddSystem(new ModSystem());
         }
