@@ -45,6 +45,7 @@ namespace com.lordazo.shaqfu.Core
             systems.AddSystem(new ShaqDieselSystem());
             systems.AddSystem(new ShaqtusSystem());
             systems.AddSystem(new SpecialMoveSystem());
+            systems.AddSystem(new DanceSystem());
             systems.AddSystem(new SoundSystem());
             systems.AddSystem(new DialogueSystem());
             systems.AddSystem(new KillCheatSystem());
