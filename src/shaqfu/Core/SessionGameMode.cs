@@ -44,6 +44,8 @@ namespace com.lordazo.shaqfu.Core
             systems.AddSystem(new LootGenerationSystem());
             systems.AddSystem(new ShaqDieselSystem());
             systems.AddSystem(new ShaqtusSystem());
+            systems.AddSystem(new PlayerAttackSystem());
+            systems.AddSystem(new BattleSpawnSystem());
             systems.AddSystem(new SpecialMoveSystem());
             systems.AddSystem(new SoundSystem());
             systems.AddSystem(new DialogueSystem());

@@ -87,6 +87,7 @@ namespace com.lordazo.shaqfu.CES.Systems {
             // The alert icon is on while heat is at or above alertPercent, for example 80 percent
             // against an alertPercent of 75.
             sessionHud.IconAlertIndex = energyComponents[entityIndex].Percent >= dieselComponents[entityIndex].alertPercent ? 1f : 0f;
+            sessionHud.UpdateDieselEnergyBar(energyComponents[entityIndex].energy, energyComponents[entityIndex].maxEnergy);
             // Overheat is checked before the dash, so at 100 percent the overheat mods apply and
             // no dash cost is taken on that frame.
             if (energyComponents[entityIndex].Percent >= 100f) {
