@@ -36,7 +36,10 @@ namespace com.lordazo.shaqfu.Core
             systems.AddSystem(new CutsceneSystem());
             systems.AddSystem(new CheckPointSystem());
             systems.AddSystem(new InteractiveZoneSystem());
+            systems.AddSystem(new RaycastSystem());
+            systems.AddSystem(new HitboxSystem());
             systems.AddSystem(new ContextActionSystem());
+            systems.AddSystem(new ContextAttackSystem());
             systems.AddSystem(new HoldContextSystem());
             systems.AddSystem(new ContextActionUISystem());
             systems.AddSystem(new HookSystem());

@@ -1,0 +1,127 @@
+using System.Linq;
+using System.Text.RegularExpressions;
+using com.lordazo.DRAROLOR.CES.Core;
+using com.lordazo.DRAROLOR.Utils.Collections;
+using com.lordazo.shaqfu.CES.Components;
+using com.lordazo.shaqfu.CES.Components.Mods;
+using com.lordazo.shaqfu.Core;
+using com.lordazo.shaqfu.Managers;
+using UnityEngine;
+using Xunit;
+
+namespace Assembly_CSharp.Tests
+{
+    /// <summary>
+    /// The first level's lane z 150: an enemy at x 5 that offers a context action and, at x 30, a
+    /// zone whose wave brings a weakened enemy 8 to its right, which the player may finish. The
+    /// player faces left and reaches 2 ahead; E is the bound ContextAttack key. Each prompt shows
+    /// as a label with that key.
+    /// </summary>
+    public class ContextActionTests : System.IDisposable
+    {
+        private readonly GameFixture game = new GameFixture();
+
+        public ContextActionTests()
+        {
+            game.Run("call MenuViewController.NewGame", "frames 2", "call DifficultyViewController.OnConfirm", "frames 30");
+        }
+
+        public void Dispose()
+        {
+            game.Dispose();
+        }
+
+        private static EntityWorld World
+        {
+            get { return ShaqFuGame.Instance.GetGameModeByName("SessionGameMode").EntityWorld; }
+        }
+
+        private static EventedList<T> Map<T>()
+        {
+            return World.ComponentsManager.GetComponentsMapByType<T>();
+        }
+
+        private static ContextActionComponent PlayerContext
+        {
+            get { return Map<ContextActionComponent>()[World.PlayerIndex]; }
+        }
+
+        private static BattleComponent PlayerBattle
+        {
+            get { return Map<BattleComponent>()[World.PlayerIndex]; }
+        }
+
+        private int Prompts()
+        {
+            return Regex.Matches(game.Show(), "text Label: \"E\"").Count;
+        }
+
+        [Fact]
+        public void NextToTheEnemyItsPromptShowsTheBoundKeyAndUsingItTakesTheEnemyOut()
+        {
+            int enemy = World.GetIndex("contextEnemy");
+            Assert.Equal(0, Prompts());
+
+            game.Run("move player 6.2 0 150", "frames 2");
+            Assert.Equal(1, Prompts());
+            Assert.Equal(enemy, PlayerContext.TargetEntityIndex);
+            Assert.Equal("context", PlayerContext.BattleOrder);
+
+            game.Run("key E");
+            Assert.Equal("context", PlayerBattle.InputAttackOrder);
+            Assert.Equal(enemy, PlayerBattle.TargetIndex);
+            Assert.True(Map<ModComponent>()[World.PlayerIndex].IsActive("MoveTo"));
+
+            game.Run("frames 40");
+            Assert.False(World.IsEntityActive(enemy));
+            Assert.Equal(0, Prompts());
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void TheWeakenedEnemyThatIsTheZonesLastOffersItsFinisher()
+        {
+            game.Run("move player 30 0 150", "frames 5", "move player 39 0 150", "frames 2");
+            int enemy = LevelManager.Instance.Groups["enemy"].Single();
+            Assert.Equal(enemy, PlayerContext.TargetFinisherEntityIndex);
+            Assert.Equal("orderFatality", PlayerContext.FinisherBattleOrder);
+            Assert.False(PlayerContext.HasEntities);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void NoFinisherIsOfferedAboveItsHealthOrWhileTheFatalityCountdownRuns()
+        {
+            game.Run("move player 30 0 150", "frames 5", "move player 39 0 150", "frames 2");
+            int enemy = LevelManager.Instance.Groups["enemy"].Single();
+            var healths = Map<HealthComponent>();
+            HealthComponent health = healths[enemy];
+            health.health = 11f;
+            healths.SetElement(enemy, health);
+            game.Run("frames 1");
+            Assert.False(PlayerContext.HasFinisherEntities);
+
+            health.health = 10f;
+            healths.SetElement(enemy, health);
+            Map<ModComponent>()[World.PlayerIndex].AddModifier(new BaseMod("FatalityCountdown", 1f, null));
+            game.Run("frames 1");
+            Assert.False(PlayerContext.HasFinisherEntities);
+            game.Run("frames 65");
+            Assert.True(PlayerContext.HasFinisherEntities);
+        }
+
+        [Fact]
+        public void AnEnemyUnderNoContextOffersNothingAndTheKeyThenDoesNothing()
+        {
+            int enemy = World.GetIndex("contextEnemy");
+            Map<ModComponent>()[enemy].AddModifier(new BaseMod("NoContext", 10f, null));
+            game.Run("move player 6.2 0 150", "frames 2");
+            Assert.False(PlayerContext.HasEntities);
+            Assert.Equal(0, Prompts());
+
+            game.Run("key E", "frames 40");
+            Assert.Null(PlayerBattle.InputAttackOrder);
+            Assert.True(World.IsEntityActive(enemy));
+        }
+    }
+}
