@@ -12,10 +12,11 @@ using Xunit;
 namespace Assembly_CSharp.Tests
 {
     /// <summary>
-    /// The first level's lane z 150: an enemy at x 5 that offers a context action and, at x 30, a
-    /// zone whose wave brings a weakened enemy 8 to its right, which the player may finish. The
-    /// player faces left and reaches 2 ahead; E is the bound ContextAttack key. Each prompt shows
-    /// as a label with that key.
+    /// The first level's lane z 150: an enemy at x 5 that offers a context action, a hold target
+    /// at x 15 (two counts of one second, its prompt shown while the player holds nothing) and, at
+    /// x 30, a zone whose wave brings a weakened enemy 8 to its right, which the player may finish.
+    /// The player faces left and reaches 2 ahead; E is the bound ContextAttack key. Each prompt
+    /// shows as a label with that key.
     /// </summary>
     public class ContextActionTests : System.IDisposable
     {
@@ -60,10 +61,10 @@ namespace Assembly_CSharp.Tests
         public void NextToTheEnemyItsPromptShowsTheBoundKeyAndUsingItTakesTheEnemyOut()
         {
             int enemy = World.GetIndex("contextEnemy");
-            Assert.Equal(0, Prompts());
+            Assert.Equal(1, Prompts());
 
             game.Run("move player 6.2 0 150", "frames 2");
-            Assert.Equal(1, Prompts());
+            Assert.Equal(2, Prompts());
             Assert.Equal(enemy, PlayerContext.TargetEntityIndex);
             Assert.Equal("context", PlayerContext.BattleOrder);
 
@@ -74,8 +75,45 @@ namespace Assembly_CSharp.Tests
 
             game.Run("frames 40");
             Assert.False(World.IsEntityActive(enemy));
+            Assert.Equal(1, Prompts());
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void HoldingOnTheHoldTargetCountsReleasingEndsTheHoldAndTheLastCountEndsIt()
+        {
+            int target = World.GetIndex("holdTarget");
+            var holds = Map<HoldContextComponent>();
+            game.Run("move player 16.2 0 150", "frames 2", "hold E", "frames 1");
+            Assert.Equal(target, holds[World.PlayerIndex].TargetIndex);
+            Assert.Equal("hold", PlayerBattle.InputAttackOrder);
+            ModComponent mods = Map<ModComponent>()[World.PlayerIndex];
+            Vector3 left = mods.CurrentModifiers.InnerList[mods.IsActiveAndGetIndex("MoveTo")].VectorCopy;
+            Assert.Equal(new Vector3(13.5f, 0f, 150f), left);
+
+            game.Run("frames 65");
+            Assert.Equal(1, holds[target].Counter);
+            Assert.Equal("release", PlayerBattle.InputAttackOrder);
+            Assert.Equal(-1, holds[World.PlayerIndex].TargetIndex);
+
+            game.Run("release E", "frames 40", "hold E", "frames 65");
+            Assert.Equal(0, holds[target].Counter);
+            Assert.Equal("end", PlayerBattle.InputAttackOrder);
+            Assert.Equal(10000, ZoneManager.Instance.EnemiesDeadCount);
+            game.Run("release E", "frames 40");
             Assert.Equal(0, Prompts());
             Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void ReleasingBeforeTheHoldTimeEndsTheHoldWithoutACount()
+        {
+            int target = World.GetIndex("holdTarget");
+            var holds = Map<HoldContextComponent>();
+            game.Run("move player 16.2 0 150", "frames 2", "hold E", "frames 30", "release E", "frames 1");
+            Assert.Equal(-1, holds[World.PlayerIndex].TargetIndex);
+            Assert.Equal(2, holds[target].Counter);
+            Assert.Equal("hold", PlayerBattle.InputAttackOrder);
         }
 
         [Fact]
@@ -117,7 +155,7 @@ namespace Assembly_CSharp.Tests
             Map<ModComponent>()[enemy].AddModifier(new BaseMod("NoContext", 10f, null));
             game.Run("move player 6.2 0 150", "frames 2");
             Assert.False(PlayerContext.HasEntities);
-            Assert.Equal(0, Prompts());
+            Assert.Equal(1, Prompts());
 
             game.Run("key E", "frames 40");
             Assert.Null(PlayerBattle.InputAttackOrder);
