@@ -22,9 +22,12 @@ namespace com.lordazo.shaqfu.Core
         }
 
         /// <summary>
-        /// The systems run in this order: the zone system before its waves and the zone spawns, the
-        /// context systems before their UI, which reads them in the same frame, the deaths before
-        /// the level's end; the animators take what the frame set, and the mods' time runs last.
+        /// The systems run in this order: the zone system before its waves and the zone spawns; the
+        /// Diesel power before the player's attacks, which read its heat and take the orders that
+        /// the context systems leave the frame before; the reach and hitboxes before the context
+        /// systems, and those before their UI, which reads them in the same frame; the deaths
+        /// before the level's end; the animators take what the frame set, and the mods' time runs
+        /// last.
         /// </summary>
         public override void InitMode()
         {
@@ -36,15 +39,18 @@ namespace com.lordazo.shaqfu.Core
             systems.AddSystem(new CutsceneSystem());
             systems.AddSystem(new CheckPointSystem());
             systems.AddSystem(new InteractiveZoneSystem());
+            systems.AddSystem(new ShaqDieselSystem());
+            systems.AddSystem(new ShaqtusSystem());
+            systems.AddSystem(new PlayerAttackSystem());
+            systems.AddSystem(new RaycastSystem());
+            systems.AddSystem(new HitboxSystem());
             systems.AddSystem(new ContextActionSystem());
+            systems.AddSystem(new ContextAttackSystem());
             systems.AddSystem(new HoldContextSystem());
             systems.AddSystem(new ContextActionUISystem());
             systems.AddSystem(new HookSystem());
             systems.AddSystem(new LaserSystem());
             systems.AddSystem(new LootGenerationSystem());
-            systems.AddSystem(new ShaqDieselSystem());
-            systems.AddSystem(new ShaqtusSystem());
-            systems.AddSystem(new PlayerAttackSystem());
             systems.AddSystem(new BattleSpawnSystem());
             systems.AddSystem(new SpecialMoveSystem());
             systems.AddSystem(new DanceSystem());
