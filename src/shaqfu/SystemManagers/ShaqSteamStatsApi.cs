@@ -124,7 +124,7 @@ namespace com.lordazo.shaqfu.SystemManagers
         {
             // Queued increments are held until the current stats have arrived, because they are
             // added onto values read from Steam.
-            if (!isRequestedStats)
+            if (!isValidStats)
             {
                 return;
             }
