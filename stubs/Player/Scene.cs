@@ -50,6 +50,10 @@ namespace Player
             camera.tag = "MainCamera";
             camera.AddComponent<Camera>();
             Add(camera, Engine.GetType("UnityEngine.AudioListener"));
+            // The animator that plays the camera's shakes, and the image effect with its editor-only preset.
+            Add(camera, Engine.GetType("UnityEngine.Animator"));
+            Add(camera, Engine.GetType("UnityStandardAssets.ImageEffects.Antialiasing"));
+            Add(camera, Game.GetType("AntialiasingSwitcher"));
 
             GameObject gui = new GameObject("GUISystem");
             gui.tag = "GUISystem";

@@ -165,6 +165,8 @@ namespace UnityEngine
                 if (!mb.awoken) { mb.awoken = true; Call(mb, "Awake"); }
                 if (mb.enabledState && !mb.isDestroyed && g.activeInHierarchy) Enable(mb);
             }
+            foreach (AudioSource source in g.components.OfType<AudioSource>())
+                if (source.playOnAwake && source.enabled && g.activeInHierarchy) source.Play();
         }
 
         private static void DeactivateNode(GameObject g)

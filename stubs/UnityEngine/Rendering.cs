@@ -13,10 +13,13 @@ namespace UnityEngine
         public void SetPosition(int index, Vector3 position) { positions[index] = position; }
     }
 
+    /// <summary>Plays from the start, as with Unity's play on awake.</summary>
     public class ParticleSystem : Component
     {
-        public void Play() { }
-        public void Pause() { }
+        public bool isPlaying { get; private set; } = true;
+        public bool isPaused { get; private set; }
+        public void Play() { isPlaying = true; isPaused = false; }
+        public void Pause() { isPlaying = false; isPaused = true; }
     }
 
     [Serializable]

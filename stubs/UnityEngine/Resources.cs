@@ -1,5 +1,6 @@
 // Stand-in for UnityEngine.Resources and TextAsset: files under Application.dataPath/Resources; a .prefab file lists its components and children.
 using System;
+using System.Collections;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -117,20 +118,57 @@ namespace UnityEngine
         }
 
         /// <summary>Lines: a component type name (short or full), or "child NAME[/SUB][: Type1, Type2]". Blank lines and # comments are skipped.</summary>
-        private static void Set(Component c, string name, string text)
+        private static void Set(GameObject root, Component c, string name, string text)
         {
             const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public;
             PropertyInfo p = c.GetType().GetProperty(name, flags);
             FieldInfo f = p == null ? c.GetType().GetField(name, flags) : null;
-            Type type = p != null ? p.PropertyType : f.FieldType;
-            object value;
-            if (type == typeof(Vector3))
-            {
-                float[] v = text.Split(';').Select(x => float.Parse(x, System.Globalization.CultureInfo.InvariantCulture)).ToArray();
-                value = new Vector3(v[0], v[1], v[2]);
-            }
-            else value = Convert.ChangeType(text, type, System.Globalization.CultureInfo.InvariantCulture);
+            object value = Value(root, p != null ? p.PropertyType : f.FieldType, text);
             if (p != null) p.SetValue(c, value); else f.SetValue(c, value);
+        }
+
+        /// <summary>
+        /// An inspector value: a struct (a vector) as its fields in order between ';', an array or a list as its items
+        /// between '|', an object as the path of a child of the prefab, an asset as its path under Resources.
+        /// </summary>
+        private static object Value(GameObject root, Type type, string text)
+        {
+            Type item = type.IsArray ? type.GetElementType() : type.IsGenericType && type.GetGenericTypeDefinition() == typeof(List<>) ? type.GetGenericArguments()[0] : null;
+            if (item != null)
+            {
+                string[] parts = text.Split('|');
+                IList list = type.IsArray ? Array.CreateInstance(item, parts.Length) : (IList)Activator.CreateInstance(type);
+                for (int i = 0; i < parts.Length; i++)
+                    if (type.IsArray) list[i] = Value(root, item, parts[i]); else list.Add(Value(root, item, parts[i]));
+                return list;
+            }
+            if (type == typeof(GameObject)) return Child(root, text);
+            if (typeof(Object).IsAssignableFrom(type)) return Load(text, type);
+            if (!type.IsValueType || type.IsPrimitive || type.IsEnum) return Convert.ChangeType(text, type, System.Globalization.CultureInfo.InvariantCulture);
+            object value = Activator.CreateInstance(type);
+            FieldInfo[] fields = type.GetFields(BindingFlags.Instance | BindingFlags.Public);
+            string[] values = text.Split(';');
+            for (int i = 0; i < values.Length; i++) fields[i].SetValue(value, Value(root, fields[i].FieldType, values[i]));
+            return value;
+        }
+
+        /// <summary>The child at the path (NAME/SUB) below the root, made if it is missing.</summary>
+        private static GameObject Child(GameObject root, string childPath)
+        {
+            GameObject target = root;
+            foreach (string part in childPath.Split('/').Where(p => p.Length > 0))
+            {
+                Transform found = target.tr.Find(part);
+                if (found == null)
+                {
+                    var child = new GameObject(part, true);
+                    child.tr.par = target.tr;
+                    target.tr.children.Add(child.tr);
+                    found = child.tr;
+                }
+                target = found.go;
+            }
+            return target;
         }
 
         private static GameObject BuildPrefab(string file)
@@ -148,18 +186,7 @@ namespace UnityEngine
                     int colon = rest.IndexOf(':');
                     string childPath = colon < 0 ? rest : rest.Substring(0, colon).Trim();
                     comps = colon < 0 ? "" : rest.Substring(colon + 1);
-                    foreach (string part in childPath.Split('/').Where(p => p.Length > 0))
-                    {
-                        Transform found = target.tr.Find(part);
-                        if (found == null)
-                        {
-                            var child = new GameObject(part, true);
-                            child.tr.par = target.tr;
-                            target.tr.children.Add(child.tr);
-                            found = child.tr;
-                        }
-                        target = found.go;
-                    }
+                    target = Child(root, childPath);
                 }
                 foreach (string entry in comps.Split(',').Select(s => s.Trim()).Where(s => s.Length > 0))
                 {
@@ -169,7 +196,7 @@ namespace UnityEngine
                     if (t == null) { Debug.LogError("Prefab " + file + ": unknown component type " + words[0]); continue; }
                     Component c = target.GetComponent(t) ?? target.AddComponent(t);
                     foreach (string setting in words.Skip(1))
-                        Set(c, setting.Substring(0, setting.IndexOf('=')), setting.Substring(setting.IndexOf('=') + 1));
+                        Set(root, c, setting.Substring(0, setting.IndexOf('=')), setting.Substring(setting.IndexOf('=') + 1));
                 }
             }
             return root;
