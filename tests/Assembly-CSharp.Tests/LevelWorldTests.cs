@@ -122,6 +122,7 @@ namespace Assembly_CSharp.Tests
         {
             var mods = World.ComponentsManager.GetComponentsMapByType<ModComponent>();
             int player = World.PlayerIndex;
+            Assert.Equal(1f, ModManager.Instance.GetMod("Overheat").Time);
             mods[player].AddModifier(new BaseMod("Shaqtus", 1f, null, "Power"));
             game.Run("frames 2");
             Assert.Equal(1f, ShaqFuGame.Instance.SessionHud.AvatarIndex);

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Globalization;
 using com.lordazo.DRAROLOR.CES.Components;
 using com.lordazo.DRAROLOR.CES.Model;
+using com.lordazo.shaqfu.Managers;
 
 namespace com.lordazo.shaqfu.CES.Components.Mods
 {
@@ -47,7 +48,8 @@ namespace com.lordazo.shaqfu.CES.Components.Mods
 		}
 
 		/// <summary>
-		/// Builds the groups anew from the description, one mod per parameter group.
+		/// Builds the groups anew from the description, one mod per parameter group; each mod is
+		/// registered in ModManager under its name.
 		/// </summary>
 		public void SetupParamGroups(ParametersGroupSL[] paramGroups)
 		{
@@ -67,7 +69,9 @@ namespace com.lordazo.shaqfu.CES.Components.Mods
 				{
 					groups.Add(paramGroup.name, new List<IMod>());
 				}
-				groups[paramGroup.name].Add(CreateMod(dict));
+				IMod mod = CreateMod(dict);
+				groups[paramGroup.name].Add(mod);
+				ModManager.Instance.AddMod(mod.Name, mod);
 			}
 
 			groupDictionary = new Dictionary<string, IMod[]>();
