@@ -51,9 +51,9 @@ namespace Player
             camera.AddComponent<Camera>();
             Add(camera, Engine.GetType("UnityEngine.AudioListener"));
             // The animator that plays the camera's shakes, and the image effect with its editor-only preset.
-            Add(camera, Engine.GetType("UnityEngine.Animator"));
-            Add(camera, Engine.GetType("UnityStandardAssets.ImageEffects.Antialiasing"));
-            Add(camera, Game.GetType("AntialiasingSwitcher"));
+            camera.AddComponent<Animator>();
+            camera.AddComponent<UnityStandardAssets.ImageEffects.Antialiasing>();
+            camera.AddComponent<AntialiasingSwitcher>();
 
             GameObject gui = new GameObject("GUISystem");
             gui.tag = "GUISystem";

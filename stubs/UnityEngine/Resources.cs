@@ -117,7 +117,6 @@ namespace UnityEngine
             }
         }
 
-        /// <summary>Lines: a component type name (short or full), or "child NAME[/SUB][: Type1, Type2]". Blank lines and # comments are skipped.</summary>
         private static void Set(GameObject root, Component c, string name, string text)
         {
             const BindingFlags flags = BindingFlags.Instance | BindingFlags.Public;
@@ -171,6 +170,7 @@ namespace UnityEngine
             return target;
         }
 
+        /// <summary>Lines: a component type name (short or full), or "child NAME[/SUB][: Type1, Type2]", a type followed by its inspector values (name=value). Blank lines and # comments are skipped.</summary>
         private static GameObject BuildPrefab(string file)
         {
             var root = new GameObject(Path.GetFileNameWithoutExtension(file), true) { active = false };

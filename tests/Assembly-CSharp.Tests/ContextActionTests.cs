@@ -8,6 +8,7 @@ using com.lordazo.shaqfu.Core;
 using com.lordazo.shaqfu.Managers;
 using UnityEngine;
 using Xunit;
+using static Assembly_CSharp.Tests.GameFixture;
 
 namespace Assembly_CSharp.Tests
 {
@@ -24,22 +25,12 @@ namespace Assembly_CSharp.Tests
 
         public ContextActionTests()
         {
-            game.Run("call MenuViewController.NewGame", "frames 2", "call DifficultyViewController.OnConfirm", "frames 30");
+            game.StartNewGame();
         }
 
         public void Dispose()
         {
             game.Dispose();
-        }
-
-        private static EntityWorld World
-        {
-            get { return ShaqFuGame.Instance.GetGameModeByName("SessionGameMode").EntityWorld; }
-        }
-
-        private static EventedList<T> Map<T>()
-        {
-            return World.ComponentsManager.GetComponentsMapByType<T>();
         }
 
         private static ContextActionComponent PlayerContext

@@ -1,5 +1,10 @@
 using System;
 using System.IO;
+using com.lordazo.DRAROLOR.CES.Core;
+using com.lordazo.DRAROLOR.Core;
+using com.lordazo.DRAROLOR.Utils.Collections;
+using com.lordazo.shaqfu.Core;
+using com.lordazo.shaqfu.Managers;
 using UnityEngine;
 
 namespace Assembly_CSharp.Tests
@@ -32,6 +37,30 @@ namespace Assembly_CSharp.Tests
                 Player.Program.Execute(line);
         }
 
+        /// <summary>
+        /// A new game from the main menu with the difficulty confirmed: the first level loaded and
+        /// playing.
+        /// </summary>
+        public void StartNewGame()
+        {
+            Run("call MenuViewController.NewGame", "frames 2", "call DifficultyViewController.OnConfirm", "frames 40");
+        }
+
+        public static EntityWorld World
+        {
+            get { return ShaqFuGame.Instance.GetGameModeByName("SessionGameMode").EntityWorld; }
+        }
+
+        public static EventedList<T> Map<T>()
+        {
+            return World.ComponentsManager.GetComponentsMapByType<T>();
+        }
+
+        public static PlayStateTypes PlayState
+        {
+            get { return Game.Instance.CurrentGameState.CurrentPlayState; }
+        }
+
         public string Show()
         {
             var output = new StringWriter();
@@ -49,10 +78,10 @@ namespace Assembly_CSharp.Tests
         /// </summary>
         private static void UnloadLevel()
         {
-            if (com.lordazo.shaqfu.Managers.LevelManager.Instance != null)
-                com.lordazo.shaqfu.Managers.LevelManager.Instance.UnloadSyncroXbox();
-            if (com.lordazo.DRAROLOR.Core.Game.Instance != null && com.lordazo.DRAROLOR.Core.Game.Instance.CurrentGameMode != null)
-                com.lordazo.DRAROLOR.Core.Game.Instance.CurrentGameMode.Deactivate();
+            if (LevelManager.Instance != null)
+                LevelManager.Instance.UnloadSyncroXbox();
+            if (Game.Instance != null && Game.Instance.CurrentGameMode != null)
+                Game.Instance.CurrentGameMode.Deactivate();
         }
 
         public void Dispose()

@@ -6,6 +6,7 @@ using com.lordazo.shaqfu.Core;
 using com.lordazo.shaqfu.Managers;
 using UnityEngine;
 using Xunit;
+using static Assembly_CSharp.Tests.GameFixture;
 
 namespace Assembly_CSharp.Tests
 {
@@ -25,16 +26,6 @@ namespace Assembly_CSharp.Tests
             game.Dispose();
         }
 
-        private static EntityWorld World
-        {
-            get { return ShaqFuGame.Instance.GetGameModeByName("SessionGameMode").EntityWorld; }
-        }
-
-        private static PlayStateTypes PlayState
-        {
-            get { return Game.Instance.CurrentGameState.CurrentPlayState; }
-        }
-
         private static List<int> Active(string name)
         {
             var entities = World.ComponentsManager.GetComponentsMapByType<EntityComponent>();
@@ -51,15 +42,10 @@ namespace Assembly_CSharp.Tests
             return Active(name).ConvertAll(i => objects[i].transform.position);
         }
 
-        private void StartNewGame()
-        {
-            game.Run("call MenuViewController.NewGame", "frames 2", "call DifficultyViewController.OnConfirm", "frames 30");
-        }
-
         [Fact]
         public void TheHazardZoneDropsItsPatternAtItsCellsThenSignalsTheNextPatternAtTheZone()
         {
-            StartNewGame();
+            game.StartNewGame();
             game.Run("move player 4 0 60", "frames 55");
             Assert.Empty(Positions("hazard"));
 
@@ -77,7 +63,7 @@ namespace Assembly_CSharp.Tests
         [Fact]
         public void ThePatternsLoopAfterThePauseBetweenThem()
         {
-            StartNewGame();
+            game.StartNewGame();
             game.Run("move player 4 0 60", "frames 150");
             Assert.Equal(2, Active("hazard").Count);
 
@@ -89,7 +75,7 @@ namespace Assembly_CSharp.Tests
         [Fact]
         public void LeavingTheHazardZoneStopsTheDropsAndWhatFellIsTakenAwayInTime()
         {
-            StartNewGame();
+            game.StartNewGame();
             game.Run("move player 4 0 60", "frames 65", "move player 9 0 60", "frames 3");
             Assert.False(ZoneManager.Instance.IsZoneActive());
             Assert.Equal(new[] { new Vector3(5f, 0f, 60f) }, Positions("hazardSignal"));
@@ -103,7 +89,7 @@ namespace Assembly_CSharp.Tests
         [Fact]
         public void TheCutsceneZoneShowsTheCutsceneHudWithItsHintThenGivesBackTheGameHud()
         {
-            StartNewGame();
+            game.StartNewGame();
             game.Run("move player 15 0 60", "frames 1");
             string screen = game.Show();
             Assert.Contains("screen CutsceneViewController (top)", screen);
@@ -123,7 +109,7 @@ namespace Assembly_CSharp.Tests
         [Fact]
         public void ACutsceneWaitsBehindADialogueThatReturnsToIt()
         {
-            StartNewGame();
+            game.StartNewGame();
             game.Run("move player 15 0 60", "frames 10");
             ShaqFuGame.Instance.SessionHud.ShowDialogueHUD("intro");
             game.Run("frames 120", "key Escape", "frames 1");
@@ -140,7 +126,7 @@ namespace Assembly_CSharp.Tests
         [Fact]
         public void TheMovieZonePlaysItsMovieThenPlayResumes()
         {
-            StartNewGame();
+            game.StartNewGame();
             game.Run("move player 25 0 60", "frames 3");
             string screen = game.Show();
             Assert.Contains("screen MovieViewController (top)", screen);
@@ -157,7 +143,7 @@ namespace Assembly_CSharp.Tests
         [Fact]
         public void EscapeSkipsTheZoneMovieWithoutOpeningThePauseMenu()
         {
-            StartNewGame();
+            game.StartNewGame();
             game.Run("move player 25 0 60", "frames 3", "key Escape", "frames 1");
             string screen = game.Show();
             Assert.Contains("screen SessionViewController (top)", screen);
@@ -182,7 +168,7 @@ namespace Assembly_CSharp.Tests
         [Fact]
         public void TheEmptiedDialogueZoneShowsItsLinesOneBySpaceThenPlayResumes()
         {
-            StartNewGame();
+            game.StartNewGame();
             game.Run("move player 35 0 60", "frames 3");
             AddAndRemoveAnEnemy(1);
             game.Run("key Space");
@@ -209,7 +195,7 @@ namespace Assembly_CSharp.Tests
         [Fact]
         public void TheGamepadsBClosesTheDialogueAtOnce()
         {
-            StartNewGame();
+            game.StartNewGame();
             game.Run("move player 35 0 60", "frames 3");
             AddAndRemoveAnEnemy(1);
             game.Run("button \"B Button\"");
@@ -220,7 +206,7 @@ namespace Assembly_CSharp.Tests
         [Fact]
         public void TheDialogueWaitsForTheZonesLastEnemy()
         {
-            StartNewGame();
+            game.StartNewGame();
             game.Run("move player 35 0 60", "frames 3");
             AddAndRemoveAnEnemy(2);
             game.Run("frames 1");

@@ -8,6 +8,7 @@ using com.lordazo.shaqfu.Managers;
 using com.lordazo.shaqfu.Utils;
 using UnityEngine;
 using Xunit;
+using static Assembly_CSharp.Tests.GameFixture;
 
 namespace Assembly_CSharp.Tests
 {
@@ -21,17 +22,12 @@ namespace Assembly_CSharp.Tests
 
         public LevelWorldTests()
         {
-            game.Run("call MenuViewController.NewGame", "frames 2", "call DifficultyViewController.OnConfirm", "frames 30");
+            game.StartNewGame();
         }
 
         public void Dispose()
         {
             game.Dispose();
-        }
-
-        private static EntityWorld World
-        {
-            get { return ShaqFuGame.Instance.GetGameModeByName("SessionGameMode").EntityWorld; }
         }
 
         private static int[] Enemies

@@ -6,6 +6,7 @@ using com.lordazo.shaqfu.Core;
 using com.lordazo.shaqfu.Managers;
 using UnityEngine;
 using Xunit;
+using static Assembly_CSharp.Tests.GameFixture;
 
 namespace Assembly_CSharp.Tests
 {
@@ -20,17 +21,12 @@ namespace Assembly_CSharp.Tests
 
         public LootSlotActivatorTests()
         {
-            game.Run("call MenuViewController.NewGame", "frames 2", "call DifficultyViewController.OnConfirm", "frames 40");
+            game.StartNewGame();
         }
 
         public void Dispose()
         {
             game.Dispose();
-        }
-
-        private static EntityWorld World
-        {
-            get { return ShaqFuGame.Instance.GetGameModeByName("SessionGameMode").EntityWorld; }
         }
 
         private static Transform TransformOf(int index)

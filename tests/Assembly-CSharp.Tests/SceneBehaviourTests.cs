@@ -6,6 +6,7 @@ using com.lordazo.shaqfu.Unity;
 using UnityEngine;
 using UnityEngine.UI;
 using Xunit;
+using static Assembly_CSharp.Tests.GameFixture;
 
 namespace Assembly_CSharp.Tests
 {
@@ -25,7 +26,7 @@ namespace Assembly_CSharp.Tests
 
         public SceneBehaviourTests()
         {
-            game.Run("call MenuViewController.NewGame", "frames 2", "call DifficultyViewController.OnConfirm", "frames 40");
+            game.StartNewGame();
         }
 
         public void Dispose()

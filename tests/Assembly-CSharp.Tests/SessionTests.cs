@@ -7,6 +7,7 @@ using com.lordazo.shaqfu.Core;
 using com.lordazo.shaqfu.Managers;
 using UnityEngine;
 using Xunit;
+using static Assembly_CSharp.Tests.GameFixture;
 
 namespace Assembly_CSharp.Tests
 {
@@ -26,24 +27,9 @@ namespace Assembly_CSharp.Tests
             game.Dispose();
         }
 
-        private static EntityWorld World
-        {
-            get { return ShaqFuGame.Instance.GetGameModeByName("SessionGameMode").EntityWorld; }
-        }
-
         private static Vector3 PlayerPosition
         {
             get { return World.ComponentsManager.GetComponentsMapByType<GameObjectComponent>()[World.PlayerIndex].transform.position; }
-        }
-
-        private static PlayStateTypes PlayState
-        {
-            get { return Game.Instance.CurrentGameState.CurrentPlayState; }
-        }
-
-        private void StartNewGame()
-        {
-            game.Run("call MenuViewController.NewGame", "frames 2", "call DifficultyViewController.OnConfirm", "frames 30");
         }
 
         [Fact]
@@ -78,7 +64,7 @@ namespace Assembly_CSharp.Tests
         [Fact]
         public void TheHudCountsTheZoneKillsAndShowsTheArrowOnceAZoneIsLeft()
         {
-            StartNewGame();
+            game.StartNewGame();
             game.Run("move player 5 0 0", "frames 5");
             Assert.DoesNotContain("shown Arrow", game.Show());
 
@@ -95,7 +81,7 @@ namespace Assembly_CSharp.Tests
         [Fact]
         public void EscapePausesAndTheMainMenuUnloadsTheLevelAfterItsConfirm()
         {
-            StartNewGame();
+            game.StartNewGame();
             game.Run("key Escape", "frames 2");
             Assert.Equal(PlayStateTypes.PAUSE, PlayState);
             Assert.Contains("screen PauseViewController (top)", game.Show());
@@ -123,7 +109,7 @@ namespace Assembly_CSharp.Tests
         [Fact]
         public void ReachingTheWinZoneTalliesTheStatsSavesTheProgressAndContinueGoesOnToTheCredits()
         {
-            StartNewGame();
+            game.StartNewGame();
             var stats = World.ComponentsManager.GetComponentsMapByType<BattleStatsComponent>();
             BattleStatsComponent playerStats = stats[World.PlayerIndex];
             playerStats.TotalKillActors = 3;
@@ -147,7 +133,7 @@ namespace Assembly_CSharp.Tests
         [Fact]
         public void TheWinScreenExitsRestartsOrContinuesToTheNextLevelThenToTheCredits()
         {
-            StartNewGame();
+            game.StartNewGame();
             game.Run("move player 39 0 0", "frames 400", "call WinViewController.OnExitClick", "frames 60");
             Assert.Contains("screen MenuViewController (top)", game.Show());
 
@@ -170,7 +156,7 @@ namespace Assembly_CSharp.Tests
         [Fact]
         public void TheWinDelayWaitsWhileThePauseScreenIsUp()
         {
-            StartNewGame();
+            game.StartNewGame();
             game.Run("move player 39 0 0", "frames 3", "key Escape", "frames 400");
             Assert.Contains("screen PauseViewController (top)", game.Show());
 
@@ -181,7 +167,7 @@ namespace Assembly_CSharp.Tests
         [Fact]
         public void AWinWithAMoviePlaysItInsteadOfTheWinScreenThenReturnsToTheMenu()
         {
-            StartNewGame();
+            game.StartNewGame();
             var conditions = World.ComponentsManager.GetComponentsMapByType<WinLoseConditionComponent>();
             int win = World.GetIndex("win");
             WinLoseConditionComponent condition = conditions[win];
@@ -201,7 +187,7 @@ namespace Assembly_CSharp.Tests
         [Fact]
         public void FallingInThePitLosesAndRetryReloadsFromTheLastChapterReached()
         {
-            StartNewGame();
+            game.StartNewGame();
             game.Run("move player 14 0 0", "frames 90", "key F3", "frames 3", "key Escape", "frames 2", "move player 26 0 0", "frames 3");
             Assert.True(ShaqFuGame.Instance.Profile.IsChapterUnlocked(0, 2));
 
@@ -218,7 +204,7 @@ namespace Assembly_CSharp.Tests
         [Fact]
         public void LoadCheckpointPutsThePlayerBackAndEndsTheZoneWithoutReloading()
         {
-            StartNewGame();
+            game.StartNewGame();
             int player = World.PlayerIndex;
             game.Run("move player 14 0 0", "frames 3");
             Assert.True(ZoneManager.Instance.IsZoneActive());

@@ -4,6 +4,7 @@ using com.lordazo.shaqfu.CES.Components;
 using com.lordazo.shaqfu.Core;
 using UnityEngine;
 using Xunit;
+using static Assembly_CSharp.Tests.GameFixture;
 
 namespace Assembly_CSharp.Tests
 {
@@ -17,17 +18,12 @@ namespace Assembly_CSharp.Tests
 
         public SoundZoneTests()
         {
-            game.Run("call MenuViewController.NewGame", "frames 2", "call DifficultyViewController.OnConfirm", "frames 40");
+            game.StartNewGame();
         }
 
         public void Dispose()
         {
             game.Dispose();
-        }
-
-        private static EntityWorld World
-        {
-            get { return ShaqFuGame.Instance.GetGameModeByName("SessionGameMode").EntityWorld; }
         }
 
         private static Transform EntityTransform(string name)

@@ -5,6 +5,7 @@ using com.lordazo.shaqfu.CES.Components;
 using com.lordazo.shaqfu.CES.Components.Mods;
 using com.lordazo.shaqfu.Core;
 using Xunit;
+using static Assembly_CSharp.Tests.GameFixture;
 
 namespace Assembly_CSharp.Tests
 {
@@ -22,17 +23,12 @@ namespace Assembly_CSharp.Tests
 
         public SpecialMoveDanceTests()
         {
-            game.Run("call MenuViewController.NewGame", "frames 2", "call DifficultyViewController.OnConfirm", "frames 30");
+            game.StartNewGame();
         }
 
         public void Dispose()
         {
             game.Dispose();
-        }
-
-        private static EntityWorld World
-        {
-            get { return ShaqFuGame.Instance.GetGameModeByName("SessionGameMode").EntityWorld; }
         }
 
         private static bool PlayerHas(string mod)

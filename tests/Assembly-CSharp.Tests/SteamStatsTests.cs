@@ -6,6 +6,7 @@ using System.Text.RegularExpressions;
 using com.lordazo.shaqfu.SystemManagers;
 using Steamworks;
 using Xunit;
+using static Assembly_CSharp.Tests.GameFixture;
 
 namespace Assembly_CSharp.Tests
 {
@@ -60,7 +61,7 @@ namespace Assembly_CSharp.Tests
                 game.Start();
                 game.Run("call MenuViewController.Settings", "frames 5");
                 settings = game.Show();
-                game.Run("call MenuViewController.NewGame", "frames 2", "call DifficultyViewController.OnConfirm", "frames 40");
+                game.StartNewGame();
             }
             finally
             {
