@@ -102,12 +102,14 @@ namespace Assembly_CSharp.Tests
         }
 
         [Fact]
-        public void WithoutDieselTheAttackAndDashOrdersAreNotThePlayersSoNothingStarts()
+        public void WithoutDieselTheDashOrderIsNotThePlayersAndTheAttackIsThePlainPunch()
         {
-            game.Run("key J", "hold LeftShift", "frames 5");
+            game.Run("hold LeftShift", "frames 5", "release LeftShift");
             Assert.Null(Component<BattleComponent>("player").CurrentAttack);
-            Assert.False(World.IsEntityActive(World.GetIndex("dieselPunchAttack")));
             Assert.False(World.IsEntityActive(World.GetIndex("dieselDashAttack")));
+            game.Run("key J");
+            Assert.Equal("punchAttack", Component<BattleComponent>("player").CurrentAttack);
+            Assert.False(World.IsEntityActive(World.GetIndex("dieselPunchAttack")));
             Assert.Equal(100f, Heat);
         }
 
@@ -152,26 +154,6 @@ namespace Assembly_CSharp.Tests
             game.Run("frames 20");
             Assert.False(World.IsEntityActive(hook));
             Assert.Null(Component<BattleComponent>("player").CurrentAttack);
-        }
-
-        [Fact]
-        public void AHookThatHitsOnItsWayOutTurnsBackBeforeItsReach()
-        {
-            int hook = World.GetIndex("hookAttack");
-            var hooks = World.ComponentsManager.GetComponentsMapByType<HookComponent>();
-            var collisions = World.ComponentsManager.GetComponentsMapByType<AttackCollisionComponent>();
-            game.Run("key L", "frames 8");
-            var collision = collisions[hook];
-            collision.IsDirty = true;
-            collisions.SetElement(hook, collision);
-            float hit = hooks[hook].CurrentFloatValue;
-            game.Run("frames 1");
-            Assert.True(hooks[hook].Velocity < 0f);
-            collision.IsDirty = false;
-            collisions.SetElement(hook, collision);
-            game.Run("frames 30");
-            Assert.True(hooks[hook].CurrentFloatValue <= hit);
-            Assert.True(PlayerHasMod("HookBack"));
         }
 
         [Fact]

@@ -48,6 +48,7 @@ namespace com.lordazo.shaqfu.Core
             systems.AddSystem(new ContextAttackSystem());
             systems.AddSystem(new HoldContextSystem());
             systems.AddSystem(new ContextActionUISystem());
+            systems.AddSystem(new AttackCollisionSystem());
             systems.AddSystem(new HookSystem());
             systems.AddSystem(new LaserSystem());
             systems.AddSystem(new LootGenerationSystem());

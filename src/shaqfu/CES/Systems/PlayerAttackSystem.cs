@@ -2,19 +2,24 @@ using com.lordazo.DRAROLOR.CES.Components;
 using com.lordazo.DRAROLOR.CES.Systems;
 using com.lordazo.DRAROLOR.RIS;
 using com.lordazo.DRAROLOR.Utils.Collections;
+using com.lordazo.DRAROLOR.Utils.Extensions;
+using com.lordazo.DRAROLOR.Utils.Vectors;
 using com.lordazo.shaqfu.CES.Components;
 using com.lordazo.shaqfu.CES.Components.Mods;
+using UnityEngine;
 
 namespace com.lordazo.shaqfu.CES.Systems
 {
 	/// <summary>
 	/// The player's attacks. The attack entities named by the battle component's "attacks" groups
-	/// are bound to the player on its first frame and wait inactive. The Attack, PowerAttack and
-	/// Dash buttons ask for the orders "attack", "power" and "dash"; under the "ShaqDiesel" mod the
-	/// Diesel orders of the current pressure and "dieselDash" take their place. An asked order
-	/// (InputAttackOrder) starts its attack when none runs: its entity is activated and its energy
-	/// generation goes to the player's energy. The Diesel dash lasts while its button is held;
-	/// an attack ends when its entity is taken out.
+	/// are bound to the player on its first frame and wait inactive; one that collides takes its
+	/// trigger box from its collider fields and records its contacts through a proxy. The Attack,
+	/// PowerAttack and Dash buttons ask for the orders "attack", "power" and "dash"; under the
+	/// "ShaqDiesel" mod the Diesel orders of the current pressure and "dieselDash" take their place.
+	/// An asked order (InputAttackOrder) starts its attack when none runs: its entity is activated,
+	/// stands at its socket on the player (the player itself without one) facing the way the player
+	/// looks, and its energy generation goes to the player's energy. The Diesel dash lasts while its
+	/// button is held; an attack ends when its entity is taken out.
 	/// </summary>
 	public class PlayerAttackSystem : PlayerSystem
 	{
@@ -23,6 +28,9 @@ namespace com.lordazo.shaqfu.CES.Systems
 		EventedList<ShaqDieselComponent> dieselComponents;
 		EventedList<EnergyComponent> energyComponents;
 		EventedList<ModComponent> modComponents;
+		EventedList<AttackCollisionComponent> attackCollisionComponents;
+		EventedList<GameObjectComponent> goComponents;
+		EventedList<ShaqCharacterControllerComponent> characterControllerComponents;
 
 		public PlayerAttackSystem() : base(typeof(BattleComponent), typeof(InputComponent)) {}
 
@@ -34,6 +42,9 @@ namespace com.lordazo.shaqfu.CES.Systems
 			dieselComponents = entityWorld.ComponentsManager.GetComponentsMapByType<ShaqDieselComponent>();
 			energyComponents = entityWorld.ComponentsManager.GetComponentsMapByType<EnergyComponent>();
 			modComponents = entityWorld.ComponentsManager.GetComponentsMapByType<ModComponent>();
+			attackCollisionComponents = entityWorld.ComponentsManager.GetComponentsMapByType<AttackCollisionComponent>();
+			goComponents = entityWorld.ComponentsManager.GetComponentsMapByType<GameObjectComponent>();
+			characterControllerComponents = entityWorld.ComponentsManager.GetComponentsMapByType<ShaqCharacterControllerComponent>();
 		}
 
 		public override void ProcessEntity(int entityIndex)
@@ -93,6 +104,10 @@ namespace com.lordazo.shaqfu.CES.Systems
 				attack.ActorId = entityIndex;
 				attack.AttackName = attackName;
 				attackComponents.SetElement(attackIndex, attack);
+				if (HasComponent(attackIndex, typeof(AttackCollisionComponent)))
+				{
+					AddCollider(attackIndex, attack);
+				}
 				entityWorld.DeactivateEntity(attackIndex);
 			}
 		}
@@ -124,6 +139,32 @@ namespace com.lordazo.shaqfu.CES.Systems
 				SetDashing(entityIndex, true);
 			}
 			entityWorld.ActivateEntity(attackIndex);
+
+			Transform owner = goComponents[entityIndex].transform;
+			string socketName = battle.attacksObject[attackName].SocketName;
+			Transform socket = string.IsNullOrEmpty(socketName) ? null : owner.FindInChildrenRecursively(socketName);
+			Transform attackTransform = goComponents[attackIndex].transform;
+			attackTransform.SetParent(socket ?? owner, false);
+			attackTransform.localPosition = Vector3.zero;
+			attackTransform.localRotation = Quaternion.Euler(0f, characterControllerComponents[entityIndex].LookAtRight ? 0f : 180f, 0f);
+		}
+
+		private void AddCollider(int attackIndex, AttackComponent attack)
+		{
+			GameObjectComponent go = goComponents[attackIndex];
+			BoxCollider box = go.gameObject.AddComponent<BoxCollider>();
+			box.isTrigger = true;
+			box.size = new Vector3(attack.colliderWidth, attack.colliderHeight, attack.colliderLength);
+			if (!string.IsNullOrEmpty(attack.colliderPosition))
+			{
+				box.center = VectorUtils.ParseStrToVec3(attack.colliderPosition);
+			}
+			go.collider = box;
+			goComponents.SetElement(attackIndex, go);
+
+			AttackCollisionComponent collision = attackCollisionComponents[attackIndex];
+			collision.Proxy = go.gameObject.AddComponent<ProxyBehaviour>();
+			attackCollisionComponents.SetElement(attackIndex, collision);
 		}
 
 		private void SetDashing(int entityIndex, bool isDashing)

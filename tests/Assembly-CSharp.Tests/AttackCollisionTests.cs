@@ -1,0 +1,150 @@
+using System.Linq;
+using com.lordazo.DRAROLOR.CES.Components;
+using com.lordazo.shaqfu.CES.Components;
+using com.lordazo.shaqfu.CES.Components.Mods;
+using com.lordazo.shaqfu.Managers;
+using Xunit;
+using static Assembly_CSharp.Tests.GameFixture;
+
+namespace Assembly_CSharp.Tests
+{
+    /// <summary>
+    /// The player's attacks meet what they touch: the punch (J, 15 damage) strikes from the hand
+    /// up to 2 ahead, the hook (L, 10 damage) up to 4; the player faces left. The first zone's
+    /// enemies (x 15) have 30 health, the barrel (x 10, lane z 90) 100 with a loot each 25 lost.
+    /// </summary>
+    public class AttackCollisionTests : System.IDisposable
+    {
+        private readonly GameFixture game = new GameFixture();
+
+        public AttackCollisionTests()
+        {
+            game.StartNewGame();
+        }
+
+        public void Dispose()
+        {
+            game.Dispose();
+        }
+
+        /// <summary>The player at x 15 and the zone's two enemies out of their pool, the first at x.</summary>
+        private int[] EnterTheZone(string x)
+        {
+            game.Run("move player 15 0 0", "frames 70");
+            int[] enemies = LevelManager.Instance.Groups["enemy"].ToArray();
+            Place(enemies[0], x);
+            return enemies;
+        }
+
+        private void Place(int entity, string x)
+        {
+            game.Run("move " + Map<GameObjectComponent>()[entity].gameObject.name + " " + x + " 0 0");
+        }
+
+        private static float Health(int entity)
+        {
+            return Map<HealthComponent>()[entity].health;
+        }
+
+        private static int[] Loot()
+        {
+            var entities = Map<EntityComponent>();
+            return World.ActiveEntities.Where(i => entities[i].entityName == "lootHealth").ToArray();
+        }
+
+        [Fact]
+        public void StrikingTheZonesEnemiesLowersTheirHealthOnTheHudAndKillingBothCompletesTheZone()
+        {
+            int[] enemies = EnterTheZone("13.5");
+            game.Run("key J", "frames 20");
+            Assert.Equal(15f, Health(enemies[0]));
+            Assert.Contains("bar EnemyHealthBar: 0.5", game.Show());
+
+            game.Run("key J", "frames 20");
+            Assert.True(Map<HealthComponent>()[enemies[0]].IsDead);
+            Assert.Contains("text KillEventText[1]: \"(1/2)\"", game.Show());
+
+            Place(enemies[1], "14");
+            game.Run("key J", "frames 20", "key J", "frames 20");
+            Assert.True(ZoneManager.Instance.WasZoneCompleted("zone1"));
+            Assert.Contains("screen DialogueViewController (top)", game.Show());
+            Assert.Equal(60f, Map<BattleStatsComponent>()[World.PlayerIndex].TotalDamage);
+        }
+
+        [Fact]
+        public void AnAttackStrikesOnlyWhatItFacesAndAContactLeftBehindDoesNotCarryIntoTheNextUse()
+        {
+            int[] enemies = EnterTheZone("16");
+            game.Run("key J", "frames 20");
+            Assert.Equal(30f, Health(enemies[0]));
+
+            Place(enemies[0], "14");
+            game.Run("key J", "frames 20");
+            Assert.Equal(15f, Health(enemies[0]));
+            Place(enemies[0], "10");
+            game.Run("key J", "frames 20");
+            Assert.Equal(15f, Health(enemies[0]));
+        }
+
+        [Fact]
+        public void AnEnemyThatIgnoresDamageTakesNoneYetTheHookMeetsItAndTurnsBack()
+        {
+            int[] enemies = EnterTheZone("12");
+            var mod = Map<ModComponent>()[enemies[0]];
+            mod.AddModifier(new BaseMod(ModHelper.IGNORE_DAMAGE_MOD_NAME, 5f, null, ModHelper.IGNORE_DAMAGE_MOD_NAME));
+            game.Run("key L", "frames 2");
+            Assert.True(Map<HookComponent>()[World.GetIndex("hookAttack")].Velocity < 0f);
+            Assert.Equal(30f, Health(enemies[0]));
+        }
+
+        [Fact]
+        public void AStruckBossShowsOnTheBossBarWithItsName()
+        {
+            int[] enemies = EnterTheZone("14");
+            var actors = Map<ActorComponent>();
+            ActorComponent actor = actors[enemies[0]];
+            actor.bossName = "Big Thug";
+            actors.SetElement(enemies[0], actor);
+            game.Run("key J", "frames 120");
+            string screen = game.Show();
+            Assert.Contains("text BossName: \"Big Thug\"", screen);
+            Assert.Contains("bar BossHealthBar: 0.5\n", screen.Replace("\r", ""));
+            Assert.DoesNotContain("EnemyHealthBar", screen);
+        }
+
+        [Fact]
+        public void TheHookMeetingAnEnemyOnItsWayOutTurnsBackBeforeItsReachAndHurtsIt()
+        {
+            int[] enemies = EnterTheZone("12");
+            var hooks = Map<HookComponent>();
+            int hook = World.GetIndex("hookAttack");
+            game.Run("key L");
+            float reach = 0f;
+            for (int frame = 0; frame < 30; frame++)
+            {
+                game.Run("frames 1");
+                reach = System.Math.Max(reach, hooks[hook].CurrentFloatValue);
+            }
+            Assert.True(reach < 0.2f);
+            Assert.Equal(20f, Health(enemies[0]));
+            Assert.Equal(30f, Health(enemies[1]));
+        }
+
+        [Fact]
+        public void StrikingTheBarrelDropsLootAsItsHealthCrossesAStep()
+        {
+            game.Run("move player 11 0 90", "frames 2", "key J", "frames 20");
+            Assert.Equal(85f, Health(World.GetIndex("barrel")));
+            Assert.Empty(Loot());
+            game.Run("key J", "frames 20");
+            Assert.Single(Loot());
+        }
+
+        [Fact]
+        public void TheDamageThePlayerDealtShowsOnTheWinScreen()
+        {
+            game.Run("move player 11 0 90", "frames 2", "key J", "frames 20", "move player 39 0 0", "frames 400");
+            Assert.Contains("text TotalDamageValueLabel: \"15\"", game.Show());
+        }
+    }
+}
