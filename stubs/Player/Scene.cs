@@ -26,8 +26,10 @@ namespace Player
         {
             { "specialMoveGameObject", new[] { "RectTransform", "Animator", "ContextActionContainer" } },
             { "contextActionFastAttack", new[] { "RectTransform", "Animator", "ContextActionContainer" } },
-            { "contextActionContainers", new[] { "Animator" } },
-            { "contextPowerContainers", new[] { "Animator" } },
+            { "contextActionContainers", new[] { "RectTransform", "Animator" } },
+            { "contextPowerContainers", new[] { "RectTransform", "Animator" } },
+            { "ChapterItems", new[] { "RectTransform", "Animator" } },
+            { "CheckpointItems", new[] { "RectTransform" } },
             { "Arrow", new[] { "RectTransform", "Animator" } },
             { "_buttonPool", new[] { "RectTransform", "Animator", "ContextActionContainer" } },
             { "_buttonPool/Icon", new[] { "RectTransform" } },
@@ -139,7 +141,7 @@ namespace Player
             Fill(go, path);
         }
 
-        /// <summary>Every empty field that Unity would serialize and that holds objects gets blank placeholders.</summary>
+        /// <summary>Every empty field that Unity would serialize and that holds objects gets blank placeholders; an array or list of other values starts empty.</summary>
         private static void Fill(Component c, List<Component> path)
         {
             path.Add(c);
@@ -168,6 +170,11 @@ namespace Player
                             if (f.FieldType.IsArray) list[i] = made; else list.Add(made);
                         }
                         f.SetValue(c, list);
+                    }
+                    else if (element != null && value == null)
+                    {
+                        // Unity leaves a serialized array or list that the inspector gives no items empty, never null.
+                        f.SetValue(c, f.FieldType.IsArray ? Array.CreateInstance(element, 0) : Activator.CreateInstance(f.FieldType));
                     }
                 }
             path.RemoveAt(path.Count - 1);

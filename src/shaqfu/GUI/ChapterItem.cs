@@ -7,7 +7,6 @@ namespace com.lordazo.shaqfu.GUI
   /// <summary>
   /// Holds the widgets of one chapter entry, with one item per checkpoint.
   /// </summary>
-  [RequireComponent(typeof(RectTransform), typeof(Animator))]
   public class ChapterItem : MonoBehaviour
   {
     public Text Points;

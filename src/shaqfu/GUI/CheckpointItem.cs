@@ -6,7 +6,6 @@ namespace com.lordazo.shaqfu.GUI
     using UnityEngine;
     using UnityEngine.UI;
 
-    [RequireComponent(typeof(RectTransform))]
     public class CheckpointItem : MonoBehaviour, IPointerClickHandler, IPointerEnterHandler, IPointerExitHandler
     {
         public RawImage Icon;

@@ -10,7 +10,6 @@ namespace com.lordazo.shaqfu.GUI
     /// Shows the on-screen label for one input action, switching font, size and the back/button
     /// frames when the input device or platform changes.
     /// </summary>
-    [RequireComponent(typeof(RectTransform), typeof(Animator))]
     public class ContextActionContainer : MonoBehaviour
     {
         /// <summary>

@@ -12,6 +12,6 @@ namespace com.lordazo.shaqfu.GUI
     {
         public Text hintText;
         public GameObject stripes;
-        public SessionViewController.AlertItem[] alerts = new SessionViewController.AlertItem[0];
+        public SessionViewController.AlertItem[] alerts;
     }
 }

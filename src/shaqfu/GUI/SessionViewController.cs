@@ -54,7 +54,7 @@ namespace com.lordazo.shaqfu.GUI
         /// </summary>
         public Text[] hintTexts;
 
-        public AlertItem[] alerts = new AlertItem[0];
+        public AlertItem[] alerts;
 
         /// <summary>
         /// Pools of prompts; the first entry of each is the template that the pool grows from.
