@@ -197,7 +197,9 @@ namespace Assembly_CSharp.Tests
 
             game.Run("call LoseViewController.OnLoadCheckpointClick", "frames 60");
             Assert.Equal(PlayStateTypes.PLAY, PlayState);
-            Assert.Contains("screen SessionViewController (top)", game.Show());
+            string screen = game.Show();
+            Assert.Contains("screen SessionViewController (top)", screen);
+            Assert.DoesNotContain("MenuViewController", screen);
             Assert.Equal(new Vector3(25f, 0f, 0f), PlayerPosition);
         }
 

@@ -95,8 +95,13 @@ namespace com.lordazo.shaqfu.GUI {
 
 		public virtual void Hide() {
 			var hudManager = GetPreciseHudManager();
-			if (hudManager != null)
-				hudManager.PopViewController(this);
+			if (hudManager != null && hudManager.TopScreen == this) {
+				hudManager.PopViewController(this, false);
+				// The screen behind comes back on top, unless it is hidden too, as
+				// HideAllViewControllers hides every screen before it clears the stack.
+				if (hudManager.TopScreen != null && hudManager.TopScreen.gameObject.activeSelf)
+					hudManager.TopScreen.Show();
+			}
 			IsOnTop = false;
 			gameObject.SetActive(false);
 		}

@@ -90,12 +90,12 @@ namespace com.lordazo.shaqfu.GUI {
 		}
 
 		public void HideAllViewControllers() {
-			// Clears the stack too, so no screen is left marked as top.
-			viewControllersStack.Clear();
-
 			foreach(var viewController in viewControllers) {
 				viewController.Hide();
 			}
+			
+			// Clears the stack too, so no screen is left marked as top.
+			viewControllersStack.Clear();
 		}
 
 		public void PushViewController(BaseViewController vc) {
