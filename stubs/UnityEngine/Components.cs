@@ -58,12 +58,11 @@ namespace UnityEngine
         public float normalizedTime { get; internal set; }
     }
 
+    /// <summary>A perspective camera with Unity's default 60 degree field of view, on a 16:9 screen.</summary>
     public class Camera : Behaviour
     {
-        public float fieldOfView = 60f;
-        public float aspect = 16f / 9f;
-        public bool orthographic;
-        public float orthographicSize = 5f;
+        private const float Aspect = 16f / 9f;
+        private static readonly float HalfHeight = (float)Math.Tan(30f * Mathf.Deg2Rad);
 
         public static Camera main
         {
@@ -77,22 +76,18 @@ namespace UnityEngine
 
         public Vector3 ViewportToWorldPoint(Vector3 v)
         {
-            float hy = orthographic ? orthographicSize : v.z * (float)Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
-            return transform.position + transform.rotation * new Vector3((v.x - 0.5f) * 2f * hy * aspect, (v.y - 0.5f) * 2f * hy, v.z);
+            float hy = v.z * HalfHeight;
+            return transform.position + transform.rotation * new Vector3((v.x - 0.5f) * 2f * hy * Aspect, (v.y - 0.5f) * 2f * hy, v.z);
         }
 
-        public Ray ViewportPointToRay(Vector3 v)
-        {
-            if (orthographic) return new Ray(ViewportToWorldPoint(new Vector3(v.x, v.y, 0f)), transform.forward);
-            return new Ray(transform.position, ViewportToWorldPoint(new Vector3(v.x, v.y, 1f)) - transform.position);
-        }
+        public Ray ViewportPointToRay(Vector3 v) => new Ray(transform.position, ViewportToWorldPoint(new Vector3(v.x, v.y, 1f)) - transform.position);
 
         public Vector3 WorldToViewportPoint(Vector3 p)
         {
             Vector3 l = Quaternion.Inverse(transform.rotation) * (p - transform.position);
-            float hy = orthographic ? orthographicSize : l.z * (float)Math.Tan(fieldOfView * 0.5f * Mathf.Deg2Rad);
+            float hy = l.z * HalfHeight;
             if (hy == 0) hy = 1e-6f;
-            return new Vector3(0.5f + l.x / (hy * aspect) * 0.5f, 0.5f + l.y / hy * 0.5f, l.z);
+            return new Vector3(0.5f + l.x / (hy * Aspect) * 0.5f, 0.5f + l.y / hy * 0.5f, l.z);
         }
     }
 

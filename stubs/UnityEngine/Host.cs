@@ -36,7 +36,6 @@ namespace UnityEngine
             FrameEnded += Input.EndFrame;
         }
 
-        public static void RunFrames(int n) { for (int i = 0; i < n; i++) RunFrame(); }
 
         public static void RunFrame()
         {

@@ -42,8 +42,6 @@ namespace UnityEngine
             if (!IsNull(go)) go.transform.root.gameObject.dontDestroyOnLoad = true;
         }
 
-        public static T FindObjectOfType<T>() where T : Object => (T)FindObjectOfType(typeof(T));
-        public static Object FindObjectOfType(Type type) => Host.FindObjects(type, false).FirstOrDefault();
         public static T[] FindObjectsOfType<T>() where T : Object => Host.FindObjects(typeof(T), false).Cast<T>().ToArray();
         public static Object[] FindObjectsOfType(Type type) => Host.FindObjects(type, false).ToArray();
     }

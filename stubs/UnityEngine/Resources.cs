@@ -10,8 +10,7 @@ namespace UnityEngine
 {
     public class TextAsset : Object
     {
-        public TextAsset() : this("") { }
-        public TextAsset(string text) { this.text = text ?? ""; }
+        public TextAsset() { text = ""; }
         internal TextAsset(string file, string assetName)
         {
             text = File.ReadAllText(file);

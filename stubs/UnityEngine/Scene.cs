@@ -3,16 +3,10 @@ namespace UnityEngine.SceneManagement
 {
     public enum LoadSceneMode { Single = 0, Additive = 1 }
 
-    public struct Scene
-    {
-        public string name { get; internal set; }
-    }
-
     public static class SceneManager
     {
         private static string active = "";
 
-        public static Scene GetActiveScene() => new Scene { name = active };
         public static void LoadScene(string sceneName) => LoadScene(sceneName, LoadSceneMode.Single);
         public static void LoadScene(string sceneName, LoadSceneMode mode) { if (mode == LoadSceneMode.Single) active = sceneName; }
         /// <summary>Done at once.</summary>

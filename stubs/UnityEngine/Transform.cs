@@ -23,7 +23,7 @@ namespace UnityEngine
             if (ReferenceEquals(p, par)) return;
             for (Transform t = p; t != null; t = t.par)
                 if (ReferenceEquals(t, this)) { Debug.LogError("SetParent: a transform cannot be its own ancestor"); return; }
-            Vector3 wp = position, wsc = lossyScale;
+            Vector3 wp = position;
             Quaternion wr = rotation;
             Host.ChangeActivation(go, () =>
             {
@@ -34,8 +34,6 @@ namespace UnityEngine
                 {
                     position = wp;
                     rotation = wr;
-                    Vector3 ps = p == null ? Vector3.one : p.lossyScale;
-                    ls = new Vector3(Div(wsc.x, ps.x), Div(wsc.y, ps.y), Div(wsc.z, ps.z));
                 }
             });
         }
@@ -49,7 +47,7 @@ namespace UnityEngine
         public Vector3 position
         {
             get { return par == null ? lp : par.TransformPoint(lp); }
-            set { lp = par == null ? value : par.InverseTransformPoint(value); }
+            set { lp = par == null ? value : par.worldToLocalMatrix.MultiplyPoint3x4(value); }
         }
         public Quaternion rotation
         {
@@ -57,7 +55,6 @@ namespace UnityEngine
             set { lr = par == null ? value : Quaternion.Inverse(par.rotation) * value; }
         }
         public Vector3 eulerAngles { get { return rotation.eulerAngles; } set { rotation = Quaternion.Euler(value); } }
-        public Vector3 lossyScale => par == null ? ls : Vector3.Scale(par.lossyScale, ls);
 
         public Vector3 forward { get { return rotation * Vector3.forward; } set { rotation = Quaternion.LookRotation(value); } }
 
@@ -65,12 +62,6 @@ namespace UnityEngine
         {
             Vector3 v = lp + lr * Vector3.Scale(ls, p);
             return par == null ? v : par.TransformPoint(v);
-        }
-        public Vector3 InverseTransformPoint(Vector3 p)
-        {
-            Vector3 l = par == null ? p : par.InverseTransformPoint(p);
-            Vector3 v = Quaternion.Inverse(lr) * (l - lp);
-            return new Vector3(Div(v.x, ls.x), Div(v.y, ls.y), Div(v.z, ls.z));
         }
         public Matrix4x4 worldToLocalMatrix
         {

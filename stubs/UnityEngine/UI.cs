@@ -118,13 +118,8 @@ namespace UnityEngine.UI
     [Serializable]
     public struct Navigation
     {
-        public enum Mode { None = 0, Horizontal = 1, Vertical = 2, Automatic = 3, Explicit = 4 }
+        public enum Mode { None = 0, Horizontal = 1, Vertical = 2, Automatic = 3 }
         public Mode mode { get; set; }
-        public Selectable selectOnUp { get; set; }
-        public Selectable selectOnDown { get; set; }
-        public Selectable selectOnLeft { get; set; }
-        public Selectable selectOnRight { get; set; }
-        public static Navigation defaultNavigation => new Navigation { mode = Mode.Automatic };
     }
 
     /// <summary>
@@ -135,7 +130,7 @@ namespace UnityEngine.UI
     public class Selectable : UIBehaviour, IMoveHandler, IPointerEnterHandler, IPointerExitHandler, ISelectHandler, IDeselectHandler
     {
         [SerializeField] private bool m_Interactable = true;
-        [SerializeField] private Navigation m_Navigation = Navigation.defaultNavigation;
+        [SerializeField] private Navigation m_Navigation = new Navigation { mode = Navigation.Mode.Automatic };
 
         public Navigation navigation { get { return m_Navigation; } set { m_Navigation = value; } }
         public bool interactable
@@ -161,14 +156,8 @@ namespace UnityEngine.UI
             es.SetSelectedGameObject(gameObject);
         }
 
-        public Selectable FindSelectableOnLeft() => Find(Navigation.Mode.Horizontal, m_Navigation.selectOnLeft, Vector3.left);
-        public Selectable FindSelectableOnRight() => Find(Navigation.Mode.Horizontal, m_Navigation.selectOnRight, Vector3.right);
-        public Selectable FindSelectableOnUp() => Find(Navigation.Mode.Vertical, m_Navigation.selectOnUp, Vector3.up);
-        public Selectable FindSelectableOnDown() => Find(Navigation.Mode.Vertical, m_Navigation.selectOnDown, Vector3.down);
-
-        private Selectable Find(Navigation.Mode axis, Selectable explicitTarget, Vector3 localDir)
+        protected Selectable Find(Navigation.Mode axis, Vector3 localDir)
         {
-            if (m_Navigation.mode == Navigation.Mode.Explicit) return explicitTarget;
             if ((m_Navigation.mode & axis) == 0) return null;
             Vector3 dir = transform.rotation * localDir, from = transform.position;
             Selectable best = null;
@@ -190,10 +179,10 @@ namespace UnityEngine.UI
             Selectable next = null;
             switch (eventData.moveDir)
             {
-                case MoveDirection.Left: next = FindSelectableOnLeft(); break;
-                case MoveDirection.Right: next = FindSelectableOnRight(); break;
-                case MoveDirection.Up: next = FindSelectableOnUp(); break;
-                case MoveDirection.Down: next = FindSelectableOnDown(); break;
+                case MoveDirection.Left: next = Find(Navigation.Mode.Horizontal, Vector3.left); break;
+                case MoveDirection.Right: next = Find(Navigation.Mode.Horizontal, Vector3.right); break;
+                case MoveDirection.Up: next = Find(Navigation.Mode.Vertical, Vector3.up); break;
+                case MoveDirection.Down: next = Find(Navigation.Mode.Vertical, Vector3.down); break;
             }
             if (next != null && next.IsActive()) eventData.selectedObject = next.gameObject;
         }
@@ -269,8 +258,8 @@ namespace UnityEngine.UI
         public override void OnMove(AxisEventData eventData)
         {
             float step = (m_MaxValue - m_MinValue) * 0.1f;
-            if (IsActive() && IsInteractable() && eventData.moveDir == MoveDirection.Left && FindSelectableOnLeft() == null) Set(value - step);
-            else if (IsActive() && IsInteractable() && eventData.moveDir == MoveDirection.Right && FindSelectableOnRight() == null) Set(value + step);
+            if (IsActive() && IsInteractable() && eventData.moveDir == MoveDirection.Left && Find(Navigation.Mode.Horizontal, Vector3.left) == null) Set(value - step);
+            else if (IsActive() && IsInteractable() && eventData.moveDir == MoveDirection.Right && Find(Navigation.Mode.Horizontal, Vector3.right) == null) Set(value + step);
             else base.OnMove(eventData);
         }
     }

@@ -44,8 +44,12 @@ namespace UnityEngine
         public Vector3 size { get { return extents * 2f; } set { extents = value * 0.5f; } }
         public Vector3 min => center - extents;
         public Vector3 max => center + extents;
-        public void SetMinMax(Vector3 mn, Vector3 mx) { extents = (mx - mn) * 0.5f; center = mn + extents; }
-        public void Encapsulate(Vector3 p) => SetMinMax(Vector3.Min(min, p), Vector3.Max(max, p));
+        public void Encapsulate(Vector3 p)
+        {
+            Vector3 mn = Vector3.Min(min, p), mx = Vector3.Max(max, p);
+            extents = (mx - mn) * 0.5f;
+            center = mn + extents;
+        }
         public bool Contains(Vector3 p) { Vector3 a = min, b = max; return p.x >= a.x && p.x <= b.x && p.y >= a.y && p.y <= b.y && p.z >= a.z && p.z <= b.z; }
         public bool Intersects(Bounds o)
         {
