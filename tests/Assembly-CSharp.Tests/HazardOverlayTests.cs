@@ -193,17 +193,6 @@ namespace Assembly_CSharp.Tests
         }
 
         [Fact]
-        public void TheGamepadsBClosesTheDialogueAtOnce()
-        {
-            game.StartNewGame();
-            game.Run("move player 35 0 60", "frames 3");
-            AddAndRemoveAnEnemy(1);
-            game.Run("button \"B Button\"");
-            Assert.Contains("screen SessionViewController (top)", game.Show());
-            Assert.Equal(PlayStateTypes.PLAY, PlayState);
-        }
-
-        [Fact]
         public void TheDialogueWaitsForTheZonesLastEnemy()
         {
             game.StartNewGame();

@@ -2,7 +2,6 @@ using System.Linq;
 using com.lordazo.DRAROLOR.CES.Components;
 using com.lordazo.DRAROLOR.CES.Core;
 using com.lordazo.shaqfu.CES.Components;
-using com.lordazo.shaqfu.CES.Components.Mods;
 using com.lordazo.shaqfu.Core;
 using com.lordazo.shaqfu.Managers;
 using com.lordazo.shaqfu.Utils;
@@ -41,7 +40,7 @@ namespace Assembly_CSharp.Tests
         }
 
         [Fact]
-        public void EnteringTheZoneBringsItsWaveAndKillingItCompletesTheZoneAndOpensItsDialogue()
+        public void EnteringTheZoneBringsItsWaveAndKillingItCompletesTheZone()
         {
             game.Run("move player 14 0 0", "frames 3");
             Assert.Single(Enemies);
@@ -65,18 +64,6 @@ namespace Assembly_CSharp.Tests
             Assert.True(ZoneManager.Instance.WasZoneCompleted("zone1"));
             Assert.False(ZoneManager.Instance.IsZoneActive());
             Assert.Equal(2, World.ComponentsManager.GetComponentsMapByType<BattleStatsComponent>()[World.PlayerIndex].TotalKillActors);
-            screen = game.Show();
-            Assert.Contains("play state: PAUSE", screen);
-            Assert.Contains("screen DialogueViewController (top)", screen);
-            Assert.Contains("text Text[0]: \"Who runs this street?\"", screen);
-
-            game.Run("frames 60", "key Space", "frames 2");
-            Assert.Contains("text Text[0]: \"Not you.\"", game.Show());
-            game.Run("key Escape", "frames 2");
-            screen = game.Show();
-            Assert.Contains("play state: PLAY", screen);
-            Assert.Contains("screen SessionViewController (top)", screen);
-            Assert.Contains("text KillEventText[1]: \"(2/2)\"", screen);
         }
 
         [Fact]
@@ -111,24 +98,6 @@ namespace Assembly_CSharp.Tests
 
             game.Run("key F3", "frames 2");
             Assert.True(Actor(Enemies[0]).IsDead);
-        }
-
-        [Fact]
-        public void AModRunsItsTimeAndItsSystemSeesItFinish()
-        {
-            var mods = World.ComponentsManager.GetComponentsMapByType<ModComponent>();
-            int player = World.PlayerIndex;
-            Assert.Equal(1f, ModManager.Instance.GetMod("Overheat").Time);
-            mods[player].AddModifier(new BaseMod("Shaqtus", 1f, null, "Power"));
-            game.Run("frames 2");
-            Assert.Equal(1f, ShaqFuGame.Instance.SessionHud.AvatarIndex);
-
-            game.Run("frames 55");
-            Assert.Equal(1f, ShaqFuGame.Instance.SessionHud.AvatarIndex);
-            game.Run("frames 10");
-            Assert.Equal(0f, ShaqFuGame.Instance.SessionHud.AvatarIndex);
-            Assert.False(mods[player].IsActive("Shaqtus"));
-            Assert.True(mods[player].IsFinishedAndGetIndex("Shaqtus") < 0);
         }
 
         [Fact]

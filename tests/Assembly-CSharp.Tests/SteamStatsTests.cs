@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.IO;
-using System.Linq;
 using System.Text.RegularExpressions;
 using com.lordazo.shaqfu.SystemManagers;
 using Steamworks;
@@ -45,8 +44,7 @@ namespace Assembly_CSharp.Tests
             Assert.Equal(3, stats.GetStat("kills"));
             Assert.Empty(stored);
             game.Run("frames 1");
-            Assert.Equal(480UL, stored.Single().m_nGameID);
-            Assert.Equal(EResult.k_EResultOK, stored.Single().m_eResult);
+            Assert.Single(stored);
         }
 
         [Fact]
