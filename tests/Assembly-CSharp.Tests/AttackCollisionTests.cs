@@ -46,12 +46,6 @@ namespace Assembly_CSharp.Tests
             return Map<HealthComponent>()[entity].health;
         }
 
-        private static int[] Loot()
-        {
-            var entities = Map<EntityComponent>();
-            return World.ActiveEntities.Where(i => entities[i].entityName == "lootHealth").ToArray();
-        }
-
         [Fact]
         public void StrikingTheZonesEnemiesLowersTheirHealthOnTheHudAndKillingBothCompletesTheZone()
         {
@@ -135,9 +129,9 @@ namespace Assembly_CSharp.Tests
         {
             game.Run("move player 11 0 90", "frames 2", "key J", "frames 20");
             Assert.Equal(85f, Health(World.GetIndex("barrel")));
-            Assert.Empty(Loot());
+            Assert.Empty(Active("lootHealth"));
             game.Run("key J", "frames 20");
-            Assert.Single(Loot());
+            Assert.Single(Active("lootHealth"));
         }
 
         [Fact]

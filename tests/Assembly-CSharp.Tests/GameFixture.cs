@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using com.lordazo.DRAROLOR.CES.Core;
 using com.lordazo.DRAROLOR.Core;
 using com.lordazo.DRAROLOR.Utils.Collections;
@@ -54,6 +55,13 @@ namespace Assembly_CSharp.Tests
         public static EventedList<T> Map<T>()
         {
             return World.ComponentsManager.GetComponentsMapByType<T>();
+        }
+
+        /// <summary>The active entities of that name.</summary>
+        public static int[] Active(string name)
+        {
+            var entities = Map<com.lordazo.DRAROLOR.CES.Components.EntityComponent>();
+            return World.ActiveEntities.Where(i => entities[i].entityName == name).ToArray();
         }
 
         public static PlayStateTypes PlayState

@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using com.lordazo.DRAROLOR.CES.Components;
 using com.lordazo.DRAROLOR.CES.Core;
 using com.lordazo.DRAROLOR.Core;
@@ -26,20 +27,10 @@ namespace Assembly_CSharp.Tests
             game.Dispose();
         }
 
-        private static List<int> Active(string name)
-        {
-            var entities = World.ComponentsManager.GetComponentsMapByType<EntityComponent>();
-            var found = new List<int>();
-            for (int i = 0; i < World.EntitiesBitMask.Count; i++)
-                if (World.IsEntityActive(i) && entities[i].entityName == name)
-                    found.Add(i);
-            return found;
-        }
-
         private static List<Vector3> Positions(string name)
         {
             var objects = World.ComponentsManager.GetComponentsMapByType<GameObjectComponent>();
-            return Active(name).ConvertAll(i => objects[i].transform.position);
+            return Active(name).Select(i => objects[i].transform.position).ToList();
         }
 
         [Fact]
@@ -54,7 +45,7 @@ namespace Assembly_CSharp.Tests
             Assert.Empty(Positions("hazardSignal"));
 
             game.Run("frames 30");
-            Assert.Equal(2, Active("hazard").Count);
+            Assert.Equal(2, Active("hazard").Length);
             Assert.Contains(new Vector3(9f, 0f, 62f), Positions("hazard"));
             Assert.Equal(new[] { new Vector3(5f, 0f, 60f) }, Positions("hazardSignal"));
             Assert.Equal(1f, World.ComponentsManager.GetComponentsMapByType<AutoDestroyComponent>()[Active("hazardSignal")[0]].delay);
@@ -65,10 +56,10 @@ namespace Assembly_CSharp.Tests
         {
             game.StartNewGame();
             game.Run("move player 4 0 60", "frames 150");
-            Assert.Equal(2, Active("hazard").Count);
+            Assert.Equal(2, Active("hazard").Length);
 
             game.Run("frames 15");
-            Assert.Equal(3, Active("hazard").Count);
+            Assert.Equal(3, Active("hazard").Length);
             Assert.Equal(2, Positions("hazard").FindAll(p => p == new Vector3(3f, 0f, 58f)).Count);
         }
 

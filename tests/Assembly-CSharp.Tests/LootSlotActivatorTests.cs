@@ -34,12 +34,6 @@ namespace Assembly_CSharp.Tests
             return World.ComponentsManager.GetComponentsMapByType<GameObjectComponent>()[index].transform;
         }
 
-        private static int[] Active(string name)
-        {
-            var entities = World.ComponentsManager.GetComponentsMapByType<EntityComponent>();
-            return World.ActiveEntities.Where(i => entities[i].entityName == name).ToArray();
-        }
-
         private void Damage(float health)
         {
             var healths = World.ComponentsManager.GetComponentsMapByType<HealthComponent>();
