@@ -12,6 +12,7 @@ namespace Assembly_CSharp.Tests
     /// The player's attacks meet what they touch: the punch (J, 15 damage) strikes from the hand
     /// up to 2 ahead, the hook (L, 10 damage) up to 4; the player faces left. The first zone's
     /// enemies (x 15) have 30 health, the barrel (x 10, lane z 90) 100 with a loot each 25 lost.
+    /// At or under 15 health the punch gives way to the strong punch (25 damage).
     /// </summary>
     public class AttackCollisionTests : System.IDisposable
     {
@@ -62,7 +63,7 @@ namespace Assembly_CSharp.Tests
             game.Run("key J", "frames 20", "key J", "frames 20");
             Assert.True(ZoneManager.Instance.WasZoneCompleted("zone1"));
             Assert.Contains("screen DialogueViewController (top)", game.Show());
-            Assert.Equal(60f, Map<BattleStatsComponent>()[World.PlayerIndex].TotalDamage);
+            Assert.Equal(80f, Map<BattleStatsComponent>()[World.PlayerIndex].TotalDamage);
         }
 
         [Fact]
@@ -92,18 +93,41 @@ namespace Assembly_CSharp.Tests
         }
 
         [Fact]
-        public void AStruckBossShowsOnTheBossBarWithItsName()
+        public void AtOrUnderTheThresholdTheAttackIsTheReplacementWithItsOwnDamage()
         {
-            int[] enemies = EnterTheZone("14");
-            var actors = Map<ActorComponent>();
-            ActorComponent actor = actors[enemies[0]];
-            actor.bossName = "Big Thug";
-            actors.SetElement(enemies[0], actor);
-            game.Run("key J", "frames 120");
+            int[] enemies = EnterTheZone("13.5");
+            game.Run("key J", "frames 20");
+            Assert.Equal("strongAttack", Map<ContextActionComponent>()[World.PlayerIndex].ReplaceOrder);
+            game.Run("key J", "frames 20");
+            Assert.True(Map<HealthComponent>()[enemies[0]].IsDead);
+            Assert.Equal(40f, Map<BattleStatsComponent>()[World.PlayerIndex].TotalDamage);
+        }
+
+        [Fact]
+        public void TheSecondLevelsBossShowsOnTheBossBarAndOnlyTheFullKillCheatKillsIt()
+        {
+            game.Run("move player 39 0 0", "frames 400", "call WinViewController.OnContinueClick", "frames 60", "move player 15 0 0", "frames 70");
+            int boss = Active("enemyBoss").Single();
+            Place(boss, "13.5");
+            game.Run("key J", "frames 20", "key J", "frames 120");
             string screen = game.Show();
-            Assert.Contains("text BossName: \"Big Thug\"", screen);
+            Assert.Contains("text BossName: \"The Warden\"", screen);
             Assert.Contains("bar BossHealthBar: 0.5\n", screen.Replace("\r", ""));
-            Assert.DoesNotContain("EnemyHealthBar", screen);
+
+            game.Run("key F2", "frames 2");
+            Assert.True(Map<HealthComponent>()[Active("enemy").Single()].IsDead);
+            Assert.False(Map<HealthComponent>()[boss].IsDead);
+            game.Run("key F3", "frames 2");
+            Assert.True(Map<HealthComponent>()[boss].IsDead);
+        }
+
+        [Fact]
+        public void UnderDieselTheAttackIsTheDieselPunchAndItStrikes()
+        {
+            game.Run("move player 5 0 210", "frames 3");
+            int[] enemies = EnterTheZone("13.5");
+            game.Run("key J", "frames 20");
+            Assert.Equal(10f, Health(enemies[0]));
         }
 
         [Fact]

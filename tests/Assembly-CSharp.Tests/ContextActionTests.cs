@@ -114,6 +114,14 @@ namespace Assembly_CSharp.Tests
         }
 
         [Fact]
+        public void TheFinisherOnContextAttackKillsTheWeakenedEnemyAndCompletesTheZone()
+        {
+            game.Run("move player 30 0 150", "frames 5", "move player 39 0 150", "frames 2", "key E", "frames 30");
+            Assert.Contains("text KillEventText[1]: \"(1/1)\"", game.Show());
+            Assert.True(ZoneManager.Instance.WasZoneCompleted("zoneFinisher"));
+        }
+
+        [Fact]
         public void NoFinisherIsOfferedAboveItsHealthOrWhileTheFatalityCountdownRuns()
         {
             game.Run("move player 30 0 150", "frames 5", "move player 39 0 150", "frames 2");

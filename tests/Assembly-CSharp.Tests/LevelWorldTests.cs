@@ -84,23 +84,6 @@ namespace Assembly_CSharp.Tests
         }
 
         [Fact]
-        public void TheKillCheatKillsTheWaveAndItsSecondFormSparesBosses()
-        {
-            game.Run("move player 14 0 0", "frames 70");
-            var actors = World.ComponentsManager.GetComponentsMapByType<ActorComponent>();
-            ActorComponent boss = actors[Enemies[0]];
-            boss.bossName = "Boss";
-            actors.SetElement(Enemies[0], boss);
-
-            game.Run("key F2", "frames 2");
-            Assert.Equal(new[] { false, true }, Enemies.Select(e => Actor(e).IsDead));
-            Assert.Contains("(1/2)", game.Show());
-
-            game.Run("key F3", "frames 2");
-            Assert.True(Actor(Enemies[0]).IsDead);
-        }
-
-        [Fact]
         public void WhatAnEntitySetsOnItsMecanimReachesItsAnimator()
         {
             game.Run("move player 14 0 0", "frames 2");

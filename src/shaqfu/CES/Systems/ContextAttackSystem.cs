@@ -10,6 +10,8 @@ namespace com.lordazo.shaqfu.CES.Systems
 	/// Uses the player's context action on the frame ContextAttack goes down: its battle order
 	/// goes to the player's battle with its entity as the target, and that entity's "targetMods"
 	/// go to the player; a "MoveTo" among them ends with ContextActionSystem taking the entity out.
+	/// Without a context action, the finisher offered takes its place: its order goes to the
+	/// player's battle with its entity as the target.
 	/// </summary>
 	public class ContextAttackSystem : PlayerSystem
 	{
@@ -28,11 +30,18 @@ namespace com.lordazo.shaqfu.CES.Systems
 		public override void ProcessEntity(int entityIndex)
 		{
 			ContextActionComponent context = contextActionComponents[entityIndex];
-			if (!context.HasEntities || !InputManager.Instance.GetKeyboardButtonDown("ContextAttack"))
+			if (!(context.HasEntities || context.HasFinisherEntities) || !InputManager.Instance.GetKeyboardButtonDown("ContextAttack"))
 			{
 				return;
 			}
 			BattleComponent battle = battleComponents[entityIndex];
+			if (!context.HasEntities)
+			{
+				battle.InputAttackOrder = context.FinisherBattleOrder;
+				battle.TargetIndex = context.TargetFinisherEntityIndex;
+				battleComponents.SetElement(entityIndex, battle);
+				return;
+			}
 			battle.InputAttackOrder = context.BattleOrder;
 			battle.TargetIndex = context.TargetEntityIndex;
 			battleComponents.SetElement(entityIndex, battle);

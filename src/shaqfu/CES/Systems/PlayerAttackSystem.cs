@@ -14,7 +14,8 @@ namespace com.lordazo.shaqfu.CES.Systems
 	/// The player's attacks. The attack entities named by the battle component's "attacks" groups
 	/// are bound to the player on its first frame and wait inactive; one that collides takes its
 	/// trigger box from its collider fields and records its contacts through a proxy. The Attack,
-	/// PowerAttack and Dash buttons ask for the orders "attack", "power" and "dash"; under the
+	/// PowerAttack and Dash buttons ask for the orders "attack" (the context action's ReplaceOrder
+	/// while one is set), "power" and "dash"; under the
 	/// "ShaqDiesel" mod the Diesel orders of the current pressure and "dieselDash" take their place.
 	/// An asked order (InputAttackOrder) starts its attack when none runs: its entity is activated,
 	/// stands at its socket on the player (the player itself without one) facing the way the player
@@ -31,6 +32,7 @@ namespace com.lordazo.shaqfu.CES.Systems
 		EventedList<AttackCollisionComponent> attackCollisionComponents;
 		EventedList<GameObjectComponent> goComponents;
 		EventedList<ShaqCharacterControllerComponent> characterControllerComponents;
+		EventedList<ContextActionComponent> contextActionComponents;
 
 		public PlayerAttackSystem() : base(typeof(BattleComponent), typeof(InputComponent)) {}
 
@@ -45,6 +47,7 @@ namespace com.lordazo.shaqfu.CES.Systems
 			attackCollisionComponents = entityWorld.ComponentsManager.GetComponentsMapByType<AttackCollisionComponent>();
 			goComponents = entityWorld.ComponentsManager.GetComponentsMapByType<GameObjectComponent>();
 			characterControllerComponents = entityWorld.ComponentsManager.GetComponentsMapByType<ShaqCharacterControllerComponent>();
+			contextActionComponents = entityWorld.ComponentsManager.GetComponentsMapByType<ContextActionComponent>();
 		}
 
 		public override void ProcessEntity(int entityIndex)
@@ -57,6 +60,7 @@ namespace com.lordazo.shaqfu.CES.Systems
 			bool hasDiesel = HasComponent(entityIndex, typeof(ShaqDieselComponent));
 			bool isDiesel = hasDiesel && modComponents[entityIndex].IsActive("ShaqDiesel");
 			var input = InputManager.Instance;
+			string replaceOrder = HasComponent(entityIndex, typeof(ContextActionComponent)) ? contextActionComponents[entityIndex].ReplaceOrder : null;
 
 			if (battle.InAttackState())
 			{
@@ -75,7 +79,7 @@ namespace com.lordazo.shaqfu.CES.Systems
 			if (string.IsNullOrEmpty(battle.InputAttackOrder))
 			{
 				if (input.GetKeyboardButtonDown("Attack"))
-					battle.InputAttackOrder = isDiesel ? dieselComponents[entityIndex].GetAttackOrder() : BattleComponent.ORDER_ATTACK;
+					battle.InputAttackOrder = isDiesel ? dieselComponents[entityIndex].GetAttackOrder() : replaceOrder ?? BattleComponent.ORDER_ATTACK;
 				else if (input.GetKeyboardButtonDown("PowerAttack"))
 					battle.InputAttackOrder = isDiesel ? dieselComponents[entityIndex].GetPowerOrder() : BattleComponent.ORDER_POWER;
 				else if (input.GetKeyboardButtonDown("Dash"))
