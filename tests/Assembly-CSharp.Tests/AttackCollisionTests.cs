@@ -113,6 +113,7 @@ namespace Assembly_CSharp.Tests
             string screen = game.Show();
             Assert.Contains("text BossName: \"The Warden\"", screen);
             Assert.Contains("bar BossHealthBar: 0.5\n", screen.Replace("\r", ""));
+            Assert.DoesNotContain("EnemyHealthBar", screen);
 
             game.Run("key F2", "frames 2");
             Assert.True(Map<HealthComponent>()[Active("enemy").Single()].IsDead);

@@ -35,17 +35,13 @@ namespace com.lordazo.shaqfu.CES.Systems
 				return;
 			}
 			BattleComponent battle = battleComponents[entityIndex];
-			if (!context.HasEntities)
-			{
-				battle.InputAttackOrder = context.FinisherBattleOrder;
-				battle.TargetIndex = context.TargetFinisherEntityIndex;
-				battleComponents.SetElement(entityIndex, battle);
-				return;
-			}
-			battle.InputAttackOrder = context.BattleOrder;
-			battle.TargetIndex = context.TargetEntityIndex;
+			battle.InputAttackOrder = context.HasEntities ? context.BattleOrder : context.FinisherBattleOrder;
+			battle.TargetIndex = context.HasEntities ? context.TargetEntityIndex : context.TargetFinisherEntityIndex;
 			battleComponents.SetElement(entityIndex, battle);
-			ModHelper.ApplyModGroup(entityWorld, entityIndex, "targetMods", context.TargetEntityIndex);
+			if (context.HasEntities)
+			{
+				ModHelper.ApplyModGroup(entityWorld, entityIndex, "targetMods", context.TargetEntityIndex);
+			}
 		}
 	}
 }
