@@ -18,6 +18,9 @@ namespace Player
 
         public static int Main()
         {
+            // Steam runs for the app that the environment names, as a Steam client would start it.
+            if (uint.TryParse(Environment.GetEnvironmentVariable("STEAM_APP_ID"), NumberStyles.None, Inv, out uint appId))
+                Steamworks.SteamAPI.Start(appId);
             Scene.Build();
             Host.RunFrame();
             string line;
@@ -120,7 +123,7 @@ namespace Player
             return f != null ? f.GetValue(o) : null;
         }
 
-        /// <summary>The mode and the play state, the active screens with their visible texts, values and shown parts, where the camera stands, the playing audio and the audio snapshot.</summary>
+        /// <summary>The mode and the play state, the active screens with their visible texts, values and shown parts, where the camera stands, the playing audio, the audio snapshot and the stats that Steam keeps.</summary>
         private static void Show()
         {
             GameMode mode = Game.Instance != null ? Game.Instance.CurrentGameMode : null;
@@ -149,6 +152,8 @@ namespace Player
                 if (a.isPlaying) Console.WriteLine("audio " + (a.clip != null ? a.clip.name : "none") + (a.loop ? " loop" : "") + " volume " + F(a.volume));
             string snapshot = AudioManager.Instance.CurrentSnapshot;
             if (!string.IsNullOrEmpty(snapshot)) Console.WriteLine("snapshot " + snapshot);
+            foreach (KeyValuePair<string, int> stat in Steamworks.SteamUserStats.Kept)
+                Console.WriteLine("steam stat " + stat.Key + ": " + stat.Value);
         }
 
         private static string Describe(Component c)

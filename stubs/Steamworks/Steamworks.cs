@@ -100,6 +100,9 @@ namespace Steamworks
         internal static readonly Dictionary<string, int> stats = new Dictionary<string, int>();
         internal static bool received;
 
+        /// <summary>The host's view of the stats that Steam keeps, by name.</summary>
+        public static IReadOnlyDictionary<string, int> Kept => stats;
+
         public static bool RequestCurrentStats()
         {
             if (!SteamAPI.running) return false;

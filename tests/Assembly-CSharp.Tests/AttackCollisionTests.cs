@@ -12,7 +12,8 @@ namespace Assembly_CSharp.Tests
     /// The player's attacks meet what they touch: the punch (J, 15 damage) strikes from the hand
     /// up to 2 ahead, the hook (L, 10 damage) up to 4; the player faces left. The first zone's
     /// enemies (x 15) have 30 health, the barrel (x 10, lane z 90) 100 with a loot each 25 lost.
-    /// At or under 15 health the punch gives way to the strong punch (25 damage).
+    /// At or under 15 health the punch gives way to the strong punch (25 damage). A kill scores 10
+    /// points.
     /// </summary>
     public class AttackCollisionTests : System.IDisposable
     {
@@ -57,7 +58,9 @@ namespace Assembly_CSharp.Tests
 
             game.Run("key J", "frames 20");
             Assert.True(Map<HealthComponent>()[enemies[0]].IsDead);
-            Assert.Contains("text KillEventText[1]: \"(1/2)\"", game.Show());
+            string screen = game.Show();
+            Assert.Contains("text KillEventText[1]: \"(1/2)\"", screen);
+            Assert.Contains("text GamePoints: \"00010\"", screen);
 
             Place(enemies[1], "14");
             game.Run("key J", "frames 20", "key J", "frames 20");
@@ -160,10 +163,16 @@ namespace Assembly_CSharp.Tests
         }
 
         [Fact]
-        public void TheDamageThePlayerDealtShowsOnTheWinScreen()
+        public void TheDamageThePlayerDealtAndTheBarrelItDestroyedShowOnTheWinScreen()
         {
-            game.Run("move player 11 0 90", "frames 2", "key J", "frames 20", "move player 39 0 0", "frames 400");
-            Assert.Contains("text TotalDamageValueLabel: \"15\"", game.Show());
+            game.Run("move player 11 0 90", "frames 2");
+            for (int i = 0; i < 8; i++)
+                game.Run("key J", "frames 20");
+            Assert.True(Map<HealthComponent>()[World.GetIndex("barrel")].IsDead);
+            game.Run("move player 39 0 0", "frames 400");
+            string screen = game.Show();
+            Assert.Contains("text TotalDamageValueLabel: \"105\"", screen);
+            Assert.Contains("text ObjectValueLabel: \"1\"", screen);
         }
     }
 }

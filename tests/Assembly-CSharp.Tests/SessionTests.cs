@@ -165,6 +165,14 @@ namespace Assembly_CSharp.Tests
         }
 
         [Fact]
+        public void TheWinScreensTimeIsTheTimePlayedWithoutThePause()
+        {
+            game.StartNewGame();
+            game.Run("frames 600", "key Escape", "frames 1200", "call PauseViewController.OnResumeClick", "move player 39 0 0", "frames 400");
+            Assert.Contains("text TimeLabel: \"0:11\"", game.Show());
+        }
+
+        [Fact]
         public void AWinWithAMoviePlaysItInsteadOfTheWinScreenThenReturnsToTheMenu()
         {
             game.StartNewGame();

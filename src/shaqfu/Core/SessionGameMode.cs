@@ -26,8 +26,8 @@ namespace com.lordazo.shaqfu.Core
         /// Diesel power before the player's attacks, which read its heat and take the orders that
         /// the context systems leave the frame before; the reach and hitboxes before the context
         /// systems, and those before their UI, which reads them in the same frame; the deaths
-        /// before the level's end; the animators take what the frame set, and the mods' time runs
-        /// last.
+        /// and the player's stats before the level's end; the animators take what the frame set,
+        /// and the mods' time runs last.
         /// </summary>
         public override void InitMode()
         {
@@ -59,6 +59,7 @@ namespace com.lordazo.shaqfu.Core
             systems.AddSystem(new DialogueSystem());
             systems.AddSystem(new KillCheatSystem());
             systems.AddSystem(new DeathSystem());
+            systems.AddSystem(new BattleStatsSystem());
             systems.AddSystem(new WinLoseSystem());
             systems.AddSystem(new AutoDestroySystem());
             systems.AddSystem(new MecanimSystem());

@@ -5,6 +5,7 @@ using com.lordazo.DRAROLOR.Core;
 using com.lordazo.DRAROLOR.RIS;
 using com.lordazo.DRAROLOR.RMS;
 using com.lordazo.shaqfu.Model;
+using com.lordazo.shaqfu.SystemManagers;
 using UnityEngine;
 
 namespace com.lordazo.shaqfu.Core
@@ -13,7 +14,8 @@ namespace com.lordazo.shaqfu.Core
     /// The game object of the main scene. On Awake it builds what the game reads from it: the
     /// settings, the play state over the save read anew, the profile, the game config (game.config), the data lists
     /// (levels, bestiary, dialogues and exclamations, each a .paramobj) and the menu and session
-    /// modes; on Start it starts the input and the menu.
+    /// modes, and the stats API (Steam's while Steam runs), whose stats it asks for once and
+    /// stores after each frame; on Start it starts the input and the menu.
     /// </summary>
     public class ShaqFuGame : Game
     {
@@ -26,6 +28,7 @@ namespace com.lordazo.shaqfu.Core
         public Profile Profile { get; private set; }
         public SessionHUDManager SessionHud { get; private set; }
         public SessionCameraManager SessionCamera { get; private set; }
+        public IStatsApi StatsApi { get; private set; }
 
         public List<LevelData> LevelDatas { get; private set; }
         public BestiaryDatas BestiaryDatas { get; private set; }
@@ -46,6 +49,8 @@ namespace com.lordazo.shaqfu.Core
             CurrentGameState.OnPlayStateChanged += OnPlayStateChanged;
             Profile = Profile.Load();
             config = LoadData("game.config") as ConfigSL;
+            StatsApi = ShaqSteamManager.Instance.WasInitialized ? (IStatsApi)new ShaqSteamStatsApi() : new EmptyStatsApi();
+            StatsApi.RequestCurrentStats();
 
             LevelDatas = new List<LevelData>();
             foreach (var levelObject in DataObjects("levels.paramobj"))
@@ -81,6 +86,12 @@ namespace com.lordazo.shaqfu.Core
             CurrentGameSettings.InitUI();
             CurrentGameState.SetPlayState(PlayStateTypes.PLAY);
             ActivateGameMode(Constants.GAMEMODE_MAINMENU);
+        }
+
+        protected override void LateUpdate()
+        {
+            base.LateUpdate();
+            StatsApi.LateUpdate();
         }
 
         public GameMode GetGameModeByName(string modeName)

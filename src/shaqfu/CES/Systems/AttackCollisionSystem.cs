@@ -4,6 +4,7 @@ using com.lordazo.shaqfu.CES.Components;
 using com.lordazo.shaqfu.CES.Components.Mods;
 using com.lordazo.shaqfu.Core;
 using com.lordazo.shaqfu.Managers;
+using com.lordazo.shaqfu.SystemManagers;
 using com.lordazo.shaqfu.Utils.Collections;
 using UnityEngine;
 
@@ -14,8 +15,11 @@ namespace com.lordazo.shaqfu.CES.Systems
 	/// whose proxy records a contact with an entity that has a HitComponent sharing a bit of its
 	/// mask, other than its own actor, is dirty. With an AttackComponent, each living target that
 	/// it has not struck yet and that ignores no damage loses its damage, which counts for the
-	/// attacker's TotalDamage; a target at 0 is killed as the kill cheat kills, and the HUD's enemy
-	/// bar (the boss bar for an actor with a bossName) shows the struck enemy's health.
+	/// attacker's TotalDamage and for the attack's stat in the stats API; a target at 0 is killed as
+	/// the kill cheat kills and counts for the attack's kill stat, and one that is not an actor (a
+	/// barrel) is destroyed: it joins the zone manager's destroyed objects and counts once for the
+	/// player's TotalDestruction. The HUD's enemy bar (the boss bar for an actor with a bossName)
+	/// shows the struck enemy's health.
 	/// </summary>
 	public class AttackCollisionSystem : EntitySystem
 	{
@@ -99,11 +103,26 @@ namespace com.lordazo.shaqfu.CES.Systems
 
 			HealthComponent health = healthComponents[target];
 			health.health -= attack.damage;
+			IStatsApi statsApi = ShaqFuGame.Instance.StatsApi;
+			if (!string.IsNullOrEmpty(attack.statsAPI))
+			{
+				statsApi.UpdateStat(attack.statsAPI);
+			}
 			if (health.health <= 0f)
 			{
 				health.Kill();
 				var modComponent = modComponents[target];
 				modComponent.AddModifier(ModHelper.CreateDefaultDeathMod(), 0f);
+				if (!string.IsNullOrEmpty(attack.killStatsAPI))
+				{
+					statsApi.UpdateStat(attack.killStatsAPI);
+				}
+				if (!HasComponent(target, typeof(ActorComponent)) && entityWorld.PlayerIndex >= 0 && ZoneManager.Instance.AddInteractiveDeadActor(target))
+				{
+					BattleStatsComponent playerStats = statsComponents[entityWorld.PlayerIndex];
+					playerStats.TotalDestruction++;
+					statsComponents.SetElement(entityWorld.PlayerIndex, playerStats);
+				}
 			}
 			healthComponents.SetElement(target, health);
 

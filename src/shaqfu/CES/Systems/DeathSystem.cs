@@ -8,7 +8,7 @@ namespace com.lordazo.shaqfu.CES.Systems
 {
 	/// <summary>
 	/// Takes an active actor whose health is dead out of the fight once: it counts for the
-	/// player's stats, a wave enemy leaves its zone (which updates the zone's kill counter on the
+	/// player's stats and for its own stat in the stats API, a wave enemy leaves its zone (which updates the zone's kill counter on the
 	/// HUD), and the body stays among the zone's dead actors until the zone lets it go.
 	/// </summary>
 	public class DeathSystem : EntitySystem
@@ -42,6 +42,10 @@ namespace com.lordazo.shaqfu.CES.Systems
 				BattleStatsComponent stats = statsComponents[playerIndex];
 				stats.TotalKillActors++;
 				statsComponents.SetElement(playerIndex, stats);
+				if (!string.IsNullOrEmpty(actor.statsAPI))
+				{
+					ShaqFuGame.Instance.StatsApi.UpdateStat(actor.statsAPI);
+				}
 			}
 			actorComponents.SetElement(entityIndex, actor);
 
