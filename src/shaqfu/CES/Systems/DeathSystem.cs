@@ -8,8 +8,9 @@ namespace com.lordazo.shaqfu.CES.Systems
 {
 	/// <summary>
 	/// Takes an active actor whose health is dead out of the fight once: it counts for the
-	/// player's stats and for its own stat in the stats API, a wave enemy leaves its zone (which updates the zone's kill counter on the
-	/// HUD), and the body stays among the zone's dead actors until the zone lets it go.
+	/// player's stats and for its own stat in the stats API, a wave enemy leaves its zone (which
+	/// updates the zone's kill counter on the HUD), and the body stays among the zone's dead
+	/// actors until the zone lets it go.
 	/// </summary>
 	public class DeathSystem : EntitySystem
 	{
