@@ -166,12 +166,12 @@ namespace Assembly_CSharp.Tests
         public void TheDamageThePlayerDealtAndTheBarrelItDestroyedShowOnTheWinScreen()
         {
             game.Run("move player 11 0 90", "frames 2");
-            for (int i = 0; i < 8; i++)
+            for (int i = 0; i < 7; i++)
                 game.Run("key J", "frames 20");
             Assert.True(Map<HealthComponent>()[World.GetIndex("barrel")].IsDead);
             game.Run("move player 39 0 0", "frames 400");
             string screen = game.Show();
-            Assert.Contains("text TotalDamageValueLabel: \"105\"", screen);
+            Assert.Contains("text TotalDamageValueLabel: \"115\"", screen);
             Assert.Contains("text ObjectValueLabel: \"1\"", screen);
         }
     }

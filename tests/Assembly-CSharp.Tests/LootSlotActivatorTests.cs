@@ -58,7 +58,7 @@ namespace Assembly_CSharp.Tests
             foreach (int i in loot)
             {
                 Assert.True(TransformOf(i).gameObject.activeSelf);
-                Assert.Equal(new Vector3(10f, 1f, 90f), TransformOf(i).position);
+                Assert.Equal(new Vector3(10f, 0.5f, 90f), TransformOf(i).position);
                 Vector3 velocity = World.ComponentsManager.GetComponentsMapByType<GameObjectComponent>()[i].rigidBody.velocity;
                 Assert.Equal(4f, velocity.y);
                 Assert.Equal(2f, new Vector2(velocity.x, velocity.z).magnitude, 3);
