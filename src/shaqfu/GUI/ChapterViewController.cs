@@ -94,11 +94,12 @@ namespace com.lordazo.shaqfu.GUI {
 			_dontPlaySelectSound = false;
 			
 			// Starts at 1 because item 0 is the hidden template; each item appears 0.1 s after the
-			// previous, e.g. item 4 at 0.3 s.
+			// previous, e.g. item 4 at 0.3 s. The shows run on this view, so a hide stops those
+			// still waiting.
 			for (int i = 1; i < ChapterItems.Count; ++i) {
 				ChapterItem chapterItem = ChapterItems[i];
 				Animator anim = chapterItem.GetComponent<Animator>();
-				chapterItem.StartCoroutine(_Show(anim, (i-1) * 0.1f));
+				StartCoroutine(_Show(anim, (i-1) * 0.1f));
 			}
 			OnClick(0);
 		}
@@ -194,6 +195,9 @@ namespace com.lordazo.shaqfu.GUI {
 			_inited = false;
 			_currentChapter = 0;
 			_chapterOffset = 0;
+			// Before the first Show, or in the old layout, there is no selection to clear.
+			if (_currentCheckPoint == null)
+				return;
 			for (int i = 0; i < _currentCheckPoint.Length; ++i) {
 				_currentCheckPoint[i] = 0;
 			}

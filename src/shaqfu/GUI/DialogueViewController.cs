@@ -36,8 +36,8 @@ namespace com.lordazo.shaqfu.GUI
 	        this.speechIndex = 0;
 	        this.dialogueData = dialogue;
 	        ZoneManager.Instance.IsDialogueActive = true;
-            this.ShowNext(true);
             this._inFocus = true;
+            this.ShowNext(true);
 	    }
 
         private void ShowNext(bool isFirst = false)

@@ -147,14 +147,6 @@ namespace com.lordazo.shaqfu.GUI {
 				return;
 			}
 
-			// синхронизация значения "отката настроек"
-			if(Input.GetKeyDown(KeyCode.Escape) || InputManager.Instance.GetGamepadButtonDown("B Button")) {
-				// Escape or B runs OnChange and then OnBack in the same frame, so both hide
-				// coroutines start.
-				OnChange();
-			}
-
-
 			// возврат в предыдущее окно 
 			if(Input.GetKeyDown(KeyCode.Escape) || InputManager.Instance.GetGamepadButtonDown("B Button")) {
 				OnBack();

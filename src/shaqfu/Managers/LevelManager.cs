@@ -390,8 +390,9 @@ namespace com.lordazo.shaqfu.Managers {
                 if (interactiveObject.IsActivator)
                 {
                     int activatorIndex = CreateActivator(interactiveObject.IsAiAttack, interactiveObject.IsRotateChild, interactiveObject, interactiveSL, interactiveObject.PoolCount, interactiveObject.ActivatorOnGround);
-                    // A negative index means no activator was made, so the tweaks are skipped.
-                    if (activatorIndex >= 0)
+                    // A negative index means no activator was made, so the tweaks are skipped; they
+                    // tweak AI orders, and only an AI activator's index points into AiActivators.
+                    if (activatorIndex >= 0 && interactiveObject.IsAiAttack)
                     {
                         if (!string.IsNullOrEmpty(interactiveObject.AiOrdersInitialTweak))
                         {
@@ -400,8 +401,6 @@ namespace com.lordazo.shaqfu.Managers {
                             string[] split = interactiveObject.AiOrdersInitialTweak.Split(';');
                             string aiParam = split[0];
                             string[] aiParamSplit = aiParam.Split('=');
-                            // The tweaks index AiActivators even when the activator came from
-                            // AddActivator.
                             ActivatorManager.Instance.AiActivators.InnerList[activatorIndex].InitialDelayParam = aiParamSplit[0];
                             ActivatorManager.Instance.AiActivators.InnerList[activatorIndex].InitialDelayValue = float.Parse(aiParamSplit[1], CultureInfo.InvariantCulture);
                         }

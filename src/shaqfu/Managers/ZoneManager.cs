@@ -197,8 +197,9 @@ namespace com.lordazo.shaqfu.Managers
                 this.EnemiesDeadCount++;
             }
             // Checked after the counters change, so the removal that empties the zone completes
-            // that zone and shows its dialogue. The zone component is looked up by LastZoneId.
-            if (!this.IsZoneActive())
+            // that zone and shows its dialogue. The zone component is looked up by LastZoneId, so
+            // with no zone set (-1) there is nothing to complete.
+            if (!this.IsZoneActive() && this.LastZoneId >= 0)
             {
                 GameMode state = Game.Instance.Modes.GetState("SessionGameMode") as GameMode;
                 EventedList<ZoneComponent> componentsMapByType = state.EntityWorld.ComponentsManager.GetComponentsMapByType<ZoneComponent>();

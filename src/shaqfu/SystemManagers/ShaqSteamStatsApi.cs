@@ -211,8 +211,7 @@ namespace com.lordazo.shaqfu.SystemManagers
             // -1 doubles as the failure value, so a stat that genuinely holds -1 cannot be told
             // apart from an error.
             int ret                                     = -1;
-            SteamUserStats.GetStat(name, out ret);
-            return ret;
+            return SteamUserStats.GetStat(name, out ret) ? ret : -1;
         }
 
 		/// <summary>

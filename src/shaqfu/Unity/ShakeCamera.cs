@@ -73,9 +73,10 @@ namespace com.lordazo.shaqfu.Unity
 
             source.rolloffMode = AudioManager.Instance.DefaultRollOff;
 
-            // Each Init call runs again from Do and OnPlaySound and adds another subscription, so
-            // the handlers can run more than once.
+            // Init may run again from Do, so the handler is taken off before it is added and stays
+            // subscribed once.
             AudioManager.Instance.SetupAudioSource(source, themeName, false, true);
+            Game.Instance.CurrentGameState.OnPlayStateChanged -= OnPlayStateChanged;
             Game.Instance.CurrentGameState.OnPlayStateChanged += OnPlayStateChanged;
             // Matches the current state right away, since a pause that happened earlier won't
             // raise the event again.
@@ -83,6 +84,11 @@ namespace com.lordazo.shaqfu.Unity
             {
                 ProcessPauseState();
             }
+        }
+
+        void OnDestroy()
+        {
+            Game.Instance.CurrentGameState.OnPlayStateChanged -= OnPlayStateChanged;
         }
         
         /// <summary>
@@ -173,9 +179,9 @@ namespace com.lordazo.shaqfu.Unity
             {
                 source.Play();
             }
-            else
+            else if (null == source)
             {
-                // An off-screen object also triggers Init here, which re-subscribes each time.
+                // Init runs here until it has set the source up; off-screen, nothing plays.
                 Init();
             }
         }

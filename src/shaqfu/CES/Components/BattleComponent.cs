@@ -408,7 +408,7 @@ namespace com.lordazo.shaqfu.CES.Components
 			}
 
 			// Picks one eligible order at random and returns null when none qualify.
-			return orderNamesList.Count > 0 ? orderNamesList[(int)(UnityEngine.Random.value * orderNamesList.Count)] : null;
+			return orderNamesList.Count > 0 ? orderNamesList[UnityEngine.Random.Range(0, orderNamesList.Count)] : null;
 		}
 	}
 }

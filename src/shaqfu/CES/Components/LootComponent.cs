@@ -39,7 +39,7 @@ namespace com.lordazo.shaqfu.CES.Components
 		#region IDefaultValueComponent implementation
 		public void ApplyDefault( int entityIndex = -1 )
 		{
-			// Unlike Reset, TargetId is left unchanged here.
+			this.TargetId = -1;
 			this.GenerationTimer = generationTime;
 		}
 		#endregion

@@ -7,16 +7,16 @@ using UnityEngine;
 namespace com.lordazo.shaqfu.CES.Helpers {
 	public static class GridHelper {
 		/// <summary>
-		/// Splits the range [coordTo, coordFrom] into totalLines bands. Note that it returns
-		/// currentPosTo + gap/2; for example with 10, 0, 5 lines and index 0 the gap is 2 and it
-		/// returns 11. totalLines must not be 0.
+		/// Splits the range [coordTo, coordFrom] into totalLines bands and returns the centre of
+		/// band currentIndex, counted from coordFrom; for example with 10, 0, 5 lines and index 0
+		/// the gap is 2 and it returns 9. totalLines must not be 0.
 		/// </summary>
 		public static float GetLineCenter (int currentIndex, int totalLines, float coordFrom, float coordTo) {
 			float intervalGap = (coordFrom - coordTo) / totalLines;
 			float currentPosFrom = coordFrom;
 			float currentPosTo = currentPosFrom - (currentIndex * intervalGap);
 
-			return currentPosTo + (intervalGap / 2.0f);
+			return currentPosTo - (intervalGap / 2.0f);
 		}
 
 		/// <summary>

@@ -147,6 +147,7 @@ namespace com.lordazo.shaqfu.CES.Systems
 				            entities.Add(index);
 						}
                     }
+                }
 					// Colliders entering this frame may not be in triggersStay yet, so they are
 					// gathered too; the Contains checks drop duplicates.
 					for(int i = 0; i < goComponents[entityIndex].proxyBehaivour.triggersEnter.Total; i++){
@@ -176,7 +177,6 @@ namespace com.lordazo.shaqfu.CES.Systems
 				    	    entities.Add(index);
 						}
                     }
-                }
                 for (int i = raycastEntities.Total - 1; i >= 0; i--){
                     int index = raycastEntities[i];
                     // A "Context" mod on the target counts only when unarmed and once the battle
@@ -230,6 +230,11 @@ namespace com.lordazo.shaqfu.CES.Systems
 					for(int j = 0; j < proxy.triggersStay.Total; j++){
 						Collider other = proxy.triggersStay.InnerList[j];
 						int index2 = LevelManager.Instance.MaskMapping.GetIndexByCollider(other);
+						// Colliders with no mapped entity, and those that are no actor's hitbox,
+						// are ignored.
+						if(index2 < 0 || hitComponents[index2].ActorId < 0){
+							continue;
+						}
 						int actorEntity = hitComponents[index2].ActorId;
 						if(actorComponents[actorEntity].IsDead){
 							continue;

@@ -48,7 +48,7 @@ namespace com.lordazo.shaqfu.CES.Systems {
             for (int i = 0; i < soundComponent.SoundSources.Count; i++) {
                 CustomSoundSource sound = soundComponent.SoundSources[i];
 
-                if (!sound.customLoop) continue;
+                if (!sound.customLoop || null == sound.AudioSource) continue;
                 
                 if ( null != sound.Animator && !string.IsNullOrEmpty(sound.animBoolName) )
                     sound.Animator.SetBool(sound.animBoolName, sound.AudioSource.isPlaying);
@@ -81,7 +81,7 @@ namespace com.lordazo.shaqfu.CES.Systems {
 
                 string socketName = sound.socketName;
                 // An empty socket name uses the root transform; a named socket not found skips
-                // that sound, leaving AudioSource unset.
+                // that sound, leaving AudioSource unset, and the loop above passes it by.
                 Transform soundSocket = string.IsNullOrEmpty(socketName) ? goComponent.transform : goComponent.transform.FindInChildrenRecursively(socketName);
                
                 if (null == soundSocket)

@@ -149,9 +149,11 @@ namespace com.lordazo.shaqfu.CES.Systems {
                                         // Zeroing TimeCounter on the named attack entity restarts
                                         // its timing on each successful move.
                                         int attackIndex = entityWorld.GetIndex(specialMoveObject.DropDotSuccessMove);
-                                        AttackTimeComponent attackTimeComp = attackTimeComponents[attackIndex];
-                                        attackTimeComp.TimeCounter = 0f;
-                                        attackTimeComponents.SetElement(attackIndex, attackTimeComp);
+                                        if (attackIndex >= 0) {
+                                            AttackTimeComponent attackTimeComp = attackTimeComponents[attackIndex];
+                                            attackTimeComp.TimeCounter = 0f;
+                                            attackTimeComponents.SetElement(attackIndex, attackTimeComp);
+                                        }
                                     }
                                 }
                                 else if (Mathf.Abs(hRaw) > inputTreshold || Mathf.Abs(vRaw) > inputTreshold) {

@@ -97,6 +97,11 @@ namespace com.lordazo.shaqfu.CES.Systems
 				}
 			    
 				var pe = entityWorld.EntityPool.GetFreeEntity(ename);
+				// With no free entity of that name the object is tried again next frame.
+				if(pe < 0)
+				{
+					return;
+				}
 				
 				entityWorld.ActivateEntity(pe);
 				var go = goComponents[pe];

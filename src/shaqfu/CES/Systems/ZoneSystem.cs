@@ -128,8 +128,8 @@ namespace com.lordazo.shaqfu.CES.Systems
 			
 			entityWorld.DeactivateEntity(entityIndex, true);
 			// The loop reaches PreactivateZone only when i equals entityIndex. The bound leaves
-			// out the last two cached indexes, so zones at those indexes ready no zone after them.
-			for(int i = 0; i < CachedEntities.Count - 2; i++)
+			// out the last cached index, which has no zone after it.
+			for(int i = 0; i < CachedEntities.Count - 1; i++)
 			{
 				if(i != entityIndex)
 				{

@@ -37,6 +37,11 @@ namespace com.lordazo.shaqfu.CES.Components.Mods
 						dict.Add ( item1.name, item1.GetString );
 					}
 				}
+				else
+				{
+					// A group without parameters has no name and adds nothing.
+					continue;
+				}
 				
 				// Each group needs "name". Missing min or max defaults to 1, e.g. only min 0.5
 				// gives Range(0.5, 1).
