@@ -275,8 +275,8 @@ namespace com.lordazo.DRAROLOR.Core
                 foreach (string paramName in changedParameters.Keys)
                 {
                     // ApplyParam notifies listeners as well, so the listeners of an edited param
-                    // run twice per apply.
-                    ApplyParam(paramName, changedParameters[paramName], true, true);
+                    // run twice per apply. A name outside the cache has no value to change.
+                    ApplyParam(paramName, changedParameters[paramName], HasParamWithName(paramName), true);
                 }
 
                 // Cleared only after the loop, since the dictionary can't change while it is being
@@ -374,7 +374,7 @@ namespace com.lordazo.DRAROLOR.Core
                     }
                 }
             }
-            else if(changedParameters.ContainsKey(paramName) && changedHandlersDictionary.ContainsKey(paramName))
+            else if(changedParameters.ContainsKey(paramName) && changedHandlersDictionary != null && changedHandlersDictionary.ContainsKey(paramName))
             {
                 // Pending listeners get a temporary param holding the pending value. For uncached
                 // names the type is Unknown and the default is the pending value itself.

@@ -288,7 +288,7 @@ namespace com.lordazo.DRAROLOR.RIS {
             // A binding to either Enter key checks both keys.
             if (keyCode == KeyCode.Return || keyCode == KeyCode.KeypadEnter)
             {
-                return Input.GetKeyDown(KeyCode.KeypadEnter) || Input.GetKeyUp(KeyCode.Return);
+                return Input.GetKeyDown(KeyCode.KeypadEnter) || Input.GetKeyDown(KeyCode.Return);
             }
 
             return Input.GetKeyDown(keyCode);
@@ -310,7 +310,7 @@ namespace com.lordazo.DRAROLOR.RIS {
             KeyCode keyCode = GetKeyCode(buttonName); 
             if (keyCode == KeyCode.Return || keyCode == KeyCode.KeypadEnter)
             {
-                return Input.GetKey(KeyCode.KeypadEnter) || Input.GetKeyUp(KeyCode.Return);
+                return Input.GetKey(KeyCode.KeypadEnter) || Input.GetKey(KeyCode.Return);
             }
 
             return Input.GetKey(keyCode);

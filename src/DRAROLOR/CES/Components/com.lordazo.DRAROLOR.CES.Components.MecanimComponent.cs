@@ -179,6 +179,11 @@ namespace com.lordazo.DRAROLOR.CES.Components
 		/// </summary>
 		public void SetBool(string boolName, string whoOwner, bool value)
 		{
+			if (false == IsCreated)
+			{
+				return;
+			}
+
 			int i = -1;
 			for (var b = 0; b < Bools.Total; ++b)
 			{

@@ -123,12 +123,13 @@ namespace com.lordazo.DRAROLOR.CES.Core
 
 		public virtual int[] CreateEntitiesFromResource(ResourceObject entitiesResource)
         {
-            // An empty resource gives null here, and null is passed on as it is.
+            // An empty resource gives null here, and null is passed on as it is; it creates no
+            // entities.
             var entities = !entitiesResource.Empty ? entitiesResource.DeserializedObject as EntitiesSL : null;
 			
 			EntityWorld.ComponentsManager.InitializeComponentsFromEntities (entities);
 
-			return CreateEntities (entities.entities);
+			return null != entities ? CreateEntities (entities.entities) : new int[0];
         }
 
         /// <summary>
@@ -408,12 +409,12 @@ namespace com.lordazo.DRAROLOR.CES.Core
 		public virtual void OnEntityWorldComplete()
 		{
 			// Every game object that has no parent is placed under the world container, and the
-			// world is then marked complete.
+			// world is then marked complete. An entity with an empty prefab name has no game object.
 			var goEntities = EntityWorld.ComponentsManager.GetComponentsMapByType<GameObjectComponent>();
 			for (int i = 0; i < EntityWorld.EntitiesBitMask.Count; i++)
 			{
 				var goEntity = goEntities[i];
-				if (goEntity.transform.parent == null)
+				if (goEntity.transform != null && goEntity.transform.parent == null)
 				{
 					goEntity.transform.parent = EntityWorld.Container.transform;
 				}

@@ -42,9 +42,9 @@ namespace com.lordazo.DRAROLOR.CES.Model
 
 		public ParameterValueSL GetParamWithNameFromGroup(string paramName, int groupIndex)
 		{
-			// Out-of-range or negative group indexes fall through to the default parameter instead
-			// of throwing.
-			if (parameterGroups != null && groupIndex < parameterGroups.Length && groupIndex > -1)
+			// Out-of-range or negative group indexes, and a group without params, fall through to
+			// the default parameter instead of throwing.
+			if (parameterGroups != null && groupIndex < parameterGroups.Length && groupIndex > -1 && parameterGroups[groupIndex].parameters != null)
 				foreach (var param in parameterGroups[groupIndex].parameters)
 					if (param.name == paramName)
 						return param;

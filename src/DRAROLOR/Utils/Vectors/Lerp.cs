@@ -49,7 +49,7 @@ namespace com.lordazo.DRAROLOR.Utils.Vectors
 		}
 		
 		public Vector3 Velocity( float t ) {
-			return Vector3.Lerp( st, en, t );
+			return en - st;
 		}
 		
 		public void GizmoDraw( float t ) 
