@@ -1,6 +1,8 @@
 using System.Linq;
 using System.Text.RegularExpressions;
+using com.lordazo.DRAROLOR.CES.Components;
 using com.lordazo.DRAROLOR.CES.Core;
+using com.lordazo.DRAROLOR.Core;
 using com.lordazo.DRAROLOR.Utils.Collections;
 using com.lordazo.shaqfu.CES.Components;
 using com.lordazo.shaqfu.CES.Components.Mods;
@@ -93,6 +95,17 @@ namespace Assembly_CSharp.Tests
         }
 
         [Fact]
+        public void WithContextAttackBoundToEnterInTheSettingsHoldingEnterGrabsTheHoldTarget()
+        {
+            GameSettings settings = Game.Instance.CurrentGameSettings;
+            settings.OnParamChange("ContextAttack", "Return", true);
+            settings.OnParamChange("notASetting", "1");
+            settings.ApplyChanges();
+            game.Run("move player 16.2 0 150", "frames 2", "hold Return", "frames 2");
+            Assert.Equal(World.GetIndex("holdTarget"), Map<HoldContextComponent>()[World.PlayerIndex].TargetIndex);
+        }
+
+        [Fact]
         public void ReleasingBeforeTheHoldTimeEndsTheHoldWithoutACount()
         {
             int target = World.GetIndex("holdTarget");
@@ -110,6 +123,18 @@ namespace Assembly_CSharp.Tests
             Assert.Equal(enemy, PlayerContext.TargetFinisherEntityIndex);
             Assert.Equal("orderFatality", PlayerContext.FinisherBattleOrder);
             Assert.False(PlayerContext.HasEntities);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
+        public void TheFinisherCountPassesByWhatTheCollectorTouchesThatIsNoActorsHitbox()
+        {
+            GameObject collector = Map<GameObjectComponent>()[World.GetIndex("playerCollector")].gameObject;
+            BoxCollider trigger = collector.AddComponent<BoxCollider>();
+            trigger.isTrigger = true;
+            trigger.size = new Vector3(4, 2, 2);
+            game.Run("move player 30 0 150", "frames 5", "move player 39 0 150", "frames 2");
+            Assert.Equal(LevelManager.Instance.Groups["enemy"].Single(), PlayerContext.TargetFinisherEntityIndex);
             Assert.Empty(Host.Exceptions);
         }
 

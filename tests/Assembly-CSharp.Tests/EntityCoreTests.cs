@@ -83,6 +83,17 @@ namespace Assembly_CSharp.Tests
         }
 
         [Fact]
+        public void AnEmptyResourceCreatesNothingAndAnEntityWithoutItsPrefabLeavesTheWorldToComplete()
+        {
+            Assert.Empty(world.entityWorldFactory.CreateEntitiesFromResource(new ResourceObject(ResourceTypes.XML, ResourceLocationTypes.Internal, "none.entity")));
+
+            var prefab = new ComponentSL { name = "PrefabComponent", parameters = new[] { new ParameterValueSL { name = "prefabName", value = "" } } };
+            int[] indexes = world.entityWorldFactory.CreateEntities(new[] { new EntitySL { name = "Bare", components = new[] { prefab } } });
+            Assert.Null(world.ComponentsManager.GetComponentsMapByType<GameObjectComponent>()[indexes[0]].gameObject);
+            Assert.True(world.IsComplete);
+        }
+
+        [Fact]
         public void PoolHandsOutAFreeEntityAndTakesItBack()
         {
             CreateTestEntities();

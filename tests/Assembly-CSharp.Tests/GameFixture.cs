@@ -1,8 +1,10 @@
 using System;
 using System.IO;
 using System.Linq;
+using System.Reflection;
 using com.lordazo.DRAROLOR.CES.Core;
 using com.lordazo.DRAROLOR.Core;
+using com.lordazo.DRAROLOR.RIS;
 using com.lordazo.DRAROLOR.Utils.Collections;
 using com.lordazo.shaqfu.Core;
 using com.lordazo.shaqfu.Managers;
@@ -28,6 +30,9 @@ namespace Assembly_CSharp.Tests
         {
             UnloadLevel();
             Host.Reset();
+            // The input manager outlives a game; it reads and listens to the new game's settings
+            // as it would in a new program.
+            typeof(InputManager).GetField("_initialized", BindingFlags.Instance | BindingFlags.NonPublic).SetValue(InputManager.Instance, false);
             Player.Scene.Build();
             Host.RunFrame();
         }

@@ -3,6 +3,7 @@ using System.Linq;
 using com.lordazo.DRAROLOR.CES.Components;
 using com.lordazo.DRAROLOR.CES.Core;
 using com.lordazo.DRAROLOR.Core;
+using com.lordazo.shaqfu.CES.Components;
 using com.lordazo.shaqfu.Core;
 using com.lordazo.shaqfu.Managers;
 using UnityEngine;
@@ -49,6 +50,20 @@ namespace Assembly_CSharp.Tests
             Assert.Contains(new Vector3(9f, 0f, 62f), Positions("hazard"));
             Assert.Equal(new[] { new Vector3(5f, 0f, 60f) }, Positions("hazardSignal"));
             Assert.Equal(1f, World.ComponentsManager.GetComponentsMapByType<AutoDestroyComponent>()[Active("hazardSignal")[0]].delay);
+        }
+
+        [Fact]
+        public void APatternWhoseEntityHasNoPoolDropsNothingAndTheGameRunsOn()
+        {
+            game.StartNewGame();
+            var spawns = Map<ZoneSpawnComponent>();
+            int zone = World.GetIndex("zoneHazard");
+            ZoneSpawnComponent spawn = spawns[zone];
+            spawn.entityName = "missing";
+            spawns.SetElement(zone, spawn);
+            game.Run("move player 4 0 60", "frames 70");
+            Assert.Empty(Active("hazard"));
+            Assert.Empty(Host.Exceptions);
         }
 
         [Fact]

@@ -67,6 +67,16 @@ namespace Assembly_CSharp.Tests
         }
 
         [Fact]
+        public void AWaveEnemyKilledAfterItsZoneWasClearedCompletesNoZone()
+        {
+            game.Run("move player 14 0 0", "frames 3");
+            ZoneManager.Instance.ClearActiveZone();
+            game.Run("key F3", "frames 2");
+            Assert.False(ZoneManager.Instance.WasZoneCompleted("zone1"));
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
         public void ACheckpointWaitsForItsZoneThenUnlocksItsChapterInTheSavedProfile()
         {
             var checkPoints = World.ComponentsManager.GetComponentsMapByType<CheckPointComponent>();
@@ -96,6 +106,11 @@ namespace Assembly_CSharp.Tests
             game.Run("frames 1");
             Assert.Equal(2, World.ComponentsManager.GetComponentsMapByType<GameObjectComponent>()[enemy].animator.GetInteger("Armed"));
             Assert.False(mecanims[enemy].IsDirty);
+
+            // What is set before the component has its defaults is dropped.
+            var early = new MecanimComponent();
+            early.SetBool("Run", "test", true);
+            Assert.False(early.IsDirty);
         }
     }
 }

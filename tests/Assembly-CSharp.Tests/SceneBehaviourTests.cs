@@ -1,4 +1,6 @@
 using System.Linq;
+using System.Reflection;
+using com.lordazo.DRAROLOR.Core;
 using com.lordazo.DRAROLOR.CES.Components;
 using com.lordazo.DRAROLOR.CES.Core;
 using com.lordazo.shaqfu.Core;
@@ -129,6 +131,20 @@ namespace Assembly_CSharp.Tests
             Assert.False(CameraAnimator.GetBool("SpecialEffectTrigger"));
             game.Run("call ShakeCamera.Do");
             Assert.True(CameraAnimator.GetBool("SpecialEffectTrigger"));
+        }
+
+        [Fact]
+        public void TheRocketsListenToThePlayStateOnceAndLetGoOfItWhenDestroyed()
+        {
+            var field = typeof(GameState).GetField("OnPlayStateChanged", BindingFlags.Instance | BindingFlags.NonPublic);
+            System.Func<int> listeners = () => ((System.Delegate)field.GetValue(Game.Instance.CurrentGameState)).GetInvocationList().Count(d => d.Target is ShakeCamera);
+            game.Run("move player 10 0 120", "frames 2", "call ShakeCamera.Do", "move player 500 0 120", "frames 30",
+                "call ShakeCamera.OnPlaySound", "call ShakeCamera.OnPlaySound");
+            Assert.Equal(1, listeners());
+
+            Object.Destroy(Machine.Find("Rockets").gameObject);
+            game.Run("frames 1");
+            Assert.Equal(0, listeners());
         }
 
         [Fact]

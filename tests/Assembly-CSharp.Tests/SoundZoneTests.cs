@@ -61,6 +61,21 @@ namespace Assembly_CSharp.Tests
         }
 
         [Fact]
+        public void ALoopingSoundWhoseSocketIsMissingLeavesTheFireLooping()
+        {
+            Map<SoundComponent>()[World.GetIndex("torch")].SoundSources.Insert(0, new CustomSoundSource { customLoop = true, socketName = "Missing" });
+            Flame.Stop();
+            bool playedAgain = false;
+            for (int frame = 0; frame < 250 && !playedAgain; frame++)
+            {
+                game.Run("frames 1");
+                playedAgain = Flame.isPlaying;
+            }
+            Assert.True(playedAgain);
+            Assert.Empty(Host.Exceptions);
+        }
+
+        [Fact]
         public void EnteringTheVoiceZoneSpeaksItsDialogueLineByLineAndEndsTheZone()
         {
             int voiceZone = World.GetIndex("voiceZone");

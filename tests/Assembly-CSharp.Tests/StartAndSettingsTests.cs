@@ -54,6 +54,9 @@ namespace Assembly_CSharp.Tests
 
             Assert.Contains("slider MusicSlider: 0.8", game.Show());
             Assert.Equal(0.8f, Game.Instance.CurrentGameSettings.GetParamValue<float>("musicVolume"));
+
+            game.Run("call SettingsViewController.OnSetMusic 0.5", "frames 1", "key Escape", "frames 3", "call MenuViewController.Settings");
+            Assert.Contains("slider MusicSlider: 0.8", game.Show());
         }
 
         [Fact]

@@ -73,10 +73,9 @@ namespace com.lordazo.shaqfu.Unity
 
             source.rolloffMode = AudioManager.Instance.DefaultRollOff;
 
-            // Init may run again from Do, so the handler is taken off before it is added and stays
-            // subscribed once.
+            // OnPlaySound runs Init only until the source is set; Do runs it again, adding another
+            // subscription, only while the camera has no animator.
             AudioManager.Instance.SetupAudioSource(source, themeName, false, true);
-            Game.Instance.CurrentGameState.OnPlayStateChanged -= OnPlayStateChanged;
             Game.Instance.CurrentGameState.OnPlayStateChanged += OnPlayStateChanged;
             // Matches the current state right away, since a pause that happened earlier won't
             // raise the event again.
