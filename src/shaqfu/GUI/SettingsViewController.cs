@@ -147,6 +147,14 @@ namespace com.lordazo.shaqfu.GUI {
 				return;
 			}
 
+			// синхронизация значения "отката настроек"
+			if(Input.GetKeyDown(KeyCode.Escape) || InputManager.Instance.GetGamepadButtonDown("B Button")) {
+				// Escape or B drops the pending changes, and OnBack below closes the screen; the
+				// changes are kept only through OnChange.
+				Game.Instance.CurrentGameSettings.CancelChanges();
+			}
+
+
 			// возврат в предыдущее окно 
 			if(Input.GetKeyDown(KeyCode.Escape) || InputManager.Instance.GetGamepadButtonDown("B Button")) {
 				OnBack();
