@@ -36,6 +36,17 @@ namespace Assembly_CSharp.Tests
             get { return EntityTransform("torch").Find("Flame").GetComponent<AudioSource>(); }
         }
 
+        private bool FlamePlaysAgainWithin(int frames)
+        {
+            for (int frame = 0; frame < frames; frame++)
+            {
+                game.Run("frames 1");
+                if (Flame.isPlaying)
+                    return true;
+            }
+            return false;
+        }
+
         [Fact]
         public void TheTorchPlaysItsFireAtItsFlameSocketOnceTheLevelRuns()
         {
@@ -51,13 +62,7 @@ namespace Assembly_CSharp.Tests
             Flame.Stop();
             game.Run("frames 110");
             Assert.False(Flame.isPlaying);
-            bool playedAgain = false;
-            for (int frame = 0; frame < 140 && !playedAgain; frame++)
-            {
-                game.Run("frames 1");
-                playedAgain = Flame.isPlaying;
-            }
-            Assert.True(playedAgain);
+            Assert.True(FlamePlaysAgainWithin(140));
         }
 
         [Fact]
@@ -65,13 +70,7 @@ namespace Assembly_CSharp.Tests
         {
             Map<SoundComponent>()[World.GetIndex("torch")].SoundSources.Insert(0, new CustomSoundSource { customLoop = true, socketName = "Missing" });
             Flame.Stop();
-            bool playedAgain = false;
-            for (int frame = 0; frame < 250 && !playedAgain; frame++)
-            {
-                game.Run("frames 1");
-                playedAgain = Flame.isPlaying;
-            }
-            Assert.True(playedAgain);
+            Assert.True(FlamePlaysAgainWithin(250));
             Assert.Empty(Host.Exceptions);
         }
 
