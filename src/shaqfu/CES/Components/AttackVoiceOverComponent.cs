@@ -51,9 +51,9 @@ namespace com.lordazo.shaqfu.CES.Components
 
 				AttackVOObject attackVOObject = new AttackVOObject
 				{
-					DialogueNamesAtStart = dict.ContainsKey("dialogueNameAtStart") ? new Queue<string>(((string)dict["dialogueNameAtStart"]).Split(';')) : null,
-					DialogueNamesAtHit = dict.ContainsKey("dialogueNameAtHit") ? new Queue<string>(((string)dict["dialogueNameAtHit"]).Split(';')) : null,
-					Delay = dict.ContainsKey("delay") ? float.Parse((string)dict["delay"], CultureInfo.InvariantCulture) : 0
+					DialogueNamesAtStart = dict.ContainsKey("dialogueNameAtStart") ? new Queue<string>(dict["dialogueNameAtStart"].Split(';')) : null,
+					DialogueNamesAtHit = dict.ContainsKey("dialogueNameAtHit") ? new Queue<string>(dict["dialogueNameAtHit"].Split(';')) : null,
+					Delay = dict.ContainsKey("delay") ? float.Parse(dict["delay"], CultureInfo.InvariantCulture) : 0
 				};
 
 				// A group name that repeats, within one call or across calls, makes Add throw.
