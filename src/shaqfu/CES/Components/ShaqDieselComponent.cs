@@ -74,11 +74,11 @@ namespace com.lordazo.shaqfu.CES.Components
             SpecialEffectsIndexDict = new Dictionary<string, int>();
             foreach (string s in specialEffectsIndex)
             {
-                var tmp = s.Split(':');
+                var parts = s.Split(':');
 
-                if (tmp.Length < 2) continue;
+                if (parts.Length < 2) continue;
 
-                SpecialEffectsIndexDict.Add(tmp[0], Int32.Parse(tmp[1]));
+                SpecialEffectsIndexDict.Add(parts[0], Int32.Parse(parts[1]));
             }
         }
 
@@ -91,11 +91,11 @@ namespace com.lordazo.shaqfu.CES.Components
             AttackOrdersDict = new Dictionary<string, string>();
             foreach (string s in attackOrders)
             {
-                var tmp = s.Split(':');
+                var parts = s.Split(':');
 
-                if (tmp.Length < 2) continue;
+                if (parts.Length < 2) continue;
 
-                AttackOrdersDict.Add(tmp[0], tmp[1]);
+                AttackOrdersDict.Add(parts[0], parts[1]);
             }
         }
 
@@ -104,11 +104,11 @@ namespace com.lordazo.shaqfu.CES.Components
             PowerOrdersDict = new Dictionary<string, string>();
             foreach (string s in powerOrders)
             {
-                var tmp = s.Split(':');
+                var parts = s.Split(':');
 
-                if (tmp.Length < 2) continue;
+                if (parts.Length < 2) continue;
 
-                PowerOrdersDict.Add(tmp[0], tmp[1]);
+                PowerOrdersDict.Add(parts[0], parts[1]);
             }
         }
 
@@ -123,11 +123,11 @@ namespace com.lordazo.shaqfu.CES.Components
             SpeedDict = new Dictionary<string, float>();
             foreach (string s in speed)
             {
-                var tmp = s.Split(':');
+                var parts = s.Split(':');
 
-                if (tmp.Length < 2) continue;
+                if (parts.Length < 2) continue;
 
-                SpeedDict.Add(tmp[0], float.Parse(tmp[1], CultureInfo.InvariantCulture));
+                SpeedDict.Add(parts[0], float.Parse(parts[1], CultureInfo.InvariantCulture));
             }
         }
 
@@ -141,18 +141,18 @@ namespace com.lordazo.shaqfu.CES.Components
 
             foreach (string pressureKey in pressureKeys)
             {
-                string[] tmp = pressureKey.Split(':');
+                string[] parts = pressureKey.Split(':');
 
-                if (tmp.Length < 2)
+                if (parts.Length < 2)
                     return;
 
-                string key = tmp[0];
-                int minValue = Int32.Parse(tmp[1]);
+                string key = parts[0];
+                int minValue = Int32.Parse(parts[1]);
                 int maxValue = minValue;
 
-                if (tmp.Length == 3)
+                if (parts.Length == 3)
                 {
-                    maxValue = Int32.Parse(tmp[2]);
+                    maxValue = Int32.Parse(parts[2]);
                 }
 
                 KeyRange<int> keyRange = new KeyRange<int>(key, minValue, maxValue);

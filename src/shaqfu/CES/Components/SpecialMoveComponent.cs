@@ -97,12 +97,12 @@ namespace com.lordazo.shaqfu.CES.Components {
                     // Entries are "group:priority". An entry without a colon is skipped, text
                     // after a second colon is dropped, and a repeated group throws.
                     foreach(string s in modGroup) {
-                        string[] groups = s.Split(':');
-                        if(groups.Length < 2) {
+                        string[] parts = s.Split(':');
+                        if(parts.Length < 2) {
                             continue;
                         }
-                        string group = groups[0];
-                        string priority = groups[1];
+                        string group = parts[0];
+                        string priority = parts[1];
                         obj.SuccessLookupModGroup.Add(group, priority);
                     }
                 }
@@ -111,12 +111,12 @@ namespace com.lordazo.shaqfu.CES.Components {
                     string[] modGroup = pArrayDictionary["moveModGroup"];
                     obj.MoveModGroup = new Dictionary<string, string>(modGroup.Length);
                     foreach(string s in modGroup) {
-                        string[] groups = s.Split(':');
-                        if(groups.Length < 2) {
+                        string[] parts = s.Split(':');
+                        if(parts.Length < 2) {
                             continue;
                         }
-                        string group = groups[0];
-                        string priority = groups[1];
+                        string group = parts[0];
+                        string priority = parts[1];
                         obj.MoveModGroup.Add(group, priority);
                     }
                 }
