@@ -99,9 +99,9 @@ namespace com.lordazo.shaqfu.CES.Components
                         HintText = new SortedDictionary<float, string>();
                         // Each parameter name is parsed as a float key, so hints come out in
                         // ascending key order. A later hintTexts group replaces earlier ones.
-                        foreach (var key in grpDict)
+                        foreach (var pair in grpDict)
                         {
-                            HintText.Add( float.Parse(key.Key, CultureInfo.InvariantCulture), key.Value );
+                            HintText.Add( float.Parse(pair.Key, CultureInfo.InvariantCulture), pair.Value );
                         }
                         break;
                 }

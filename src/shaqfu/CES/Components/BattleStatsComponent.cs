@@ -160,8 +160,8 @@ namespace com.lordazo.shaqfu.CES.Components
         /// </summary>
         public void SetupParamGroups(ParametersGroupSL[] paramGroups)
         {
-            var powerRankDict = new List<RangeObject>();
-            var altPowerRankDict = new List<RangeObject>();
+            var powerRanks = new List<RangeObject>();
+            var altPowerRanks = new List<RangeObject>();
 
             foreach (var groupParam in paramGroups)
             {
@@ -183,19 +183,19 @@ namespace com.lordazo.shaqfu.CES.Components
 
                     if (groupParam.name == "powerAttacksRange")
                     {
-                        powerRankDict.Add(powerAttackObj);
+                        powerRanks.Add(powerAttackObj);
                     }
                     else if (groupParam.name == "altPowerAttacksRange")
                     {
-                        altPowerRankDict.Add(powerAttackObj);
+                        altPowerRanks.Add(powerAttackObj);
                     }
                 }
 
                 raw.Clear();
             }
 
-            powerAttackRanges = powerRankDict.ToArray();
-            altPowerAttackRanges = altPowerRankDict.ToArray();
+            powerAttackRanges = powerRanks.ToArray();
+            altPowerAttackRanges = altPowerRanks.ToArray();
         }
 
         /// <summary>

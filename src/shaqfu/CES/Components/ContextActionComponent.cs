@@ -78,13 +78,13 @@ namespace com.lordazo.shaqfu.CES.Components
             // time.
             if (ReplaceOrders == null || ReplaceOrders.Count <= 0 || UnityEngine.Random.value > replaceChance)
                 return null;
-            var rv = UnityEngine.Random.value;
+            var roll = UnityEngine.Random.value;
             var value = 0f;
             // Walks the cumulative weights in dictionary order until they reach the second roll.
             foreach (var pair in ReplaceOrders)
             {
                 value += pair.Value;
-                if (rv <= value)
+                if (roll <= value)
                 {
                     return pair.Key;
                 }

@@ -52,13 +52,13 @@ namespace com.lordazo.shaqfu.CES.Components
 		{
 			var groups = new Dictionary<string, List<LootSpawnObject>>();
 			
-			foreach ( var groups_i in paramGroups )
+			foreach ( var paramGroup in paramGroups )
 			{
 				var dict = new  Dictionary<string, string>();
 				
-				if ( groups_i.parameters != null )
+				if ( paramGroup.parameters != null )
 				{
-					foreach ( var item in groups_i.parameters )
+					foreach ( var item in paramGroup.parameters )
 					{
 						// A duplicate parameter name within one group throws.
 						dict.Add ( item.name, item.GetString );
@@ -73,7 +73,7 @@ namespace com.lordazo.shaqfu.CES.Components
 				spawn.Chance = dict.ContainsKey ( "chance" ) ? float.Parse ( dict["chance"]  , CultureInfo.InvariantCulture ) : 1f;
 				spawn.Socket = dict.ContainsKey ( "socket" ) ? dict["socket"] : null;
 				
-				var group = groups_i.name;
+				var group = paramGroup.name;
 				
 				if ( !groups.ContainsKey ( group ) )
 				{

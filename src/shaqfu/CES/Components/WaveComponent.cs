@@ -41,12 +41,12 @@ namespace com.lordazo.shaqfu.CES.Components
 			{
 				actors = new List<WaveSpawnObject>();
 			}
-			foreach (ParametersGroupSL pSl in paramGroups)
+			foreach (ParametersGroupSL paramGroup in paramGroups)
 			{
 				Dictionary<string, object> pDictionary = new Dictionary<string, object>();
-				if (pSl.parameters != null)
+				if (paramGroup.parameters != null)
 				{
-					foreach (ParameterValueSL value in pSl.parameters)
+					foreach (ParameterValueSL value in paramGroup.parameters)
 					{
 						// Parameters that have a values array are stored as string[]. Reading such
 						// a key through a (string) cast below throws InvalidCastException.

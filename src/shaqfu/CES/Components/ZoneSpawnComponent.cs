@@ -29,9 +29,9 @@ namespace com.lordazo.shaqfu.CES.Components {
 			// One dictionary reused across groups and cleared after each, so each group starts
 			// empty unless parsing throws partway.
 			Dictionary<string, object> pDictionary = new Dictionary<string, object>();
-			foreach(ParametersGroupSL pSl in paramGroups) {
-				if(pSl.parameters != null) {
-					foreach(ParameterValueSL value in pSl.parameters) {
+			foreach(ParametersGroupSL paramGroup in paramGroups) {
+				if(paramGroup.parameters != null) {
+					foreach(ParameterValueSL value in paramGroup.parameters) {
 						if(value.values != null) {
 							pDictionary.Add(value.name, value.GetStringArray);
 						} else {
@@ -74,7 +74,7 @@ namespace com.lordazo.shaqfu.CES.Components {
 					obj.EntityNames = (string[])pDictionary["entityNames"];
 				}
 
-				PatternObjects.Add(pSl.name, obj);
+				PatternObjects.Add(paramGroup.name, obj);
 				pDictionary.Clear();
 			}
 		}
