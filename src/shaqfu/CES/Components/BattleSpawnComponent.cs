@@ -121,12 +121,11 @@ namespace com.lordazo.shaqfu.CES.Components
 
                 if (raw.ContainsKey("sequence"))
                 {
-                    var sequence = raw["sequence"];
                     // A sequence such as "a;b;c" becomes three entries; an empty segment is kept
                     // as an empty string.
-                    var raw_seq = sequence.Split(new char[] { ';' });
+                    var entityNames = raw["sequence"].Split(new char[] { ';' });
                     spawnObject.EntitySequence = new ListWithCounter<string>();
-                    spawnObject.EntitySequence.AddRange(raw_seq);
+                    spawnObject.EntitySequence.AddRange(entityNames);
                 }
 
                 if (raw.ContainsKey("event")) {

@@ -153,9 +153,8 @@ namespace com.lordazo.shaqfu.CES.Components {
             if(!moveDictionary.ContainsKey(CurrentSpecialMoveKey)) {
                 return;
             }
-            var obj = moveDictionary[CurrentSpecialMoveKey];
             // A trailing ';' yields an empty final step, which is enqueued as well.
-            string[] moves = obj.Moves.Split(';');
+            string[] moves = moveDictionary[CurrentSpecialMoveKey].Moves.Split(';');
             MovesQueue = new Queue<string>(moves.Length);
             foreach(string s in moves) {
                 MovesQueue.Enqueue(s);
@@ -169,8 +168,7 @@ namespace com.lordazo.shaqfu.CES.Components {
             if(!moveDictionary.ContainsKey(CurrentSpecialMoveKey)) {
                 return;
             }
-            var obj = moveDictionary[CurrentSpecialMoveKey];
-            FailTimer = obj.TimeToFailDelay;
+            FailTimer = moveDictionary[CurrentSpecialMoveKey].TimeToFailDelay;
         }
 
         /// <summary>

@@ -73,8 +73,7 @@ namespace com.lordazo.shaqfu.CES.Components
 				}
 				if (pDictionary.ContainsKey("spawnName"))
 				{
-					string sName = (string) pDictionary["spawnName"];
-					string[] values = sName.Split(';');
+					string[] values = ((string) pDictionary["spawnName"]).Split(';');
 					// "a;b" becomes a random pick list; a single name without ';' goes to
 					// SpawnName. Only one of the two is set.
 					if (values.Length >= 2)

@@ -59,8 +59,7 @@ namespace com.lordazo.shaqfu.CES.Components {
 				{
 					if (pDictionary.ContainsKey("value"))
 					{
-						var arr = ((string)pDictionary["value"]).Split(';');
-						foreach (var s in arr)
+						foreach (var s in ((string)pDictionary["value"]).Split(';'))
 						{
 							// Each ';' item is read as two single-digit numbers taken from its
 							// first two characters, for example "23" gives (2,3). An item shorter
