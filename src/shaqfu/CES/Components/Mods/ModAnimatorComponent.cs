@@ -26,15 +26,15 @@ namespace com.lordazo.shaqfu.CES.Components.Mods
 			
 			var dict = new Dictionary<string, string>();
 			
-			foreach ( var item in paramGroups )
+			foreach ( var paramGroup in paramGroups )
 			{
-				if ( item.parameters != null )
+				if ( paramGroup.parameters != null )
 				{
-					foreach ( var item1 in item.parameters )
+					foreach ( var param in paramGroup.parameters )
 					{
 						// dict is cleared per group; a repeated parameter name within one group
 						// throws.
-						dict.Add ( item1.name, item1.GetString );
+						dict.Add ( param.name, param.GetString );
 					}
 				}
 				else
