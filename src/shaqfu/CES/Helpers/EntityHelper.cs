@@ -49,7 +49,7 @@ namespace com.lordazo.shaqfu.CES.Helpers {
 			GameMode gm = (GameMode) Game.Instance.Modes.GetState("SessionGameMode");
 			// Substring match, so a type of "enemy" also matches "bigenemy". Names that contain
 			// any disableMask substring are skipped.
-			List<EntitySL> list = entities.FilterEntities((sl) => sl.name.IndexOf(type) >= 0);
+			List<EntitySL> list = entities.FilterEntities((entitySl) => entitySl.name.IndexOf(type) >= 0);
 			foreach (EntitySL entitySl in list) {
 				if (disableMask != null) {
 					bool found = false;

@@ -84,9 +84,9 @@ namespace com.lordazo.shaqfu.CES.Components.Ai
                         // Parameter names are parsed as float keys and sorted ascending. A later
                         // healthOrder group replaces earlier ones.
                         healthOrderGroup = new SortedDictionary<float, string>();
-                        foreach (var key in grpDict)
+                        foreach (var pair in grpDict)
                         {
-                            healthOrderGroup.Add( float.Parse(key.Key, CultureInfo.InvariantCulture), key.Value );
+                            healthOrderGroup.Add( float.Parse(pair.Key, CultureInfo.InvariantCulture), pair.Value );
                         }
                         break;
                     default:

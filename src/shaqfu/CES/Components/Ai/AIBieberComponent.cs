@@ -72,9 +72,9 @@ namespace com.lordazo.shaqfu.CES.Components.Ai
 				for (int i = 0; i < patternMoves.Length; i++)
 				{
 					string[] splittedListByMove = patternMoves[i].Split(';');
-					ListWithCounter<AIBieberMovePattern> tempList = new ListWithCounter<AIBieberMovePattern>();
-					tempList.AddRange(splittedListByMove.Select(t => new AIBieberMovePattern(t)));
-					this.PatternMovesList.Add(tempList);
+					ListWithCounter<AIBieberMovePattern> movePatternList = new ListWithCounter<AIBieberMovePattern>();
+					movePatternList.AddRange(splittedListByMove.Select(t => new AIBieberMovePattern(t)));
+					this.PatternMovesList.Add(movePatternList);
 				}
 			}
 
