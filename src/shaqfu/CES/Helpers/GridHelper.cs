@@ -13,8 +13,7 @@ namespace com.lordazo.shaqfu.CES.Helpers {
 		/// </summary>
 		public static float GetLineCenter (int currentIndex, int totalLines, float coordFrom, float coordTo) {
 			float intervalGap = (coordFrom - coordTo) / totalLines;
-			float currentPosFrom = coordFrom;
-			float currentPosTo = currentPosFrom - (currentIndex * intervalGap);
+			float currentPosTo = coordFrom - (currentIndex * intervalGap);
 
 			return currentPosTo - (intervalGap / 2.0f);
 		}

@@ -97,8 +97,7 @@ namespace com.lordazo.shaqfu.CES.Components.Ai
             }
 
             // Difficulty is read on every call, so a change applies to the next delay.
-            var initDelay = UnityEngine.Random.Range(initialDelayMin, initialDelayMax);
-            return initDelay;
+            return UnityEngine.Random.Range(initialDelayMin, initialDelayMax);
         }
 
         public float GetRandomDelay()
@@ -118,8 +117,7 @@ namespace com.lordazo.shaqfu.CES.Components.Ai
                 delayMax *= HardTimeScale;
             }
 
-            var delay = UnityEngine.Random.Range(delayMin, delayMax);
-            return delay;
+            return UnityEngine.Random.Range(delayMin, delayMax);
         }
     }
 }
