@@ -36,35 +36,35 @@ namespace com.lordazo.shaqfu.CES.Systems
 			goComponents = entityWorld.ComponentsManager.GetComponentsMapByType<GameObjectComponent>();
 			zoneComponents = entityWorld.ComponentsManager.GetComponentsMapByType<ZoneComponent>();
 			
-			var gc = goComponents[entityIndex];
+			var goComponent = goComponents[entityIndex];
 			// A proxy is added only when the object has none. Trigger counts are read from
-			// gc.proxyBehaivour, so that field must be set by then.
-			if(null == gc.gameObject.GetComponent<ProxyBehaviour>())
+			// goComponent.proxyBehaivour, so that field must be set by then.
+			if(null == goComponent.gameObject.GetComponent<ProxyBehaviour>())
 			{
-			    gc.proxyBehaivour = gc.gameObject.AddComponent<ProxyBehaviour>();
-				gc.proxyBehaivour.Clear();
+			    goComponent.proxyBehaivour = goComponent.gameObject.AddComponent<ProxyBehaviour>();
+				goComponent.proxyBehaivour.Clear();
 			}
 			
 			var c = zoneComponents[entityIndex];
 			
-			var bc = gc.collider as BoxCollider;
-			var ss = new Vector3(c.colliderWidth, c.colliderHeight, c.colliderLength);
-			if(null != bc && Vector3.zero != ss)
+			var boxCollider = goComponent.collider as BoxCollider;
+			var colliderSize = new Vector3(c.colliderWidth, c.colliderHeight, c.colliderLength);
+			if(null != boxCollider && Vector3.zero != colliderSize)
 			{
 				for(int i = 0; i < 3; i++)
 				{
 					// Non-zero configured sizes replace the box collider's sizes, and a zero axis
 					// keeps the prefab's size. If all three are zero the collider is left alone.
-					if(Math.Abs(ss[i]) > 0.001f)
+					if(Math.Abs(colliderSize[i]) > 0.001f)
 					{
 						continue;
 					}
-					ss[i] = bc.size[i];
+					colliderSize[i] = boxCollider.size[i];
 				}
-				bc.size = ss;
+				boxCollider.size = colliderSize;
 			}
 			
-			goComponents.SetElement(entityIndex, gc);
+			goComponents.SetElement(entityIndex, goComponent);
 		}
 		
 		protected override void Begin()
@@ -113,14 +113,14 @@ namespace com.lordazo.shaqfu.CES.Systems
 				return;
 			}
 			
-			var ez = goComponents[entityIndex].proxyBehaivour.triggersStay.Total;
+			var stayCount = goComponents[entityIndex].proxyBehaivour.triggersStay.Total;
 			var playerIndex = entityWorld.PlayerIndex; 
 			if(zoneComponents[entityIndex].deactivateByExit)
 			{
 				// A deactivateByExit zone ends only when nothing is inside its trigger and the
 				// player is not behind its x position, so walking back out of the left side keeps
 				// it alive.
-				if(ez != 0 || goComponents[playerIndex].transform.position.x < goComponents[entityIndex].transform.position.x)
+				if(stayCount != 0 || goComponents[playerIndex].transform.position.x < goComponents[entityIndex].transform.position.x)
 				{
 					return;
 				}
@@ -143,29 +143,29 @@ namespace com.lordazo.shaqfu.CES.Systems
 
 		private void PreactivateZone(int entityIndex)
 		{
-			var preZoneName = zoneComponents[entityIndex].preWave;
-			if(string.IsNullOrEmpty(preZoneName))
+			var preWaveName = zoneComponents[entityIndex].preWave;
+			if(string.IsNullOrEmpty(preWaveName))
 			{
 				return;
 			}
 			
-			var wentinstind = entityWorld.GetIndex(preZoneName);
-			if(wentinstind < 0)
+			var waveIndex = entityWorld.GetIndex(preWaveName);
+			if(waveIndex < 0)
 			{
 				return;
 			}
 			
 			waveComponents = entityWorld.ComponentsManager.GetComponentsMapByType<WaveComponent>();
-			var wc = waveComponents[wentinstind];
+			var wc = waveComponents[waveIndex];
 			wc.ZoneIndex = entityIndex;
 			// Pre marks a wave that starts before its zone is entered. It still counts toward
 			// WavesCount.
 			wc.Pre = true; // preactivated
-			waveComponents.SetElement(wentinstind, wc);
+			waveComponents.SetElement(waveIndex, wc);
 			
 			ZoneManager.Instance.WavesCount++;
 			
-			entityWorld.ActivateEntity(wentinstind);
+			entityWorld.ActivateEntity(waveIndex);
 		}
 		
 		private void ActivateZone(int i)
@@ -175,10 +175,10 @@ namespace com.lordazo.shaqfu.CES.Systems
 				return;
 			}
 				
-			var ei = goComponents[i].proxyBehaivour.triggersEnter.Total;
-			var ez = goComponents[i].proxyBehaivour.triggersStay.Total;
+			var enterCount = goComponents[i].proxyBehaivour.triggersEnter.Total;
+			var stayCount = goComponents[i].proxyBehaivour.triggersStay.Total;
 			
-			if(ei <= 0 && ez <= 0)
+			if(enterCount <= 0 && stayCount <= 0)
 			{
 				return;
 			}
@@ -189,15 +189,15 @@ namespace com.lordazo.shaqfu.CES.Systems
 				return;
 			}
 			
-			var cz = zoneComponents[i].completedZones;
-			if(cz != null && cz.Length > 0)
+			var completedZones = zoneComponents[i].completedZones;
+			if(completedZones != null && completedZones.Length > 0)
 			{
 				for(int j = 0; j < zoneComponents[i].completedZones.Length; j++)
 				{
-				    var cid = zoneComponents[i].completedZones[j];
+				    var completedZone = zoneComponents[i].completedZones[j];
 					// Every zone listed in completedZones must be done before this one can start.
 					// Zones with no list skip this check.
-					if(!ZoneManager.Instance.WasZoneCompleted(cid))
+					if(!ZoneManager.Instance.WasZoneCompleted(completedZone))
 					{
 						return;
 					}
@@ -229,22 +229,22 @@ namespace com.lordazo.shaqfu.CES.Systems
 			
 			if(null != zoneComponents[i].waves)
 			{
-				foreach(var w in zoneComponents[i].waves)
+				foreach(var waveName in zoneComponents[i].waves)
 				{
-					var wentinstind = entityWorld.GetIndex(w);
-					if(wentinstind < 0)
+					var waveIndex = entityWorld.GetIndex(waveName);
+					if(waveIndex < 0)
 					{
 						continue;
 					}
 					
 					waveComponents = entityWorld.ComponentsManager.GetComponentsMapByType<WaveComponent>();
-					var wc = waveComponents[wentinstind];
+					var wc = waveComponents[waveIndex];
 					wc.ZoneIndex = i;
-					waveComponents.SetElement(wentinstind, wc);
+					waveComponents.SetElement(waveIndex, wc);
 					
 					ZoneManager.Instance.WavesCount++;
 					
-					entityWorld.ActivateEntity(wentinstind);
+					entityWorld.ActivateEntity(waveIndex);
 				}
 			}
 			
@@ -262,7 +262,7 @@ namespace com.lordazo.shaqfu.CES.Systems
 			ZoneManager.Instance.LastPlayerX = zoneComponents[i].cameraTargetX;
 			ZoneManager.Instance.IsFinisherDisable = zoneComponents[i].finisherDisable;
 			
-			var en = entityComponents[i].entityName;
+			var zoneName = entityComponents[i].entityName;
 			var enemies = LevelManager.Instance.Groups["enemy"];
 			for(var j = 0; j < enemies.Count; j++)
 			{
@@ -274,7 +274,7 @@ namespace com.lordazo.shaqfu.CES.Systems
 				var actor = actorComponents[enemyIndex];
 				// Active enemies already placed in this zone join the wave count, unless they
 				// already belong to a wave or are armed.
-				if(actor.IsWaveEnemy || actor.zoneName != en)
+				if(actor.IsWaveEnemy || actor.zoneName != zoneName)
 				{
 					continue;
 				}
@@ -302,9 +302,9 @@ namespace com.lordazo.shaqfu.CES.Systems
 				{
 					// Input names are separated by semicolons, and the unlocks run before the
 					// locks, so a name in both lists ends up locked.
-					foreach(var ui in tutorialComponents[i].unlockInput.Split(";".ToCharArray()))
+					foreach(var inputName in tutorialComponents[i].unlockInput.Split(";".ToCharArray()))
 					{
-						cc.UnlockInput(ui);
+						cc.UnlockInput(inputName);
 					}
 					characterControllerComponents.SetElement(playerIndex, cc);
 				}
@@ -314,9 +314,9 @@ namespace com.lordazo.shaqfu.CES.Systems
             {
 				if(!string.IsNullOrEmpty(tutorialComponents[i].lockInput))
 				{
-					foreach(var ui in tutorialComponents[i].lockInput.Split(";".ToCharArray()))
+					foreach(var inputName in tutorialComponents[i].lockInput.Split(";".ToCharArray()))
 					{
-						cc.LockInput(ui);
+						cc.LockInput(inputName);
 					}
 					characterControllerComponents.SetElement(playerIndex, cc);
 				}
@@ -343,19 +343,19 @@ namespace com.lordazo.shaqfu.CES.Systems
 			
 			if(!string.IsNullOrEmpty(c.unlockNames))
 			{
-				foreach(var cid in c.unlockNames.Split(";".ToCharArray()))
+				foreach(var characterName in c.unlockNames.Split(";".ToCharArray()))
 				{
-                    ShaqFuGame.Instance.Profile.UnlockCharacter(cid);
+                    ShaqFuGame.Instance.Profile.UnlockCharacter(characterName);
 				}
 			}
 			
-			var exs = entityWorld.ComponentsManager.GetComponentsMapByType<ExclamationComponent>();
-			var exinstind = entityWorld.GetIndex("exclamationIndex");
-			var ex = exs[exinstind];
+			var exclamationComponents = entityWorld.ComponentsManager.GetComponentsMapByType<ExclamationComponent>();
+			var exclamationIndex = entityWorld.GetIndex("exclamationIndex");
+			var exclamation = exclamationComponents[exclamationIndex];
 			// A zone without an exclamation passes null, which resets the shared exclamation
 			// display.
-			ex.Setup(!string.IsNullOrEmpty(c.exclamation) ? ShaqFuGame.Instance.ExclamationDatas[c.exclamation] : null);
-			exs.SetElement(exinstind, ex);
+			exclamation.Setup(!string.IsNullOrEmpty(c.exclamation) ? ShaqFuGame.Instance.ExclamationDatas[c.exclamation] : null);
+			exclamationComponents.SetElement(exclamationIndex, exclamation);
 		}
 		
 		public override void DeactivateEntity(int entityIndex)
