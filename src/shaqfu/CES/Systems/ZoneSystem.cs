@@ -291,8 +291,7 @@ namespace com.lordazo.shaqfu.CES.Systems
 			
 			if(!string.IsNullOrEmpty(c.movie))
 			{
-				var h = ShaqFuGame.Instance.SessionHud;
-				h.ShowMovieHUD(c.movie);
+				ShaqFuGame.Instance.SessionHud.ShowMovieHUD(c.movie);
 			}
 			
 			var cc = characterControllerComponents[playerIndex];
@@ -337,8 +336,7 @@ namespace com.lordazo.shaqfu.CES.Systems
 			if(c.killCount > 0)
 			{
 				ZoneManager.Instance.KillCount = c.killCount;
-				var h = ShaqFuGame.Instance.SessionHud;
-				h.UpdateKillEvent(0, ZoneManager.Instance.KillCount, false, true);
+				ShaqFuGame.Instance.SessionHud.UpdateKillEvent(0, ZoneManager.Instance.KillCount, false, true);
 			}
 			
 			if(!string.IsNullOrEmpty(c.unlockNames))
