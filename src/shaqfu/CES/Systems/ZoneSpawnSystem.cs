@@ -87,34 +87,34 @@ namespace com.lordazo.shaqfu.CES.Systems
 			if(c.Timer <= 0)
 			{
 				var pattern = c.patterns[c.PatternIndex];
-				var po = c.PatternObjects[pattern];
-				var ename = c.entityName;
-				if(po.EntityNames != null)
+				var patternObject = c.PatternObjects[pattern];
+				var entityName = c.entityName;
+				if(patternObject.EntityNames != null)
 				{
 					// Entity names are used in turn and wrap with the modulo, so a pattern of 5
 					// objects over 2 names gives A, B, A, B, A.
-					ename = po.EntityNames[c.ObjectIndex % po.EntityNames.Length];
+					entityName = patternObject.EntityNames[c.ObjectIndex % patternObject.EntityNames.Length];
 				}
 			    
-				var pe = entityWorld.EntityPool.GetFreeEntity(ename);
+				var spawnIndex = entityWorld.EntityPool.GetFreeEntity(entityName);
 				// With no free entity of that name the object is tried again next frame.
-				if(pe < 0)
+				if(spawnIndex < 0)
 				{
 					return;
 				}
 				
-				entityWorld.ActivateEntity(pe);
-				var go = goComponents[pe];
+				entityWorld.ActivateEntity(spawnIndex);
+				var go = goComponents[spawnIndex];
 				go.gameObject.SetActive(true);
 				Vector3 pos;
-				switch (po.Type)
+				switch (patternObject.Type)
 				{
 					case "random":
-				       var k = new KeyValuePair<int, int>(UnityEngine.Random.RandomRange(0, c.xCount), UnityEngine.Random.RandomRange(0, c.zCount));
+				       var randomCell = new KeyValuePair<int, int>(UnityEngine.Random.RandomRange(0, c.xCount), UnityEngine.Random.RandomRange(0, c.zCount));
 				       // The area is split into xCount by zCount cells and the object lands at a
 				       // cell centre. With xMin 0, xMax 10 and xCount 5, cell 2 gives x = 0 + 2.5
 				       // * 2 = 5.
-				       pos = new Vector3(c.xMin + (0.5f + k.Key) * (c.xMax - c.xMin) / c.xCount, goComponents[pe].transform.position.y, c.zMin + (0.5f + k.Value) * (c.zMax - c.zMin) / c.zCount);
+				       pos = new Vector3(c.xMin + (0.5f + randomCell.Key) * (c.xMax - c.xMin) / c.xCount, goComponents[spawnIndex].transform.position.y, c.zMin + (0.5f + randomCell.Value) * (c.zMax - c.zMin) / c.zCount);
 					    break;
 					case "aim":
 						pos = goComponents[entityWorld.PlayerIndex].transform.position;
@@ -122,33 +122,33 @@ namespace com.lordazo.shaqfu.CES.Systems
 					case "aimDepth":
 						// Random x across the box, with the player's depth clamped into [zMin,
 						// zMax].
-						pos = new Vector3(UnityEngine.Random.Range(c.xMin, c.xMax), goComponents[pe].transform.position.y, Mathf.Max(c.zMin, Mathf.Min(c.zMax, goComponents[entityWorld.PlayerIndex].transform.position.z)));
+						pos = new Vector3(UnityEngine.Random.Range(c.xMin, c.xMax), goComponents[spawnIndex].transform.position.y, Mathf.Max(c.zMin, Mathf.Min(c.zMax, goComponents[entityWorld.PlayerIndex].transform.position.z)));
 						break;
 					default:
 						// Values are indexed by ObjectIndex, which resets once it reaches
 						// Values.Count for an untyped pattern.
-						var p = po.Values[c.ObjectIndex];
-						pos = new Vector3(c.xMin + (0.5f + p.Key) * (c.xMax - c.xMin) / c.xCount, goComponents[pe].transform.position.y, c.zMin + (0.5f + p.Value) * (c.zMax - c.zMin) / c.zCount);
+						var cell = patternObject.Values[c.ObjectIndex];
+						pos = new Vector3(c.xMin + (0.5f + cell.Key) * (c.xMax - c.xMin) / c.xCount, goComponents[spawnIndex].transform.position.y, c.zMin + (0.5f + cell.Value) * (c.zMax - c.zMin) / c.zCount);
 						break;
 				}
 				
 				// The chosen point is snapped to the ground below it, so the pooled entity's
 				// current y only seeds the search.
-				go.transform.position = PhysicsUtils.GetGroundPosition(pe, pos, 100, 50);
+				go.transform.position = PhysicsUtils.GetGroundPosition(spawnIndex, pos, 100, 50);
 				
-				ModHelper.ApplyModGroup(entityWorld, pe, "selfMods");
+				ModHelper.ApplyModGroup(entityWorld, spawnIndex, "selfMods");
 				
-				if(HasComponent(pe, typeof(AttackCollisionComponent)))
+				if(HasComponent(spawnIndex, typeof(AttackCollisionComponent)))
 				{
-					var ac = attackCollisionComponents[pe];
+					var ac = attackCollisionComponents[spawnIndex];
 					ac.IsEnabled = true;
-					attackCollisionComponents.SetElement(pe, ac);
+					attackCollisionComponents.SetElement(spawnIndex, ac);
 				}
 				
 				c.ObjectIndex++;
 				// Typed patterns ("random", "aim", "aimDepth") end after Count objects, and
 				// untyped ones after their listed Values.
-				if(c.ObjectIndex >= (!string.IsNullOrEmpty(po.Type) ? po.Count : po.Values.Count))
+				if(c.ObjectIndex >= (!string.IsNullOrEmpty(patternObject.Type) ? patternObject.Count : patternObject.Values.Count))
 				{
 					c.ObjectIndex = 0;
 					c.PatternIndex++;
@@ -168,7 +168,7 @@ namespace com.lordazo.shaqfu.CES.Systems
 					
 				} else
 				{
-					c.Timer = po.Period;
+					c.Timer = patternObject.Period;
 				}
 			}
 			
