@@ -229,13 +229,13 @@ namespace com.lordazo.shaqfu.CES.Systems
 					int validTargetsCount = 0;
 					for(int j = 0; j < proxy.triggersStay.Total; j++){
 						Collider other = proxy.triggersStay.InnerList[j];
-						int index2 = LevelManager.Instance.MaskMapping.GetIndexByCollider(other);
+						int hitboxIndex = LevelManager.Instance.MaskMapping.GetIndexByCollider(other);
 						// Colliders with no mapped entity, and those that are no actor's hitbox,
 						// are ignored.
-						if(index2 < 0 || hitComponents[index2].ActorId < 0){
+						if(hitboxIndex < 0 || hitComponents[hitboxIndex].ActorId < 0){
 							continue;
 						}
-						int actorEntity = hitComponents[index2].ActorId;
+						int actorEntity = hitComponents[hitboxIndex].ActorId;
 						if(actorComponents[actorEntity].IsDead){
 							continue;
 						}
@@ -336,11 +336,11 @@ namespace com.lordazo.shaqfu.CES.Systems
 			int moveToIndex = modComponents[entityIndex].IsFinishedAndGetIndex("MoveTo");
 			if(moveToIndex >= 0 && component.TargetEntityIndex >= 0){
 				if(spawnComponents[component.TargetEntityIndex].IsCreated){
-                    var sp = spawnComponents[component.TargetEntityIndex];
-                    sp.AddEvent("deactivated");
-				    sp.AutoDeactivate = 
+                    var spawnComponent = spawnComponents[component.TargetEntityIndex];
+                    spawnComponent.AddEvent("deactivated");
+				    spawnComponent.AutoDeactivate = 
                         !modComponents[entityIndex].FinishedModifiers.InnerList[moveToIndex].mod.GetIsInteractive();
-                    spawnComponents.SetElement(component.TargetEntityIndex, sp);
+                    spawnComponents.SetElement(component.TargetEntityIndex, spawnComponent);
 				}
 				else {
 				    if(!modComponents[entityIndex].FinishedModifiers.InnerList[moveToIndex].mod.GetIsInteractive()){

@@ -79,10 +79,10 @@ namespace com.lordazo.shaqfu.CES.Systems
 			goComponents = entityWorld.ComponentsManager.GetComponentsMapByType<GameObjectComponent>();
             if(contextSocketComponents != null){
 			if(!string.IsNullOrEmpty(contextSocketComponents[entityIndex].socketName)){
-				var sp = contextSocketComponents[entityIndex];
-                sp.SocketTransform =
-			        goComponents[entityIndex].transform.FindInChildrenRecursively(sp.socketName);
-				contextSocketComponents.SetElement(entityIndex, sp);
+				var socketComponent = contextSocketComponents[entityIndex];
+                socketComponent.SocketTransform =
+			        goComponents[entityIndex].transform.FindInChildrenRecursively(socketComponent.socketName);
+				contextSocketComponents.SetElement(entityIndex, socketComponent);
 			}
 			}
 		}

@@ -78,22 +78,22 @@ namespace com.lordazo.shaqfu.CES.Systems
 
             var boxCollider = goComponent.collider as BoxCollider;
 
-            var temp = new Vector3(interactiveComponent.colliderWidth, interactiveComponent.colliderHeight, interactiveComponent.colliderLength);
+            var colliderSize = new Vector3(interactiveComponent.colliderWidth, interactiveComponent.colliderHeight, interactiveComponent.colliderLength);
 
             // Collider dimensions given as zero (anything under 0.001) keep the BoxCollider's
             // current size. For example, width 4 with height and length 0 on a 1x2x3 box gives
             // 4x2x3.
-            if (null != boxCollider && Vector3.zero != temp)
+            if (null != boxCollider && Vector3.zero != colliderSize)
             {
                 for (int i = 0; i < 3; i++)
                 {
-                    if (Math.Abs(temp[i]) > 0.001f)
+                    if (Math.Abs(colliderSize[i]) > 0.001f)
                     {
                         continue;
                     }
-                    temp[i] = boxCollider.size[i];
+                    colliderSize[i] = boxCollider.size[i];
                 }
-                boxCollider.size = temp;
+                boxCollider.size = colliderSize;
             }
 
             this.goComponents.SetElement(entityIndex, goComponent);
