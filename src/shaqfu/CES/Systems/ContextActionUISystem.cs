@@ -134,7 +134,7 @@ namespace com.lordazo.shaqfu.CES.Systems
                 if(modComponents[index].GetModeByType("Context") == null){
                     continue;
                 }
-                ProcessEntity0(index);
+                ProcessContextEntity(index);
             }
 
             if(!entityWorld.IsEntityActive(playerIndex)){
@@ -144,10 +144,10 @@ namespace com.lordazo.shaqfu.CES.Systems
             if (ModHelper.IsAttackBlocked(modComponents[playerIndex], _ignoreMods)){
                 return;
             }
-            ProcessEntity1(playerIndex);
+            ProcessPlayer(playerIndex);
         }
 
-        public void ProcessEntity0(int entityIndex)
+        public void ProcessContextEntity(int entityIndex)
         {
             // Entries added first are not replaced, so a hold prompt already added keeps its
             // state.
@@ -157,7 +157,7 @@ namespace com.lordazo.shaqfu.CES.Systems
 			}
         }
 
-        public void ProcessEntity1(int entityIndex)
+        public void ProcessPlayer(int entityIndex)
         {
 			// During an active hold with kicks, only the single hold position is sent.
 			if(holdComponents[entityIndex].IsActive()){
