@@ -26,7 +26,7 @@ namespace com.lordazo.shaqfu.CES.Systems {
         protected EventedList<AttackCollisionComponent> attackCollisionComponents;
         protected EventedList<AttackComponent> attackComponents;
         protected EventedList<AttackTimeComponent> attackTimeComponents;
-        protected EventedList<HealthComponent> attackHitDataComponents;
+        protected EventedList<HealthComponent> healthComponents;
         /// <summary>
         /// Input counts as a press above 0.25 and as released below 0.1; the gap stops noise near
         /// one threshold from flickering between states.
@@ -47,7 +47,7 @@ namespace com.lordazo.shaqfu.CES.Systems {
             attackCollisionComponents = entityWorld.ComponentsManager.GetComponentsMapByType<AttackCollisionComponent>();
             attackComponents = entityWorld.ComponentsManager.GetComponentsMapByType<AttackComponent>();
             attackTimeComponents = entityWorld.ComponentsManager.GetComponentsMapByType<AttackTimeComponent>();
-            attackHitDataComponents = entityWorld.ComponentsManager.GetComponentsMapByType<HealthComponent>();
+            healthComponents = entityWorld.ComponentsManager.GetComponentsMapByType<HealthComponent>();
         }
 
         public override void ProcessEntity(int entityIndex) {
@@ -176,7 +176,7 @@ namespace com.lordazo.shaqfu.CES.Systems {
                             if (holdComponents[entityIndex].HolderIndex >= 0) {
                                 // If the holder is dead the queue is emptied, so the completion
                                 // block below runs this same frame and ends the hold.
-                                if (attackHitDataComponents[holdComponents[entityIndex].HolderIndex].IsDead) {
+                                if (healthComponents[holdComponents[entityIndex].HolderIndex].IsDead) {
                                     while (specialMove.MovesQueue.Count > 0)
                                         specialMove.MovesQueue.Dequeue();
                                 }
@@ -188,7 +188,7 @@ namespace com.lordazo.shaqfu.CES.Systems {
                                 ModHelper.ApplyModGroup(entityWorld, entityIndex, specialMoveObject.SuccessSelfModsGroup);
                                 ApplySuccessLookupMods(entityIndex, specialMoveObject);
                                 if (holdComponents[entityIndex].HolderIndex >= 0) {
-                                    if (!attackHitDataComponents[holdComponents[entityIndex].HolderIndex].IsDead) {
+                                    if (!healthComponents[holdComponents[entityIndex].HolderIndex].IsDead) {
                                         int holderIndex = holdComponents[entityIndex].HolderIndex;
                                         ModHelper.ApplyModGroup(entityWorld, holderIndex, specialMoveObject.SuccessTargetModsGroup, entityIndex);
                                     }
@@ -240,9 +240,9 @@ namespace com.lordazo.shaqfu.CES.Systems {
         /// For each key and group pair, the named entity gets this entity's mod group; keys that
         /// name no entity are skipped.
         /// </summary>
-        protected void ApplySuccessLookupMods(int entityIndex, SpecialMoveObject moveAction) {
-            if (moveAction.SuccessLookupModGroup == null) return;
-            foreach (KeyValuePair<string, string> group in moveAction.SuccessLookupModGroup) {
+        protected void ApplySuccessLookupMods(int entityIndex, SpecialMoveObject specialMoveObject) {
+            if (specialMoveObject.SuccessLookupModGroup == null) return;
+            foreach (KeyValuePair<string, string> group in specialMoveObject.SuccessLookupModGroup) {
                 int specialMoveLookupIndex = entityWorld.GetIndex(group.Key);
                 if (specialMoveLookupIndex < 0)
                     continue;
@@ -250,7 +250,7 @@ namespace com.lordazo.shaqfu.CES.Systems {
                 IMod[] mods = modInventoryComponents[entityIndex].GetGroup(group.Value);
                 ModHelper.ApplyModList(entityWorld, specialMoveLookupIndex, mods);
 
-                if (moveAction.LookupDisableAttack) {
+                if (specialMoveObject.LookupDisableAttack) {
                     AttackCollisionComponent attackCollisionComponent = attackCollisionComponents[specialMoveLookupIndex];
                     attackCollisionComponent.IsEnabled = false;
                     attackCollisionComponents.SetElement(specialMoveLookupIndex, attackCollisionComponent);
