@@ -111,8 +111,7 @@ namespace com.lordazo.shaqfu.CES.Systems
 			if (health.health <= 0f)
 			{
 				health.Kill();
-				var modComponent = modComponents[target];
-				modComponent.AddModifier(ModHelper.CreateDefaultDeathMod(), 0f);
+				modComponents[target].AddModifier(ModHelper.CreateDefaultDeathMod(), 0f);
 				if (!string.IsNullOrEmpty(attack.killStatsAPI))
 				{
 					statsApi.UpdateStat(attack.killStatsAPI);

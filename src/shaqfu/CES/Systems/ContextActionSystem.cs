@@ -79,8 +79,7 @@ namespace com.lordazo.shaqfu.CES.Systems
 			
 			// While the "Shaqtus" mod is active on the player, no actions are gathered and last
 			// frame's lists stay as they were.
-			bool isShaquPowerActive = modComponents[playerIndex].IsActive("Shaqtus");
-            if(isShaquPowerActive){
+            if(modComponents[playerIndex].IsActive("Shaqtus")){
                 return;
             }
 

@@ -174,8 +174,7 @@ namespace com.lordazo.shaqfu.CES.Systems
             int index = contextActionComponents[entityIndex].TargetEntityIndex;
 
             if (contextActions.ContainsKey(index)){
-                KeyValuePair<Vector3, bool> kvp = GetKVP(index, true);
-                contextActions[index] = kvp;
+                contextActions[index] = GetKVP(index, true);
             } else {
                 // The target is not listed yet, so the prompt sits at the player's position under
                 // the target's key.
@@ -206,10 +205,7 @@ namespace com.lordazo.shaqfu.CES.Systems
         }
 
         private KeyValuePair<Vector3, bool> GetKVP(int entityIndex, bool isActive){
-            KeyValuePair<Vector3, bool> kvp =
-                new KeyValuePair<Vector3, bool>(GetContextPosition(entityIndex), isActive);
-            
-            return kvp;
+            return new KeyValuePair<Vector3, bool>(GetContextPosition(entityIndex), isActive);
 
         }
 

@@ -91,8 +91,7 @@ namespace com.lordazo.shaqfu.CES.Systems
 
             healthComponents.SetElement(i, healthComponent);
 
-            var modComponent = modComponents[i];
-            modComponent.AddModifier(ModHelper.CreateDefaultDeathMod(), 0f);
+            modComponents[i].AddModifier(ModHelper.CreateDefaultDeathMod(), 0f);
         }
     }
 }

@@ -51,13 +51,11 @@ namespace com.lordazo.shaqfu.CES.Systems
             // so the beam is never drawn but can still hit.
             if (string.IsNullOrEmpty(laserComponent.renderType) || laserComponent.renderType == "line")
             {
-                var laserRenderComponent = new LaserLineRender() { LineRenderer = this.goComponents[entityIndex].gameObject.GetComponent<LineRenderer>() };
-                laserComponent.LaserRender = laserRenderComponent;
+                laserComponent.LaserRender = new LaserLineRender() { LineRenderer = this.goComponents[entityIndex].gameObject.GetComponent<LineRenderer>() };
             }
             else if (laserComponent.renderType == "arc")
             {
-                var laserRenderComponent = new LaserArcRender() { ArcRenderer = this.goComponents[entityIndex].gameObject.GetComponent<ArcReactor_Arc>() };
-                laserComponent.LaserRender = laserRenderComponent;
+                laserComponent.LaserRender = new LaserArcRender() { ArcRenderer = this.goComponents[entityIndex].gameObject.GetComponent<ArcReactor_Arc>() };
             }
            
             this.laserComponents.SetElement(entityIndex, laserComponent);

@@ -158,9 +158,7 @@ namespace com.lordazo.shaqfu.CES.Systems {
         protected int GetCurrentPressurePercent(int entityIndex) {
             // Rounds up, so 99.2 percent becomes 100; any nonzero heat counts as at least 1
             // percent.
-            int currentPressurePercent = (int) Mathf.Ceil(energyComponents[entityIndex].Percent);
-
-            return currentPressurePercent;
+            return (int) Mathf.Ceil(energyComponents[entityIndex].Percent);
         }
     }
 }
