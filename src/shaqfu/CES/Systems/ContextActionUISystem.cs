@@ -91,11 +91,11 @@ namespace com.lordazo.shaqfu.CES.Systems
         {
             int playerIndex = entityWorld.PlayerIndex;
 			bool isShaqDieselActive = modComponents[playerIndex].IsActive("ShaqDiesel");
-			bool isShaquPowerActive = modComponents[playerIndex].IsActive("Shaqtus");
+			bool isShaqtusActive = modComponents[playerIndex].IsActive("Shaqtus");
             
 			// While "ShaqDiesel" or "Shaqtus" is active, no prompts are added; only inactive
 			// entities are pruned.
-			if(isShaqDieselActive || isShaquPowerActive){
+			if(isShaqDieselActive || isShaqtusActive){
 				for(int i = ActiveEntities.Total - 1; i >= 0; i--){
 					if(!entityWorld.IsEntityActive(ActiveEntities.InnerList[i], true)){
 						ActiveEntities.RemoveIndexAt(i);
