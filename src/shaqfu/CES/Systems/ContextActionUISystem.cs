@@ -79,10 +79,10 @@ namespace com.lordazo.shaqfu.CES.Systems
 			goComponents = entityWorld.ComponentsManager.GetComponentsMapByType<GameObjectComponent>();
             if(contextSocketComponents != null){
 			if(!string.IsNullOrEmpty(contextSocketComponents[entityIndex].socketName)){
-				var sp = contextSocketComponents[entityIndex];
-                sp.SocketTransform =
-			        goComponents[entityIndex].transform.FindInChildrenRecursively(sp.socketName);
-				contextSocketComponents.SetElement(entityIndex, sp);
+				var socketComponent = contextSocketComponents[entityIndex];
+                socketComponent.SocketTransform =
+			        goComponents[entityIndex].transform.FindInChildrenRecursively(socketComponent.socketName);
+				contextSocketComponents.SetElement(entityIndex, socketComponent);
 			}
 			}
 		}
@@ -91,11 +91,11 @@ namespace com.lordazo.shaqfu.CES.Systems
         {
             int playerIndex = entityWorld.PlayerIndex;
 			bool isShaqDieselActive = modComponents[playerIndex].IsActive("ShaqDiesel");
-			bool isShaquPowerActive = modComponents[playerIndex].IsActive("Shaqtus");
+			bool isShaqtusActive = modComponents[playerIndex].IsActive("Shaqtus");
             
 			// While "ShaqDiesel" or "Shaqtus" is active, no prompts are added; only inactive
 			// entities are pruned.
-			if(isShaqDieselActive || isShaquPowerActive){
+			if(isShaqDieselActive || isShaqtusActive){
 				for(int i = ActiveEntities.Total - 1; i >= 0; i--){
 					if(!entityWorld.IsEntityActive(ActiveEntities.InnerList[i], true)){
 						ActiveEntities.RemoveIndexAt(i);
@@ -134,7 +134,7 @@ namespace com.lordazo.shaqfu.CES.Systems
                 if(modComponents[index].GetModeByType("Context") == null){
                     continue;
                 }
-                ProcessEntity0(index);
+                ProcessContextEntity(index);
             }
 
             if(!entityWorld.IsEntityActive(playerIndex)){
@@ -144,10 +144,10 @@ namespace com.lordazo.shaqfu.CES.Systems
             if (ModHelper.IsAttackBlocked(modComponents[playerIndex], _ignoreMods)){
                 return;
             }
-            ProcessEntity1(playerIndex);
+            ProcessPlayer(playerIndex);
         }
 
-        public void ProcessEntity0(int entityIndex)
+        public void ProcessContextEntity(int entityIndex)
         {
             // Entries added first are not replaced, so a hold prompt already added keeps its
             // state.
@@ -157,7 +157,7 @@ namespace com.lordazo.shaqfu.CES.Systems
 			}
         }
 
-        public void ProcessEntity1(int entityIndex)
+        public void ProcessPlayer(int entityIndex)
         {
 			// During an active hold with kicks, only the single hold position is sent.
 			if(holdComponents[entityIndex].IsActive()){
@@ -174,8 +174,7 @@ namespace com.lordazo.shaqfu.CES.Systems
             int index = contextActionComponents[entityIndex].TargetEntityIndex;
 
             if (contextActions.ContainsKey(index)){
-                KeyValuePair<Vector3, bool> kvp = GetKVP(index, true);
-                contextActions[index] = kvp;
+                contextActions[index] = GetKVP(index, true);
             } else {
                 // The target is not listed yet, so the prompt sits at the player's position under
                 // the target's key.
@@ -206,10 +205,7 @@ namespace com.lordazo.shaqfu.CES.Systems
         }
 
         private KeyValuePair<Vector3, bool> GetKVP(int entityIndex, bool isActive){
-            KeyValuePair<Vector3, bool> kvp =
-                new KeyValuePair<Vector3, bool>(GetContextPosition(entityIndex), isActive);
-            
-            return kvp;
+            return new KeyValuePair<Vector3, bool>(GetContextPosition(entityIndex), isActive);
 
         }
 
