@@ -54,13 +54,13 @@ namespace com.lordazo.shaqfu.Managers
             this.spawnDatas = new Dictionary<string, SpawnData>();
             // Spawn entries are keyed by name. Dictionary.Add throws if two entries share a name,
             // so names in the data must be unique.
-            ResourceObject obj2 = ResourceManager.Instance.LazyLoadResource(new ResourceObject(ResourceTypes.XML, ResourceLocationTypes.Internal, "spawn.paramobj"));
-            ParamObjectsSL sl = obj2.DeserializedObject as ParamObjectsSL;
-            foreach (ParamObjectSL sl2 in sl.data)
+            ResourceObject resource = ResourceManager.Instance.LazyLoadResource(new ResourceObject(ResourceTypes.XML, ResourceLocationTypes.Internal, "spawn.paramobj"));
+            ParamObjectsSL spawnObjects = resource.DeserializedObject as ParamObjectsSL;
+            foreach (ParamObjectSL spawnObject in spawnObjects.data)
             {
                 SpawnData data = new SpawnData();
-                ParamObjectSL.SetObjectParameters(typeof(SpawnData), data, sl2);
-                this.spawnDatas.Add(sl2.Name, data);
+                ParamObjectSL.SetObjectParameters(typeof(SpawnData), data, spawnObject);
+                this.spawnDatas.Add(spawnObject.Name, data);
             }
         }
 
@@ -144,15 +144,15 @@ namespace com.lordazo.shaqfu.Managers
             this.KillCount = 0;
             if (needDeactivateDeadActors)
             {
-                foreach (int num in this.deadActorsQueue)
+                foreach (int actorIndex in this.deadActorsQueue)
                 {
-                    this.DeactivateEntity(num);
+                    this.DeactivateEntity(actorIndex);
                 }
                 this.deadActorsQueue.Clear();
             }
-            foreach (int num2 in this.interactiveDeadActors)
+            foreach (int actorIndex in this.interactiveDeadActors)
             {
-                this.DeactivateEntity(num2);
+                this.DeactivateEntity(actorIndex);
             }
             this.interactiveDeadActors.Clear();
         }
@@ -169,8 +169,8 @@ namespace com.lordazo.shaqfu.Managers
             }
             else
             {
-                int index2 = this.LiveIndexes.AddNewIndex();
-                this.LiveIndexes.InnerList[index2] = index;
+                int slot = this.LiveIndexes.AddNewIndex();
+                this.LiveIndexes.InnerList[slot] = index;
             }
             this.EnemiesCount++;
         }
@@ -201,14 +201,13 @@ namespace com.lordazo.shaqfu.Managers
             // with no zone set (-1) there is nothing to complete.
             if (!this.IsZoneActive() && this.LastZoneId >= 0)
             {
-                GameMode state = Game.Instance.Modes.GetState("SessionGameMode") as GameMode;
-                EventedList<ZoneComponent> componentsMapByType = state.EntityWorld.ComponentsManager.GetComponentsMapByType<ZoneComponent>();
-                ZoneComponent component = componentsMapByType[this.LastZoneId];
-                this.AddZoneCompleted(state.EntityWorld.ComponentsManager.GetComponentsMapByType<EntityComponent>()[this.LastZoneId].entityName);
-                if (!string.IsNullOrEmpty(component.dialogue))
+                GameMode sessionMode = Game.Instance.Modes.GetState("SessionGameMode") as GameMode;
+                EventedList<ZoneComponent> zoneComponents = sessionMode.EntityWorld.ComponentsManager.GetComponentsMapByType<ZoneComponent>();
+                ZoneComponent zone = zoneComponents[this.LastZoneId];
+                this.AddZoneCompleted(sessionMode.EntityWorld.ComponentsManager.GetComponentsMapByType<EntityComponent>()[this.LastZoneId].entityName);
+                if (!string.IsNullOrEmpty(zone.dialogue))
                 {
-                    SessionHUDManager sessionHud = ShaqFuGame.Instance.SessionHud;
-                    sessionHud.ShowDialogueHUD(component.dialogue);
+                    ShaqFuGame.Instance.SessionHud.ShowDialogueHUD(zone.dialogue);
                 }
             }
         }
@@ -216,10 +215,10 @@ namespace com.lordazo.shaqfu.Managers
         public bool IsZoneActive()
         {
             EntityWorld entityWorld = ShaqFuGame.Instance.GetGameModeByName("SessionGameMode").EntityWorld;
-            bool flag = (this.LastZoneId >= 0) && entityWorld.IsEntityActive(this.LastZoneId, false);
+            bool zoneEntityActive = (this.LastZoneId >= 0) && entityWorld.IsEntityActive(this.LastZoneId, false);
             // Active while waves are pending, enemies are still counted, or the zone entity itself
             // is still active.
-            return (((this.WavesCount > 0) || (this.EnemiesCount > 0)) || ((this.LastZoneId >= 0) && flag));
+            return (((this.WavesCount > 0) || (this.EnemiesCount > 0)) || ((this.LastZoneId >= 0) && zoneEntityActive));
         }
 
         public bool IsDownArrowDirection()
@@ -228,9 +227,9 @@ namespace com.lordazo.shaqfu.Managers
             {
                 return false;
             }
-            GameMode state = Game.Instance.Modes.GetState("SessionGameMode") as GameMode;
-            EventedList<ZoneComponent> componentsMapByType = state.EntityWorld.ComponentsManager.GetComponentsMapByType<ZoneComponent>();
-            return componentsMapByType[this.LastZoneId].downArrow;
+            GameMode sessionMode = Game.Instance.Modes.GetState("SessionGameMode") as GameMode;
+            EventedList<ZoneComponent> zoneComponents = sessionMode.EntityWorld.ComponentsManager.GetComponentsMapByType<ZoneComponent>();
+            return zoneComponents[this.LastZoneId].downArrow;
         }
 
         public Vector3? GetArrowPosition()
@@ -239,14 +238,14 @@ namespace com.lordazo.shaqfu.Managers
             {
                 return null;
             }
-            GameMode state = Game.Instance.Modes.GetState("SessionGameMode") as GameMode;
-            EventedList<ZoneComponent> componentsMapByType = state.EntityWorld.ComponentsManager.GetComponentsMapByType<ZoneComponent>();
-            if (string.IsNullOrEmpty(componentsMapByType[this.LastZoneId].arrowPosition))
+            GameMode sessionMode = Game.Instance.Modes.GetState("SessionGameMode") as GameMode;
+            EventedList<ZoneComponent> zoneComponents = sessionMode.EntityWorld.ComponentsManager.GetComponentsMapByType<ZoneComponent>();
+            if (string.IsNullOrEmpty(zoneComponents[this.LastZoneId].arrowPosition))
             {
                 return null;
             }
             // arrowPosition holds the vector components separated by ';'.
-            return new Vector3?(VectorUtils.ParseStrToVec3(componentsMapByType[this.LastZoneId].arrowPosition, ';'));
+            return new Vector3?(VectorUtils.ParseStrToVec3(zoneComponents[this.LastZoneId].arrowPosition, ';'));
         }
 
         /// <summary>
@@ -267,8 +266,7 @@ namespace com.lordazo.shaqfu.Managers
             }
             if (this.deadActorsQueue.Count >= this.deadMax)
             {
-                int num = this.deadActorsQueue.Dequeue();
-                this.DeactivateEntity(num);
+                this.DeactivateEntity(this.deadActorsQueue.Dequeue());
             }
             this.deadActorsQueue.Enqueue(index);
             return true;
@@ -290,8 +288,7 @@ namespace com.lordazo.shaqfu.Managers
             }
             if (this.interactiveDeadActors.Count >= this.interactiveMax)
             {
-                int num = this.interactiveDeadActors.Dequeue();
-                this.DeactivateEntity(num);
+                this.DeactivateEntity(this.interactiveDeadActors.Dequeue());
             }
             this.interactiveDeadActors.Enqueue(index);
             return true;
@@ -299,8 +296,8 @@ namespace com.lordazo.shaqfu.Managers
 
         private void DeactivateEntity(int index)
         {
-            GameMode state = Game.Instance.Modes.GetState("SessionGameMode") as GameMode;
-            state.EntityWorld.DeactivateEntity(index, true);
+            GameMode sessionMode = Game.Instance.Modes.GetState("SessionGameMode") as GameMode;
+            sessionMode.EntityWorld.DeactivateEntity(index, true);
         }
 
         public int LastZoneId { get; set; }
