@@ -79,11 +79,11 @@ namespace com.lordazo.shaqfu.Managers
 
                     if (!string.IsNullOrEmpty(AiActivators.InnerList[i].InitialDelayParam))
                     {
-                        AIBattleHelperComponent obj = aiComponents[idx];
-                        int attackIndex = obj.GetAiOrderIndex(AiActivators.InnerList[i].InitialDelayParam);
+                        AIBattleHelperComponent battleHelper = aiComponents[idx];
+                        int attackIndex = battleHelper.GetAiOrderIndex(AiActivators.InnerList[i].InitialDelayParam);
                         if (attackIndex >= 0)
                         {
-                            AIAttackOrderObject aiOrder = obj.attackOrderList[attackIndex];
+                            AIAttackOrderObject aiOrder = battleHelper.attackOrderList[attackIndex];
                             // Setting min and max to the same value turns the delay range into a
                             // single fixed value.
                             aiOrder.InitialDelayMin = AiActivators.InnerList[i].InitialDelayValue;
@@ -91,22 +91,22 @@ namespace com.lordazo.shaqfu.Managers
                             // The edited order is stored back into the list, and the component is
                             // written back to the map below, so the change reaches the stored
                             // data.
-                            obj.attackOrderList[attackIndex] = aiOrder;
+                            battleHelper.attackOrderList[attackIndex] = aiOrder;
                         }
-                        aiComponents.SetElement(idx, obj);
+                        aiComponents.SetElement(idx, battleHelper);
                     }
                     if (!string.IsNullOrEmpty(AiActivators.InnerList[i].DelayParam))
                     {
-                        AIBattleHelperComponent obj = aiComponents[idx];
-                        int attackIndex = obj.GetAiOrderIndex(AiActivators.InnerList[i].DelayParam);
+                        AIBattleHelperComponent battleHelper = aiComponents[idx];
+                        int attackIndex = battleHelper.GetAiOrderIndex(AiActivators.InnerList[i].DelayParam);
                         if (attackIndex >= 0)
                         {
-                            AIAttackOrderObject aiOrder = obj.attackOrderList[attackIndex];
+                            AIAttackOrderObject aiOrder = battleHelper.attackOrderList[attackIndex];
                             aiOrder.DelayMin = AiActivators.InnerList[i].DelayValue;
                             aiOrder.DelayMax = AiActivators.InnerList[i].DelayValue;
-                            obj.attackOrderList[attackIndex] = aiOrder;
+                            battleHelper.attackOrderList[attackIndex] = aiOrder;
                         }
-                        aiComponents.SetElement(idx, obj);
+                        aiComponents.SetElement(idx, battleHelper);
                     }
                 }
                 else if (distance > activatorMax && AiActivators.InnerList[i].ActivatedEntity > 0)
