@@ -143,11 +143,11 @@ namespace com.lordazo.shaqfu.Managers {
 
             // This walks every slot in the bit mask, including inactive ones, so no wave entity
             // survives the restart.
-            for (int d = 0; d < world.EntitiesBitMask.Count; d++)
+            for (int entityIndex = 0; entityIndex < world.EntitiesBitMask.Count; entityIndex++)
             {
-                if (world.EntityHasComponent(d, typeof(WaveComponent)))
+                if (world.EntityHasComponent(entityIndex, typeof(WaveComponent)))
                 {
-                    world.RemoveEntity(d);
+                    world.RemoveEntity(entityIndex);
                 }
             }
             //reset the player
@@ -261,33 +261,33 @@ namespace com.lordazo.shaqfu.Managers {
             IsUnloading = false;
         }
 
-        public void SetLoadProgress(bool loadingLevel, float a)
+        public void SetLoadProgress(bool loadingLevel, float progress)
         {
             if (loadingLevel)
             {
                 if (_loadingFromLevel)
                 {
                     // Coming from a level, the unload already filled the first 30% of the bar, so
-                    // the load is squeezed into the remaining 70%. For example, a = 0.5 shows 0.3
-                    // + 0.35 = 0.65.
-                    loadingView.SetLoadProgress(.3f + (a * .7f));
+                    // the load is squeezed into the remaining 70%. For example, progress 0.5 shows
+                    // 0.3 + 0.35 = 0.65.
+                    loadingView.SetLoadProgress(.3f + (progress * .7f));
                 }
                 else
                 {
-                    loadingView.SetLoadProgress(a);
+                    loadingView.SetLoadProgress(progress);
                 }
             }
             else if (IsGoingToLoadMenu)
             {
                 // An unload that returns to the menu has the whole bar to itself.
-                loadingView.SetLoadProgress(a);
+                loadingView.SetLoadProgress(progress);
             }
             else
             {
                 // An unload that is followed by another level fills only the first 30% of the bar.
                 // For example, the 0.66 step after ClearWorld shows about 0.2, so it hands over
                 // smoothly to the 0.3 start above.
-                loadingView.SetLoadProgress(a * .3f);
+                loadingView.SetLoadProgress(progress * .3f);
             }
         }
 
@@ -514,11 +514,9 @@ namespace com.lordazo.shaqfu.Managers {
                 // real z value.
                 actor.ChangeLayerZ = float.PositiveInfinity; //do not use layers, using real z axis
                 actorComponents.SetElement(actorIndex, actor);
-                ActorComponent a = actorComponents[actorIndex];
-                if (!string.IsNullOrEmpty(a.lookupName))
+                if (!string.IsNullOrEmpty(actorComponents[actorIndex].lookupName))
                 {
-                    ActorComponent b = actorComponents[actorIndex];
-                    entityWorld.SetIndex(b.lookupName, actorIndex);
+                    entityWorld.SetIndex(actorComponents[actorIndex].lookupName, actorIndex);
                 }
 
                 // The y value from data is snapped to the ground under the actor.
