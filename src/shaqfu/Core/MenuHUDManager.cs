@@ -76,20 +76,20 @@ namespace com.lordazo.shaqfu.Core
         {
             // Throws if no object carries the "GUISystem" tag. Searches include inactive children,
             // since most screens start hidden.
-            Transform theTransform = GameObject.FindGameObjectWithTag("GUISystem").transform;
+            Transform guiSystem = GameObject.FindGameObjectWithTag("GUISystem").transform;
             // Each lookup runs only while its field is null, so calling this again neither
             // replaces a screen nor registers it twice. Indexing [0] throws if that screen type is
             // missing from the hierarchy.
             if (null == this.menuViewController)
             {
-                this.menuViewController = theTransform.GetComponentsInChildren<MenuViewController>(true)[0];
+                this.menuViewController = guiSystem.GetComponentsInChildren<MenuViewController>(true)[0];
                 base.AddViewController(this.menuViewController);
             }
             if (this.chapterViewControllers == null)
             {
                 // Unlike the other screens, every chapter screen found is kept. An empty array is
                 // valid here but makes the later [0] indexing in OnSelectLevelEvent throw.
-                this.chapterViewControllers = theTransform.GetComponentsInChildren<ChapterViewController>(true);
+                this.chapterViewControllers = guiSystem.GetComponentsInChildren<ChapterViewController>(true);
                 foreach (ChapterViewController chapterViewController in this.chapterViewControllers)
                 {
                     base.AddViewController(chapterViewController);
@@ -97,62 +97,62 @@ namespace com.lordazo.shaqfu.Core
             }
             if (null == this.loadingViewController)
             {
-                this.loadingViewController = theTransform.GetComponentsInChildren<LoadingViewController>(true)[0];
+                this.loadingViewController = guiSystem.GetComponentsInChildren<LoadingViewController>(true)[0];
                 base.AddViewController(this.loadingViewController);
             }
             if (null == this.settingsViewController)
             {
-                this.settingsViewController = theTransform.GetComponentsInChildren<SettingsViewController>(true)[0];
+                this.settingsViewController = guiSystem.GetComponentsInChildren<SettingsViewController>(true)[0];
                 base.AddViewController(this.settingsViewController);
             }
             if (null == this.keyboardViewController)
             {
-                this.keyboardViewController = theTransform.GetComponentsInChildren<KeyboardViewController>(true)[0];
+                this.keyboardViewController = guiSystem.GetComponentsInChildren<KeyboardViewController>(true)[0];
                 base.AddViewController(this.keyboardViewController);
             }
             if (null == this.gamepadViewController)
             {
-                this.gamepadViewController = theTransform.GetComponentsInChildren<GamepadViewController>(true)[0];
+                this.gamepadViewController = guiSystem.GetComponentsInChildren<GamepadViewController>(true)[0];
                 base.AddViewController(this.gamepadViewController);
             }
             if (null == this.confirmViewController)
             {
-                this.confirmViewController = theTransform.GetComponentsInChildren<ConfirmViewController>(true)[0];
+                this.confirmViewController = guiSystem.GetComponentsInChildren<ConfirmViewController>(true)[0];
                 base.AddViewController(this.confirmViewController);
             }
             if (null == this.difficultyViewController)
             {
-                this.difficultyViewController = theTransform.GetComponentsInChildren<DifficultyViewController>(true)[0];
+                this.difficultyViewController = guiSystem.GetComponentsInChildren<DifficultyViewController>(true)[0];
                 base.AddViewController(this.difficultyViewController);
             }
             if (null == this.movieViewController)
             {
-                this.movieViewController = theTransform.GetComponentsInChildren<MovieViewController>(true)[0];
+                this.movieViewController = guiSystem.GetComponentsInChildren<MovieViewController>(true)[0];
                 base.AddViewController(this.movieViewController);
             }
             if (null == this.creditsViewController)
             {
-                this.creditsViewController = theTransform.GetComponentsInChildren<CreditsViewController>(true)[0];
+                this.creditsViewController = guiSystem.GetComponentsInChildren<CreditsViewController>(true)[0];
                 base.AddViewController(this.creditsViewController);
             }
             if (null == this.bestiaryViewController)
             {
-                this.bestiaryViewController = theTransform.GetComponentsInChildren<BestiaryViewController>(true)[0];
+                this.bestiaryViewController = guiSystem.GetComponentsInChildren<BestiaryViewController>(true)[0];
                 base.AddViewController(this.bestiaryViewController);
             }
             if (null == this.winViewController)
             {
-                this.winViewController = theTransform.GetComponentsInChildren<WinViewController>(true)[0];
+                this.winViewController = guiSystem.GetComponentsInChildren<WinViewController>(true)[0];
                 base.AddViewController(this.winViewController);
             }
             if (null == this.loseViewController)
             {
-                this.loseViewController = theTransform.GetComponentsInChildren<LoseViewController>(true)[0];
+                this.loseViewController = guiSystem.GetComponentsInChildren<LoseViewController>(true)[0];
                 base.AddViewController(this.loseViewController);
             }
             if (null == this.notifyViewController)
             {
-                this.notifyViewController = theTransform.GetComponentsInChildren<NotifyViewController>(true)[0];
+                this.notifyViewController = guiSystem.GetComponentsInChildren<NotifyViewController>(true)[0];
                 base.AddViewController(this.notifyViewController);
             }
         }
@@ -236,8 +236,8 @@ namespace com.lordazo.shaqfu.Core
                 this.confirmViewController.Show(Localization.GetValue("EXIT_MENU_RESET_TITLE"), Localization.GetValue("EXIT_MENU_RESET_TXT"), delegate (bool result) {
                     if (result)
                     {
-                        this.difficultyViewController.Show(Localization.GetValue("LVL_DIF_CAPTION"), null, delegate (bool result1) {
-                            if (result1)
+                        this.difficultyViewController.Show(Localization.GetValue("LVL_DIF_CAPTION"), null, delegate (bool difficultyChosen) {
+                            if (difficultyChosen)
                             {
                                 this.StartNewGame(eventArgs);
                             }
