@@ -226,15 +226,15 @@ namespace com.lordazo.shaqfu.Core
 				return;
 			}
 
-			EnergyBar item = this.sessionViewController.EnergyBar;
-			item.MaxEnergy = maxEnergy;
-			item.AvatarIndex = (int)this.AvatarIndex;
+			EnergyBar energyBar = this.sessionViewController.EnergyBar;
+			energyBar.MaxEnergy = maxEnergy;
+			energyBar.AvatarIndex = (int)this.AvatarIndex;
 			// Redraws only when the change is larger than 0.01, so the bar is not rebuilt every
 			// frame for the same value.
-			if (Math.Abs(item.CurrentEnergy - currentEnergy) > 0.01f) {
-				item.CurrentEnergy = currentEnergy;
+			if (Math.Abs(energyBar.CurrentEnergy - currentEnergy) > 0.01f) {
+				energyBar.CurrentEnergy = currentEnergy;
 
-				item.Invalidate();
+				energyBar.Invalidate();
 			}
 		}
 
@@ -272,11 +272,11 @@ namespace com.lordazo.shaqfu.Core
 				this.sessionViewController.BossName.text = Localization.Substitute(name, PLATFORM.PC);
 			}
 
-			Image item = this.sessionViewController.BossHealthBar;
+			Image bossBar = this.sessionViewController.BossHealthBar;
 			// Toggles the panel only when its state differs from "has max health", so SetActive is
 			// not called every frame.
-			if (item.transform.parent.gameObject.activeSelf ^ maxHealth > 0f) {
-				item.transform.parent.gameObject.SetActive(maxHealth > 0f);
+			if (bossBar.transform.parent.gameObject.activeSelf ^ maxHealth > 0f) {
+				bossBar.transform.parent.gameObject.SetActive(maxHealth > 0f);
 			}
 			float newPercent = currentHealth / maxHealth;
 			if (Math.Abs(newPercent - this.bossHealthSlider.targetValue) < 0.001) {
@@ -300,9 +300,9 @@ namespace com.lordazo.shaqfu.Core
 		/// </summary>
 		public void UpdateEnemyHealthBar(int entityId, float currentHealth = 0f, float maxHealth = 0f)
 		{
-			Image item = this.sessionViewController.EnemyHealthBar;
-			if (item.transform.parent.gameObject.activeSelf ^ maxHealth > 0f) {
-				item.transform.parent.gameObject.SetActive(maxHealth > 0f);
+			Image enemyBar = this.sessionViewController.EnemyHealthBar;
+			if (enemyBar.transform.parent.gameObject.activeSelf ^ maxHealth > 0f) {
+				enemyBar.transform.parent.gameObject.SetActive(maxHealth > 0f);
 			}
 			float newPercent = currentHealth / maxHealth;
 
@@ -454,20 +454,20 @@ namespace com.lordazo.shaqfu.Core
 				return;
 			}
 
-			var items = this.sessionViewController.HitAlert;
-			if (items[0].transform.parent.gameObject.activeSelf ^ value > 0) {
-				items[0].transform.parent.gameObject.SetActive(value > 0);
+			var hitAlerts = this.sessionViewController.HitAlert;
+			if (hitAlerts[0].transform.parent.gameObject.activeSelf ^ value > 0) {
+				hitAlerts[0].transform.parent.gameObject.SetActive(value > 0);
 			}
 			// Splash plays only when the visible count changes. A value of 0 hides the panel but
 			// keeps _kickCount, so returning to the same count later does not splash.
-			if (items[0].gameObject.activeInHierarchy && this._kickCount != value) {
-				items[0].transform.parent.GetComponent<Animator>().SetTrigger("Splash");
+			if (hitAlerts[0].gameObject.activeInHierarchy && this._kickCount != value) {
+				hitAlerts[0].transform.parent.GetComponent<Animator>().SetTrigger("Splash");
 			}
 
 			if (value > 0 && this._kickCount != value) {
 				this._kickCount = value;
 
-				items[0].text = value.ToString();
+				hitAlerts[0].text = value.ToString();
 			}
 		}
 
@@ -491,18 +491,18 @@ namespace com.lordazo.shaqfu.Core
 				return;
 			}
 
-			var items = this.sessionViewController.HitAlert;
+			var hitAlerts = this.sessionViewController.HitAlert;
 
-			items[0].transform.parent.gameObject.SetActive(true);
-			items[0].text = kickCount.ToString();
+			hitAlerts[0].transform.parent.gameObject.SetActive(true);
+			hitAlerts[0].text = kickCount.ToString();
 
-			items[1].transform.parent.gameObject.SetActive(true);
-			items[1].text = string.Format("+{0}", xpPoints);
+			hitAlerts[1].transform.parent.gameObject.SetActive(true);
+			hitAlerts[1].text = string.Format("+{0}", xpPoints);
 
 			this.PointsTime = time;
 
-			items[0].transform.parent.GetComponent<Animator>().SetTrigger("Hide");
-			items[1].transform.parent.GetComponent<Animator>().SetTrigger("Hide");
+			hitAlerts[0].transform.parent.GetComponent<Animator>().SetTrigger("Hide");
+			hitAlerts[1].transform.parent.GetComponent<Animator>().SetTrigger("Hide");
 
 			AudioManager.Instance.PlaySound("UIBonusPoints", this.sessionViewController.transform.position);
 		}
@@ -739,18 +739,18 @@ namespace com.lordazo.shaqfu.Core
 
 			this._currentHint = this._hintQueue.Dequeue();
 
-			Text[] item = this.sessionViewController.hintTexts;
+			Text[] hintTexts = this.sessionViewController.hintTexts;
 
 			if (this._currentHint == "{REMOVE_HINT}") {
-				if (item[0].transform.parent.gameObject.activeSelf) {
-					item[0].transform.parent.gameObject.SetActive(false);
+				if (hintTexts[0].transform.parent.gameObject.activeSelf) {
+					hintTexts[0].transform.parent.gameObject.SetActive(false);
 				}
 				// A removal does not hold the slot, so the next queued hint can show on the
 				// following frame.
 				this._hintTime = 0f;
 			} else {
-				if (!item[0].transform.parent.gameObject.activeSelf) {
-					item[0].transform.parent.gameObject.SetActive(true);
+				if (!hintTexts[0].transform.parent.gameObject.activeSelf) {
+					hintTexts[0].transform.parent.gameObject.SetActive(true);
 				}
 
 				this.SetHintText();
@@ -759,17 +759,17 @@ namespace com.lordazo.shaqfu.Core
 
 		public void ShowCutsceneHint(string hintText)
 		{
-			Text item = this.cutsceneViewController.hintText;
+			Text hintLabel = this.cutsceneViewController.hintText;
 
 			if (hintText == "{REMOVE_HINT}") {
-				if (item.transform.parent.gameObject.activeSelf) {
-					item.transform.parent.gameObject.SetActive(false);
+				if (hintLabel.transform.parent.gameObject.activeSelf) {
+					hintLabel.transform.parent.gameObject.SetActive(false);
 				}
 			} else {
-				item.text = Localization.Substitute(hintText, PLATFORM.PC);
+				hintLabel.text = Localization.Substitute(hintText, PLATFORM.PC);
 
-				if (!item.transform.parent.gameObject.activeSelf) {
-					item.transform.parent.gameObject.SetActive(true);
+				if (!hintLabel.transform.parent.gameObject.activeSelf) {
+					hintLabel.transform.parent.gameObject.SetActive(true);
 				}
 			}
 		}
@@ -837,22 +837,22 @@ namespace com.lordazo.shaqfu.Core
 
 		public void ShowDialogue(string hintText)
 		{
-			Text item = this.sessionViewController.dialogueText;
+			Text dialogueLabel = this.sessionViewController.dialogueText;
 
 			if (hintText == "{REMOVE_HINT}") {
 				// Clearing the text stops OnSubtitlesSettingsChange from bringing back an old
 				// line.
-				item.text = string.Empty;
-				if (item.transform.parent.gameObject.activeSelf) {
-					item.transform.parent.gameObject.SetActive(false);
+				dialogueLabel.text = string.Empty;
+				if (dialogueLabel.transform.parent.gameObject.activeSelf) {
+					dialogueLabel.transform.parent.gameObject.SetActive(false);
 				}
 			} else {
-				item.text = Localization.Substitute(hintText, PLATFORM.PC);
+				dialogueLabel.text = Localization.Substitute(hintText, PLATFORM.PC);
 
 				// The panel appears only when subtitles are on. The text is still updated so it
 				// can be shown later.
-				if (!item.transform.parent.gameObject.activeSelf && Game.Instance.CurrentGameSettings.GetParamValue<int>("subtitles") > 0) {
-					item.transform.parent.gameObject.SetActive(true);
+				if (!dialogueLabel.transform.parent.gameObject.activeSelf && Game.Instance.CurrentGameSettings.GetParamValue<int>("subtitles") > 0) {
+					dialogueLabel.transform.parent.gameObject.SetActive(true);
 				}
 			}
 		}
@@ -874,14 +874,14 @@ namespace com.lordazo.shaqfu.Core
 
 		private void OnSubtitlesSettingsChange(object sender, SettingsEventArgs settingsParamArgs)
 		{
-			Text item = this.sessionViewController.dialogueText;
+			Text dialogueLabel = this.sessionViewController.dialogueText;
 
 			int newValue = Game.Instance.CurrentGameSettings.GetParamValue<int>("subtitles");
 
 			if (newValue <= 0) {
-				item.transform.parent.gameObject.SetActive(false);
-			} else if (!string.IsNullOrEmpty(item.text)) {
-				item.transform.parent.gameObject.SetActive(true);
+				dialogueLabel.transform.parent.gameObject.SetActive(false);
+			} else if (!string.IsNullOrEmpty(dialogueLabel.text)) {
+				dialogueLabel.transform.parent.gameObject.SetActive(true);
 			}
 		}
 
