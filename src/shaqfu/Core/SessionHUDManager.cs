@@ -251,13 +251,11 @@ namespace com.lordazo.shaqfu.Core
 			// heal is judged against.
 			this.SetHpTriggers(this.healthSlider.targetValue, newPercent, "Shaq_hit", "Shaq_heal");
 
-			float targetValue = newPercent;
-			healthSlider.SetValue(targetValue, 0f);
+			healthSlider.SetValue(newPercent, 0f);
 
-			targetValue = newPercent;
 			// The mid bar gets a larger second argument than the main bar, so the two bars move
 			// differently toward the same target.
-			healthMidSlider.SetValue(targetValue, 0.9f);
+			healthMidSlider.SetValue(newPercent, 0.9f);
 		}
 		/// <summary>
 		/// Called with no arguments, it hides the boss bar and sets both sliders straight to 100.
@@ -285,14 +283,11 @@ namespace com.lordazo.shaqfu.Core
 
 			this.SetHpTriggers(this.bossHealthSlider.targetValue, newPercent, "Boss_hit");
 
-			float targetValue = newPercent;
-			bossHealthSlider.SetValue(targetValue, 0f);
+			bossHealthSlider.SetValue(newPercent, 0f);
 
-			targetValue = newPercent;
-			bossHealthMidSlider.SetValue(targetValue, 0.5f);
+			bossHealthMidSlider.SetValue(newPercent, 0.5f);
 
-			var bossIconBack = maxHealth > 0f;
-			this.BossIndex = bossIconBack ? 1f : 0f;
+			this.BossIndex = maxHealth > 0f ? 1f : 0f;
 		}
 
 		/// <summary>
@@ -323,11 +318,9 @@ namespace com.lordazo.shaqfu.Core
 
 			this.SetHpTriggers(this.enemyHealthSlider.targetValue, newPercent, "Enemy_hit");
 
-			float targetValue = newPercent;
-			this.enemyHealthSlider.SetValue(targetValue, 0f);
+			this.enemyHealthSlider.SetValue(newPercent, 0f);
 
-			targetValue = newPercent;
-			this.enemyhealthMidSlider.SetValue(targetValue, 0.2f);
+			this.enemyhealthMidSlider.SetValue(newPercent, 0.2f);
 		}
 		/// <summary>
 		/// percent 0–100 fills two half bars in turn. For example, 75 gives the bottom bar 1 and
