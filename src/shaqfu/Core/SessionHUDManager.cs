@@ -519,8 +519,7 @@ namespace com.lordazo.shaqfu.Core
 					// keeps it.
 					container.SetAction("ContextAttack");
 				}
-				Animator cai = container.GetComponent<Animator>();
-				cai.SetBool("Show", show);
+				container.GetComponent<Animator>().SetBool("Show", show);
 				container.EntityIndex = entityIndex;
 				// World to viewport (0–1) scaled to a 1920x1080 layout. For example, viewport
 				// (0.5, 0.5) becomes (960, 540).
@@ -542,8 +541,7 @@ namespace com.lordazo.shaqfu.Core
 				if (contextActionPosition.HasValue) {
 					this.sessionViewController.contextActionFastAttack.GetComponent<ContextActionContainer>()
 						.SetAction("Attack");
-					Animator cai = this.sessionViewController.contextActionFastAttack.GetComponent<Animator>();
-					cai.SetBool("Show", true);
+					this.sessionViewController.contextActionFastAttack.GetComponent<Animator>().SetBool("Show", true);
 				}
 			}
 
@@ -568,8 +566,7 @@ namespace com.lordazo.shaqfu.Core
 					container.gameObject.SetActive(true);
 					container.SetAction("PowerAttack");
 				}
-				Animator cai = container.GetComponent<Animator>();
-				cai.SetBool("Show", true);
+				container.GetComponent<Animator>().SetBool("Show", true);
 				container.EntityIndex = entityIndex;
 				container.RectTransform.anchoredPosition = Vector2.Scale(Camera.main.WorldToViewportPoint(worldPosition), new Vector2(1920f, 1080f));
 
@@ -587,22 +584,20 @@ namespace com.lordazo.shaqfu.Core
 		{
 			// Index 0 is the player's dance view and 1 is the other side's. The same mapping is
 			// used in every dance method below.
-			DanceViewController dev = this.sessionViewController.danceViewControllers[isPlayer ? 0 : 1];
-			dev.gameObject.SetActive(true);
-			dev.Init(actions, normalGap, perfectGap, hudSpeed, visibleTime);
+			DanceViewController danceView = this.sessionViewController.danceViewControllers[isPlayer ? 0 : 1];
+			danceView.gameObject.SetActive(true);
+			danceView.Init(actions, normalGap, perfectGap, hudSpeed, visibleTime);
 			this.SetPoints(0, isPlayer);
 		}
 
 		public void EndDance(bool isPlayer = true)
 		{
-			DanceViewController dev = this.sessionViewController.danceViewControllers[isPlayer ? 0 : 1];
-			dev.Deactivate();
+			this.sessionViewController.danceViewControllers[isPlayer ? 0 : 1].Deactivate();
 		}
 
 		public void UpdateDance(float time, bool isPlayer = true)
 		{
-			DanceViewController dev = this.sessionViewController.danceViewControllers[isPlayer ? 0 : 1];
-			dev.UpdateState(time);
+			this.sessionViewController.danceViewControllers[isPlayer ? 0 : 1].UpdateState(time);
 		}
 
 		public void HitDanceAction(int result, int leftCount, bool isPlayer = true)
@@ -612,9 +607,7 @@ namespace com.lordazo.shaqfu.Core
 
 		public void SetPoints(int value, bool isPlayer = true)
 		{
-			DanceViewController dev = this.sessionViewController.danceViewControllers[isPlayer ? 0 : 1];
-
-			dev.points.text = value.ToString() + " " + Localization.GetValue("POINTS_BEEBS_TXT");
+			this.sessionViewController.danceViewControllers[isPlayer ? 0 : 1].points.text = value.ToString() + " " + Localization.GetValue("POINTS_BEEBS_TXT");
 		}
 
 		public void ShowGameHUD()
