@@ -43,40 +43,40 @@ namespace com.lordazo.shaqfu.GUI {
 
         uint _soundId;
 
-		public void BindData(BattleStatsComponent s) {
-			_stat = s;
+		public void BindData(BattleStatsComponent stats) {
+			_stat = stats;
 
 			// Minutes and seconds: 125.7 s becomes "2:05".
-			string time = string.Format("{0}:{1:00}", (int)s.TimeElapsed / 60, (int)s.TimeElapsed % 60);
+			string time = string.Format("{0}:{1:00}", (int)stats.TimeElapsed / 60, (int)stats.TimeElapsed % 60);
 			TimeLabel.text = time;
 			string pts = " " + Localization.GetValue("LVL_CMPLT_POINTS");
 
-			KilledValueLabel.text = s.TotalKillActors + string.Empty;
-			KilledScoreLabel.text = s.GetKillActorsScore() + pts;
+			KilledValueLabel.text = stats.TotalKillActors + string.Empty;
+			KilledScoreLabel.text = stats.GetKillActorsScore() + pts;
 
-			ObjectValueLabel.text = s.TotalDestruction + string.Empty;
-			ObjectScoreLabel.text = s.GetDestructionScore() + pts;
+			ObjectValueLabel.text = stats.TotalDestruction + string.Empty;
+			ObjectScoreLabel.text = stats.GetDestructionScore() + pts;
 
-			ComboValueLabel.text = s.TotalComboPoints + string.Empty;
-			ComboScoreLabel.text = s.GetTotalComboScore() + pts;
+			ComboValueLabel.text = stats.TotalComboPoints + string.Empty;
+			ComboScoreLabel.text = stats.GetTotalComboScore() + pts;
 
-			SphereValueLabel.text = s.TotalPickupLoot + string.Empty;
-			SphereScoreLabel.text = s.GetTotalPickupLootScore() + pts;
+			SphereValueLabel.text = stats.TotalPickupLoot + string.Empty;
+			SphereScoreLabel.text = stats.GetTotalPickupLootScore() + pts;
 
-			LongStrikeValueLabel.text = s.LongKickStrike + string.Empty;
-			LongStrikeScoreLabel.text = s.GetTotalLongStrikeScore() + pts;
+			LongStrikeValueLabel.text = stats.LongKickStrike + string.Empty;
+			LongStrikeScoreLabel.text = stats.GetTotalLongStrikeScore() + pts;
 
-			TotalDamageValueLabel.text = Mathf.Ceil(s.TotalDamage) + string.Empty;
-			TotalDamageScoreLabel.text = s.GetTotalDamageScore() + pts;
+			TotalDamageValueLabel.text = Mathf.Ceil(stats.TotalDamage) + string.Empty;
+			TotalDamageScoreLabel.text = stats.GetTotalDamageScore() + pts;
 
-			TotalEnergyValueLabel.text = Mathf.Ceil(s.TotalEnergySpent) + string.Empty;
-			TotalEnergyScoreLabel.text = s.GetTotalEnergyScore()+ pts;
+			TotalEnergyValueLabel.text = Mathf.Ceil(stats.TotalEnergySpent) + string.Empty;
+			TotalEnergyScoreLabel.text = stats.GetTotalEnergyScore()+ pts;
 
-			ScoreLabel.text = " " + s.GetTotalScore().ToString("00000");
+			ScoreLabel.text = " " + stats.GetTotalScore().ToString("00000");
 
 			// Sends the total score to the level manager on each call, which includes the skip
 			// path.
-			LevelManager.Instance.UpdatePoints(s.GetTotalScore());
+			LevelManager.Instance.UpdatePoints(stats.GetTotalScore());
 		}
 
 		public override void Show() {
