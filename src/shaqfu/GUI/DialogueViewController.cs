@@ -61,30 +61,30 @@ namespace com.lordazo.shaqfu.GUI
                 return;
             }
 
-            var d = this.dialogueData.items[this.speechIndex];
+            var item = this.dialogueData.items[this.speechIndex];
             for (var j = 0; j < 2; ++j)
             {
                 var size = Sides[j].GetComponent<RectTransform>().sizeDelta;
                 // A negative item width uses the default config width; otherwise the width is
                 // raised to at least the config minimum.
-                var textWidth = d.Width >= 0 ? Mathf.Max(d.Width, ShaqFuGame.Instance.GetConfigFloat("dialogueTextWidthMin")) : ShaqFuGame.Instance.GetConfigFloat("dialogueTextWidth");
+                var textWidth = item.Width >= 0 ? Mathf.Max(item.Width, ShaqFuGame.Instance.GetConfigFloat("dialogueTextWidthMin")) : ShaqFuGame.Instance.GetConfigFloat("dialogueTextWidth");
                 // 664 is added for the portrait and frame beside the text.
                 size.x = textWidth + 664;
                 Sides[j].GetComponent<RectTransform>().sizeDelta = size;
             }
             foreach (var text in Name)
             {
-                text.text = Localization.Substitute(d.Name);
+                text.text = Localization.Substitute(item.Name);
             }
             foreach (var text in Text)
             {
-                text.text = Localization.Substitute(d.Text);
+                text.text = Localization.Substitute(item.Text);
             }
 
             for (var j = 0; j < 2; ++j)
             {
                 var rct = Sides[j].GetComponent<RectTransform>();
-                var parts = d.Side.Split(new char[] { ';' });
+                var parts = item.Side.Split(new char[] { ';' });
                 var left = parts[0] == "left";
                 // Even sides show for "left", odd sides for any other value; only the text before
                 // the first ';' is read.
@@ -92,15 +92,15 @@ namespace com.lordazo.shaqfu.GUI
             }
             foreach (var icon in Icon)
             {
-                icon.texture = ResourceManager.LoadUnityResource("GUI/Textures/Dialogues/" + d.Picture, typeof(Texture)) as Texture;
+                icon.texture = ResourceManager.LoadUnityResource("GUI/Textures/Dialogues/" + item.Picture, typeof(Texture)) as Texture;
                 icon.GetComponent<RectTransform>().sizeDelta = new Vector2(icon.texture.width, icon.texture.height);
             }
 	        timeForSkip = ShaqFuGame.Instance.GetConfigFloat(isFirst ? "dialogueTimeFirst" : "dialogueTimeOther");
-	        if (!string.IsNullOrEmpty(d.VoiceOver))
+	        if (!string.IsNullOrEmpty(item.VoiceOver))
 	        {
 	            // Auto-advance waits the clip length plus the skip delay; with no voice-over it
 	            // never fires.
-	            timeForAutoSkip = AudioManager.Instance.PlaySound(d.VoiceOver, Game.Instance.CurrentGameMode.CameraManager.CurrentCamera.transform.position, out voiceOverId) + timeForSkip;
+	            timeForAutoSkip = AudioManager.Instance.PlaySound(item.VoiceOver, Game.Instance.CurrentGameMode.CameraManager.CurrentCamera.transform.position, out voiceOverId) + timeForSkip;
 	        }
 	        else
 	        {
