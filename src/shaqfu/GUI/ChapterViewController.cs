@@ -519,14 +519,14 @@ namespace com.lordazo.shaqfu.GUI {
 			if (_hiding)
 				return;
 			
-			float c = -data.scrollDelta.y;
-			if (c < 0) {
+			float scroll = -data.scrollDelta.y;
+			if (scroll < 0) {
 				if (_currentCheckPoint[_currentChapter] > 0) {
 					_currentCheckPoint[_currentChapter] -= 1;
 					SelectChapter(_currentChapter);
 				}
 			}
-			else if (c > 0) {
+			else if (scroll > 0) {
 				List<LevelChapter> chapters = ShaqFuGame.Instance.LevelDatas[_currentChapter].notDebugchapters;
 				if (_currentCheckPoint[_currentChapter] < chapters.Count-1) {
 					_currentCheckPoint[_currentChapter] += 1;
