@@ -97,9 +97,7 @@ namespace com.lordazo.shaqfu.GUI {
 			// previous, e.g. item 4 at 0.3 s. The shows run on this view, so a hide stops those
 			// still waiting.
 			for (int i = 1; i < ChapterItems.Count; ++i) {
-				ChapterItem chapterItem = ChapterItems[i];
-				Animator anim = chapterItem.GetComponent<Animator>();
-				StartCoroutine(_Show(anim, (i-1) * 0.1f));
+				StartCoroutine(_Show(ChapterItems[i].GetComponent<Animator>(), (i-1) * 0.1f));
 			}
 			OnClick(0);
 		}
@@ -144,8 +142,7 @@ namespace com.lordazo.shaqfu.GUI {
 			// always waited after the last one.
 			float time = 0.7f;
 			for (int i = 1; i < ChapterItems.Count; ++i) {
-				ChapterItem chapterItem = ChapterItems[i];
-				Animator chapterItemAnimator = chapterItem.GetComponent<Animator>();
+				Animator chapterItemAnimator = ChapterItems[i].GetComponent<Animator>();
 				
 				chapterItemAnimator.SetBool("Fold", true);
 				chapterItemAnimator.SetBool("Show", false);

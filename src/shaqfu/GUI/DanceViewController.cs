@@ -176,8 +176,7 @@ namespace com.lordazo.shaqfu.GUI
                     }
                     else if ((this.time - controller.normalGap) <= time)
                     {
-                        var animator = button.GetComponent<Animator>();
-                        animator.SetTrigger("InGap");
+                        button.GetComponent<Animator>().SetTrigger("InGap");
                     }
                 }
             }

@@ -171,8 +171,7 @@ namespace com.lordazo.shaqfu.GUI
             }
             if (!string.IsNullOrEmpty(this.dialogueData.alert))
             {
-                SessionHUDManager sessionhud = ShaqFuGame.Instance.SessionHud;
-                sessionhud.ShowAlert(this.dialogueData.alert);
+                ShaqFuGame.Instance.SessionHud.ShowAlert(this.dialogueData.alert);
             }
         }
         protected virtual void InvokeResumeEvent()

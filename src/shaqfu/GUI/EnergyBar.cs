@@ -58,8 +58,7 @@ namespace com.lordazo.shaqfu.GUI
                 animators = new List<Animator>(_targetGraphics.Count);
                 for (var i = 0; i < _targetGraphics.Count; i++)
                 {
-                    var anim = _targetGraphics[i].gameObject.GetComponent<Animator>();
-                    animators.Add(anim);
+                    animators.Add(_targetGraphics[i].gameObject.GetComponent<Animator>());
                 }
             }
 
@@ -78,8 +77,7 @@ namespace com.lordazo.shaqfu.GUI
         {
             var energy = value / maxValue;
             // Truncates toward zero; a zero maxValue gives infinity or NaN before the cast.
-            var result = (int) (energy * totalCount);
-            return result;
+            return (int) (energy * totalCount);
         }
     }
 }

@@ -69,8 +69,7 @@ namespace com.lordazo.shaqfu.GUI {
 
 			_apply = false;
 
-			var asm = new CurrentBundleVersion();
-			BuildVersion.text = "_build: " + asm.version;
+			BuildVersion.text = "_build: " + new CurrentBundleVersion().version;
 			if (ShaqSteamManager.Instance.WasInitialized)
 				BuildVersion.text += "(steamUser: " + ShaqSteamManager.Instance.SteamUserWrapper.GetPersonaName() +  ")";
 
@@ -193,8 +192,7 @@ namespace com.lordazo.shaqfu.GUI {
 		/// otherwise. Pointer -1 is the left mouse button.
 		/// </summary>
 		bool IsDragging(GameObject gameObject) {
-			var pointer = ((StandaloneInputModulePlus)EventSystem.current.currentInputModule).GetPointerData(-1);
-			return gameObject == pointer.pointerDrag;
+			return gameObject == ((StandaloneInputModulePlus)EventSystem.current.currentInputModule).GetPointerData(-1).pointerDrag;
 		}
 		
 		public void OnSetMusic(float value) {

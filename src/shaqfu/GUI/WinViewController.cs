@@ -47,8 +47,7 @@ namespace com.lordazo.shaqfu.GUI {
 			_stat = stats;
 
 			// Minutes and seconds: 125.7 s becomes "2:05".
-			string time = string.Format("{0}:{1:00}", (int)stats.TimeElapsed / 60, (int)stats.TimeElapsed % 60);
-			TimeLabel.text = time;
+			TimeLabel.text = string.Format("{0}:{1:00}", (int)stats.TimeElapsed / 60, (int)stats.TimeElapsed % 60);
 			string pts = " " + Localization.GetValue("LVL_CMPLT_POINTS");
 
 			KilledValueLabel.text = stats.TotalKillActors + string.Empty;

@@ -62,8 +62,7 @@ namespace com.lordazo.shaqfu.GUI.Wrappers
 
             // The cast assumes the object sits under a Canvas; a plain Transform throws
             // InvalidCastException.
-            RectTransform rTransform = (RectTransform)this.gameObject.transform;
-            rTransform.anchoredPosition = worldToScreen;
+            ((RectTransform)this.gameObject.transform).anchoredPosition = worldToScreen;
         }
 
         public void ChangeState(bool isEnabled) {
