@@ -57,9 +57,8 @@ namespace com.lordazo.shaqfu.Unity
             {
                 return;
             }
-            Camera mainCam = camManager.CurrentCamera;
 
-            cameraAnimator = mainCam.GetComponent<Animator>();
+            cameraAnimator = camManager.CurrentCamera.GetComponent<Animator>();
             ownAnimator = GetComponent<Animator>();
             if (null != transform.parent)
             {
