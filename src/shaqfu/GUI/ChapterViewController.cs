@@ -238,7 +238,7 @@ namespace com.lordazo.shaqfu.GUI {
 				// Captured per iteration so each listener keeps its own index.
 				int index = chapterButtons.Count;
 				
-				ChapterButton chapterButton = Instantiate(ChapterButtonPrefab) as ChapterButton;
+				ChapterButton chapterButton = Instantiate(ChapterButtonPrefab);
 				chapterButton.transform.SetParent(chapterContainer);
 				chapterButton.transform.localScale = Vector3.one;
 				
