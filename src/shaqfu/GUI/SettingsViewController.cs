@@ -295,11 +295,11 @@ namespace com.lordazo.shaqfu.GUI {
 				var width = int.Parse(values[0]);
 				var height = int.Parse(values[1]);
 				// Windowed switcher index 0 means fullscreen.
-				var state = WindowedSwitcher.value == 0;
+				var fullscreen = WindowedSwitcher.value == 0;
 
 				// Run on the game object rather than on this screen so it goes on after the screen
 				// is hidden.
-				ShaqFuGame.Instance.StartCoroutine(WaitForScreenChange(width, height, state));
+				ShaqFuGame.Instance.StartCoroutine(WaitForScreenChange(width, height, fullscreen));
 			}
 
 			Game.Instance.CurrentGameSettings.ApplyChanges(true);
