@@ -97,9 +97,7 @@ namespace com.lordazo.shaqfu.GUI {
 			// previous, e.g. item 4 at 0.3 s. The shows run on this view, so a hide stops those
 			// still waiting.
 			for (int i = 1; i < ChapterItems.Count; ++i) {
-				ChapterItem chapterItem = ChapterItems[i];
-				Animator anim = chapterItem.GetComponent<Animator>();
-				StartCoroutine(_Show(anim, (i-1) * 0.1f));
+				StartCoroutine(_Show(ChapterItems[i].GetComponent<Animator>(), (i-1) * 0.1f));
 			}
 			OnClick(0);
 		}
@@ -144,8 +142,7 @@ namespace com.lordazo.shaqfu.GUI {
 			// always waited after the last one.
 			float time = 0.7f;
 			for (int i = 1; i < ChapterItems.Count; ++i) {
-				ChapterItem chapterItem = ChapterItems[i];
-				Animator chapterItemAnimator = chapterItem.GetComponent<Animator>();
+				Animator chapterItemAnimator = ChapterItems[i].GetComponent<Animator>();
 				
 				chapterItemAnimator.SetBool("Fold", true);
 				chapterItemAnimator.SetBool("Show", false);
@@ -241,7 +238,7 @@ namespace com.lordazo.shaqfu.GUI {
 				// Captured per iteration so each listener keeps its own index.
 				int index = chapterButtons.Count;
 				
-				ChapterButton chapterButton = Instantiate(ChapterButtonPrefab) as ChapterButton;
+				ChapterButton chapterButton = Instantiate(ChapterButtonPrefab);
 				chapterButton.transform.SetParent(chapterContainer);
 				chapterButton.transform.localScale = Vector3.one;
 				
@@ -519,14 +516,14 @@ namespace com.lordazo.shaqfu.GUI {
 			if (_hiding)
 				return;
 			
-			float c = -data.scrollDelta.y;
-			if (c < 0) {
+			float scroll = -data.scrollDelta.y;
+			if (scroll < 0) {
 				if (_currentCheckPoint[_currentChapter] > 0) {
 					_currentCheckPoint[_currentChapter] -= 1;
 					SelectChapter(_currentChapter);
 				}
 			}
-			else if (c > 0) {
+			else if (scroll > 0) {
 				List<LevelChapter> chapters = ShaqFuGame.Instance.LevelDatas[_currentChapter].notDebugchapters;
 				if (_currentCheckPoint[_currentChapter] < chapters.Count-1) {
 					_currentCheckPoint[_currentChapter] += 1;
