@@ -185,7 +185,7 @@ namespace com.lordazo.shaqfu.CES.Systems
                         if (goComponents[entityIndex].animator.GetInteger("Armed") == 0){
                             
                             if (modComponents[index].CurrentModifiers.Total > 0){
-                                IMod mod = modComponents[index].GetModeByType("Context");
+                                IMod mod = modComponents[index].GetModByType("Context");
                                 if (mod != null){
                                     if (battleComponents[entityIndex].CurrentSeriesIndex >= 
 										(int) mod.GetConfigFloatValue()){

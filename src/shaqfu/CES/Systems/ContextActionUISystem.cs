@@ -131,7 +131,7 @@ namespace com.lordazo.shaqfu.CES.Systems
                 if(modComponents[index].CurrentModifiers.Total <= 0){
 					continue;
 				}
-                if(modComponents[index].GetModeByType("Context") == null){
+                if(modComponents[index].GetModByType("Context") == null){
                     continue;
                 }
                 ProcessContextEntity(index);

@@ -95,7 +95,7 @@ namespace com.lordazo.shaqfu.CES.Components.Mods
 		/// <summary>
 		/// The first running mod of that type, or null.
 		/// </summary>
-		public IMod GetModeByType(string modType)
+		public IMod GetModByType(string modType)
 		{
 			if (CurrentModifiers == null)
 			{
