@@ -253,7 +253,7 @@ namespace com.lordazo.DRAROLOR.CES.Core
 						}
 						else
                         {
-						go = UnityEngine.Object.Instantiate(resourceObject.DeserializedObject as GameObject, Vector3.zero, Quaternion.identity) as GameObject;
+						go = UnityEngine.Object.Instantiate(resourceObject.DeserializedObject as GameObject, Vector3.zero, Quaternion.identity);
                         }
 
                         // Objects are named "<name>%<index>". Example: Crate%17.
@@ -360,7 +360,7 @@ namespace com.lordazo.DRAROLOR.CES.Core
 						}
 						else
 						{
-							go = UnityEngine.Object.Instantiate(resourceObject.DeserializedObject as UnityEngine.GameObject, UnityEngine.Vector3.zero, UnityEngine.Quaternion.identity) as UnityEngine.GameObject;
+							go = UnityEngine.Object.Instantiate(resourceObject.DeserializedObject as UnityEngine.GameObject, UnityEngine.Vector3.zero, UnityEngine.Quaternion.identity);
 						}
 
 						go.name = entitySL.name + "%" + entityIndex;
