@@ -536,13 +536,11 @@ namespace com.lordazo.DRAROLOR.CES.Core
 					component = Activator.CreateInstance(componentType);
 					if (component != null && component is IResetableComponent)
 					{
-						var rc = component as IResetableComponent;
-						rc.Reset();
+						(component as IResetableComponent).Reset();
 					}
 					if (component is IDefaultValueComponent)
 					{
-						var rc = component as IDefaultValueComponent;
-						rc.ApplyDefault(entityIndex);
+						(component as IDefaultValueComponent).ApplyDefault(entityIndex);
 					}
 					components.SetElementDeprecated(entityIndex, component);
 				}

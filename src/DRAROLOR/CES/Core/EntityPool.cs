@@ -113,8 +113,7 @@ namespace com.lordazo.DRAROLOR.CES.Core
                     // Takes from the end of the list. An index that is already busy is returned
                     // without being moved.
                     index = freeEntities[mask][freeEntities[mask].Total - 1];
-                    bool flag = busyIndexes.Contains(index);
-                    if (!flag)
+                    if (!busyIndexes.Contains(index))
                     {
                         freeEntities[mask].Total--;
                         freeIndexes.Remove(index);
