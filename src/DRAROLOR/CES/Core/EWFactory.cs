@@ -670,8 +670,8 @@ namespace com.lordazo.DRAROLOR.CES.Core
         /// <summary>
         /// Save data to a predefined Save data
         /// </summary>
-        /// <param name="s"></param>
-        public virtual void SaveWorldToSave(SaveData s)
+        /// <param name="saveData"></param>
+        public virtual void SaveWorldToSave(SaveData saveData)
 		{
 
         }
