@@ -253,7 +253,7 @@ namespace com.lordazo.DRAROLOR.CES.Core
 						}
 						else
                         {
-						go = UnityEngine.Object.Instantiate(resourceObject.DeserializedObject as GameObject, Vector3.zero, Quaternion.identity) as GameObject;
+						go = UnityEngine.Object.Instantiate(resourceObject.DeserializedObject as GameObject, Vector3.zero, Quaternion.identity);
                         }
 
                         // Objects are named "<name>%<index>". Example: Crate%17.
@@ -360,7 +360,7 @@ namespace com.lordazo.DRAROLOR.CES.Core
 						}
 						else
 						{
-							go = UnityEngine.Object.Instantiate(resourceObject.DeserializedObject as UnityEngine.GameObject, UnityEngine.Vector3.zero, UnityEngine.Quaternion.identity) as UnityEngine.GameObject;
+							go = UnityEngine.Object.Instantiate(resourceObject.DeserializedObject as UnityEngine.GameObject, UnityEngine.Vector3.zero, UnityEngine.Quaternion.identity);
 						}
 
 						go.name = entitySL.name + "%" + entityIndex;
@@ -536,13 +536,11 @@ namespace com.lordazo.DRAROLOR.CES.Core
 					component = Activator.CreateInstance(componentType);
 					if (component != null && component is IResetableComponent)
 					{
-						var rc = component as IResetableComponent;
-						rc.Reset();
+						(component as IResetableComponent).Reset();
 					}
 					if (component is IDefaultValueComponent)
 					{
-						var rc = component as IDefaultValueComponent;
-						rc.ApplyDefault(entityIndex);
+						(component as IDefaultValueComponent).ApplyDefault(entityIndex);
 					}
 					components.SetElementDeprecated(entityIndex, component);
 				}
@@ -672,8 +670,8 @@ namespace com.lordazo.DRAROLOR.CES.Core
         /// <summary>
         /// Save data to a predefined Save data
         /// </summary>
-        /// <param name="s"></param>
-        public virtual void SaveWorldToSave(SaveData s)
+        /// <param name="saveData"></param>
+        public virtual void SaveWorldToSave(SaveData saveData)
 		{
 
         }
