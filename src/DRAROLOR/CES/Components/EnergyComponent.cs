@@ -100,9 +100,7 @@ namespace com.lordazo.DRAROLOR.CES.Components
         {
             get
             {
-                float maxPoints = maxEnergy;
-                float percent = energy / maxPoints * 100;
-                return percent;
+                return energy / maxEnergy * 100;
             }
         }
 
