@@ -9,8 +9,7 @@ namespace com.lordazo.DRAROLOR.Utils.Vectors
 
         static public Vector3 GetVectorWithMagnitude( float magnitude, Quaternion quaternion )
         {
-            Vector3 rotatedVector3 = quaternion * Vector3.forward;
-            return rotatedVector3 * magnitude;
+            return quaternion * Vector3.forward * magnitude;
         }
 
         /// <summary>
@@ -19,8 +18,6 @@ namespace com.lordazo.DRAROLOR.Utils.Vectors
         /// </summary>
         static public Vector3 GetVerticesCenterPoint( Vector3[] vertices )
         {
-            Vector3 result = Vector3.zero;
-
             float xMin = Single.MaxValue;
             float xMax = Single.MinValue;
             float yMin = Single.MaxValue;
@@ -49,9 +46,7 @@ namespace com.lordazo.DRAROLOR.Utils.Vectors
                     zMax = vertices[i].z;
             }
 
-            result = new Vector3(xMax - ((xMax - xMin) * 0.5f), yMax - ((yMax - yMin) * 0.5f), zMax - ((zMax - zMin) * 0.5f));
-
-            return result;
+            return new Vector3(xMax - ((xMax - xMin) * 0.5f), yMax - ((yMax - yMin) * 0.5f), zMax - ((zMax - zMin) * 0.5f));
         }
 
         static public void RotateTowards( Vector3 dir, Transform tr, Vector3 euler, float turningSpeed = 1.0f )
@@ -139,8 +134,7 @@ namespace com.lordazo.DRAROLOR.Utils.Vectors
 
 			// "1.5;2;-3" gives (1.5,2,-3). Parts beyond the third are ignored, and a malformed
 			// number throws.
-			var vector = new Vector3(float.Parse(splittedVec[0], CultureInfo.InvariantCulture), float.Parse(splittedVec[1], CultureInfo.InvariantCulture), float.Parse(splittedVec[2], CultureInfo.InvariantCulture));
-			return vector;
+			return new Vector3(float.Parse(splittedVec[0], CultureInfo.InvariantCulture), float.Parse(splittedVec[1], CultureInfo.InvariantCulture), float.Parse(splittedVec[2], CultureInfo.InvariantCulture));
 		}
 	}
 }
