@@ -110,9 +110,9 @@ namespace com.lordazo.DRAROLOR.Core
 	    /// Saved data is kept and the default entries are merged into it. Null input, or input
 	    /// without data, falls back to defaults.
 	    /// </summary>
-	    private void OnSettingsLoaded(ConfigSL obj){
-		    if(obj != null && obj.data != null){
-				CurrentSettings = obj;
+	    private void OnSettingsLoaded(ConfigSL settings){
+		    if(settings != null && settings.data != null){
+				CurrentSettings = settings;
 			    CurrentSettings.MergeOver(DefaultSettings);
 		    }else{
 			    CurrentSettings = DefaultSettings;

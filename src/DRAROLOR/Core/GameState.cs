@@ -32,11 +32,11 @@ namespace com.lordazo.DRAROLOR.Core
 
         }
 
-        public virtual void LoadState(SaveData s)
+        public virtual void LoadState(SaveData save)
         {
-		    CurrentStateData = s;
+		    CurrentStateData = save;
             // The save manager is handed the same object, so both see later edits.
-            SaveManager.Instance.CurrentSave = s;
+            SaveManager.Instance.CurrentSave = save;
         }
 
         public virtual void SaveState()
