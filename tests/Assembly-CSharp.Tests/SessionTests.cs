@@ -225,5 +225,15 @@ namespace Assembly_CSharp.Tests
             Assert.False(ZoneManager.Instance.IsZoneActive());
             Assert.Contains("camera at 0 0 0", game.Show());
         }
+
+        [Fact]
+        public void LoadCheckpointWithNoZoneSetActivatesNoEntityAndCanBeLoadedAgain()
+        {
+            game.StartNewGame();
+            game.Run("call LevelManager.LoadCheckpoint CheckPoint01", "frames 3", "move player 10 0 0", "frames 3");
+            game.Run("call LevelManager.LoadCheckpoint CheckPoint01", "frames 3");
+            Assert.Equal(Vector3.zero, PlayerPosition);
+            Assert.DoesNotContain(-1, World.ActiveEntities);
+        }
     }
 }

@@ -145,10 +145,12 @@ namespace com.lordazo.DRAROLOR.CES.Core
         /// <summary>
         /// Now, or with immediate false at the end of the frame: marks the entity active, puts its
         /// game object back in the world's container and, unless its AutoActivate is off, turns it
-        /// on, and tells its systems.
+        /// on, and tells its systems. An index below 0 is no entity and activates nothing.
         /// </summary>
         public void ActivateEntity(int entityIndex, bool immediate = true)
         {
+            if (entityIndex < 0)
+                return;
             EntitiesToDeactivate.Remove(entityIndex);
             if (!immediate)
             {
